@@ -1,0 +1,11 @@
+using UnityEngine;
+using Common;
+using WXlsx;
+
+
+public class BaseEndlessSceneLoader : GamingSceneLoader
+{
+    public BaseEndlessSceneLoader()
+    {
+    }
+}

@@ -1,0 +1,11 @@
+using UnityEngine;
+using Common;
+using WXlsx;
+
+
+public class BaseStageSceneLoader : GamingSceneLoader
+{
+    public BaseStageSceneLoader()
+    {
+    }
+}

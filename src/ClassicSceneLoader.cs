@@ -1,0 +1,6 @@
+public class ClassicSceneLoader : GamingSceneLoader
+{
+    public ClassicSceneLoader() 
+    {
+    }
+}

@@ -1,0 +1,6 @@
+public class DownStageSceneLoader : BaseStageSceneLoader
+{
+	public DownStageSceneLoader()
+	{
+	}
+}

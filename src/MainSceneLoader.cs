@@ -1,0 +1,10 @@
+using UnityEngine;
+using Common;
+using WXlsx;
+
+public class MainSceneLoader : GameSceneLoader
+{
+    public MainSceneLoader()
+    {
+    }
+}

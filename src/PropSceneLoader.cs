@@ -1,0 +1,11 @@
+using UnityEngine;
+using Common;
+using WXlsx;
+
+
+public class PropSceneLoader : GamingSceneLoader
+{
+    public PropSceneLoader()
+    {
+    }
+}

@@ -1,0 +1,6 @@
+public class StepStageSceneLoader : BaseStageSceneLoader
+{
+    public StepStageSceneLoader() 
+    {
+    }
+}
