@@ -35,11 +35,11 @@ public class BounceEntity : WEntity
         get { return _column; }
     }
 
-    public GameScene ownerScene
+    public GamingScene ownerScene
     {
         get
         {
-            return _ownerScene;
+            return _ownerScene as GamingScene;
         }
     }
     public GamingCamera gamingCamera

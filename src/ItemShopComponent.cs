@@ -152,18 +152,3 @@ public class ItemShopComponent : WPoolUIComponent
         InitSpriteAndState(_ballRowData);
     }
 }
-
-/// <summary>
-/// item状态选项
-/// </summary>
-public enum ShopState
-{
-    /// <summary>
-    /// 锁定状态
-    /// </summary>
-    isLocked = 0,
-    /// <summary>
-    /// 解锁状态
-    /// </summary>
-    unLocked = 1,
-};

@@ -6,7 +6,7 @@ using UnityEngine;
 /// </summary>
 public class ReboundProp: BaseProp
 {
-    public ReboundProp (int row, int column, GamingScene scene) : base (10014, row, column, 12, scene)
+    public ReboundProp (int row, int column, GamingScene scene) : base (10014, row, column, 15, scene)
     {
     }
 

@@ -1,0 +1,819 @@
+// Stand-in for the Unity engine: plain 2D physics (bodies, box/circle colliders, contacts and messages).
+using System;
+using System.Collections.Generic;
+
+namespace UnityEngine
+{
+    public enum RigidbodyType2D
+    {
+        Dynamic = 0,
+        Kinematic = 1,
+        Static = 2,
+    }
+
+    public enum ForceMode2D
+    {
+        Force = 0,
+        Impulse = 1,
+    }
+
+    public enum CollisionDetectionMode2D
+    {
+        Discrete = 0,
+        Continuous = 1,
+    }
+
+    public enum RigidbodyInterpolation2D
+    {
+        None = 0,
+        Interpolate = 1,
+        Extrapolate = 2,
+    }
+
+    /// <summary>
+    /// A body moved by the physics step through its transform's world position.
+    /// AddForce follows Unity: Force adds force / mass * fixedDeltaTime to the velocity (a sheet
+    /// speed of 500 launches at 10 units/s), Impulse adds force / mass.
+    /// </summary>
+    public sealed class Rigidbody2D : Component
+    {
+        private RigidbodyType2D _bodyType = RigidbodyType2D.Dynamic;
+        private Vector2 _velocity;
+
+        public float mass = 1f;
+        public float drag;
+        public float angularDrag = 0.05f;
+        public float angularVelocity;
+        public float gravityScale = 1f;
+        public bool simulated = true;
+        public bool freezeRotation;
+        public CollisionDetectionMode2D collisionDetectionMode;
+        public RigidbodyInterpolation2D interpolation;
+
+        public Vector2 velocity
+        {
+            get { return _velocity; }
+            set { _velocity = _bodyType == RigidbodyType2D.Static ? Vector2.zero : value; }
+        }
+
+        public RigidbodyType2D bodyType
+        {
+            get { return _bodyType; }
+            set
+            {
+                _bodyType = value;
+                if (value == RigidbodyType2D.Static)
+                {
+                    _velocity = Vector2.zero;
+                }
+            }
+        }
+
+        public bool isKinematic
+        {
+            get { return _bodyType == RigidbodyType2D.Kinematic; }
+            set { bodyType = value ? RigidbodyType2D.Kinematic : RigidbodyType2D.Dynamic; }
+        }
+
+        public Vector2 position
+        {
+            get { return transform.position; }
+            set { transform.position = new Vector3(value.x, value.y, transform.position.z); }
+        }
+
+        public void MovePosition(Vector2 target)
+        {
+            position = target;
+        }
+
+        public void AddForce(Vector2 force)
+        {
+            AddForce(force, ForceMode2D.Force);
+        }
+
+        public void AddForce(Vector2 force, ForceMode2D mode)
+        {
+            if (_bodyType != RigidbodyType2D.Dynamic || mass <= 0)
+            {
+                return;
+            }
+            _velocity += mode == ForceMode2D.Impulse ? force / mass : force / mass * Time.fixedDeltaTime;
+        }
+
+        public bool IsAwake()
+        {
+            return true;
+        }
+
+        internal bool Simulating
+        {
+            get { return simulated && !destroyed && go != null && go.activeInHierarchy; }
+        }
+
+        internal override void OnAttached()
+        {
+            Physics2D.Bodies.Add(this);
+        }
+
+        internal override void OnDetached()
+        {
+            Physics2D.Bodies.Remove(this);
+        }
+    }
+
+    /// <summary>
+    /// Base of the colliders. Shapes are axis aligned in world space (rotation is ignored), sized by
+    /// the transform's lossyScale.
+    /// </summary>
+    public abstract class Collider2D : Behaviour
+    {
+        public bool isTrigger;
+        public Vector2 offset;
+        public bool usedByEffector;
+
+        public Rigidbody2D attachedRigidbody
+        {
+            get
+            {
+                for (Transform t = transform; t != null; t = t.parentField)
+                {
+                    Rigidbody2D body = t.go.GetComponent<Rigidbody2D>();
+                    if (body != null)
+                    {
+                        return body;
+                    }
+                }
+                return null;
+            }
+        }
+
+        public Bounds bounds
+        {
+            get
+            {
+                Physics2D.Shape s = WorldShape();
+                Vector2 half = s.circle ? new Vector2(s.radius, s.radius) : s.half;
+                return new Bounds(new Vector3(s.center.x, s.center.y, transform.position.z), new Vector3(half.x * 2, half.y * 2, 0));
+            }
+        }
+
+        public bool OverlapPoint(Vector2 point)
+        {
+            Physics2D.Shape s = WorldShape();
+            if (s.circle)
+            {
+                return (point - s.center).sqrMagnitude <= s.radius * s.radius;
+            }
+            return Mathf.Abs(point.x - s.center.x) <= s.half.x && Mathf.Abs(point.y - s.center.y) <= s.half.y;
+        }
+
+        internal bool Live
+        {
+            get { return enabledField && !destroyed && go != null && go.activeInHierarchy; }
+        }
+
+        internal Vector2 Center(Vector2 localCenter)
+        {
+            return transform.TransformPoint(localCenter + offset);
+        }
+
+        internal Vector2 AbsScale()
+        {
+            Vector3 s = transform.lossyScale;
+            return new Vector2(Mathf.Abs(s.x), Mathf.Abs(s.y));
+        }
+
+        internal abstract Physics2D.Shape WorldShape();
+
+        internal override void OnAttached()
+        {
+            Physics2D.Colliders.Add(this);
+        }
+
+        internal override void OnDetached()
+        {
+            Physics2D.Colliders.Remove(this);
+        }
+    }
+
+    public sealed class BoxCollider2D : Collider2D
+    {
+        public Vector2 size = Vector2.one;
+        public float edgeRadius;
+
+        internal override Physics2D.Shape WorldShape()
+        {
+            Vector2 scale = AbsScale();
+            return Physics2D.Shape.Box(Center(Vector2.zero), new Vector2(size.x * scale.x / 2, size.y * scale.y / 2));
+        }
+    }
+
+    public sealed class CircleCollider2D : Collider2D
+    {
+        public float radius = 0.5f;
+
+        internal override Physics2D.Shape WorldShape()
+        {
+            Vector2 scale = AbsScale();
+            return Physics2D.Shape.Circle(Center(Vector2.zero), radius * Mathf.Max(scale.x, scale.y));
+        }
+    }
+
+    /// <summary>
+    /// Tested by the bounds of its points.
+    /// </summary>
+    public sealed class PolygonCollider2D : Collider2D
+    {
+        public Vector2[] points = { new Vector2(-0.5f, -0.5f), new Vector2(0.5f, -0.5f), new Vector2(0.5f, 0.5f), new Vector2(-0.5f, 0.5f) };
+
+        internal override Physics2D.Shape WorldShape()
+        {
+            Vector2 min = new Vector2(float.MaxValue, float.MaxValue);
+            Vector2 max = new Vector2(float.MinValue, float.MinValue);
+            foreach (Vector2 p in points)
+            {
+                min = Vector2.Min(min, p);
+                max = Vector2.Max(max, p);
+            }
+            if (points.Length == 0)
+            {
+                min = max = Vector2.zero;
+            }
+            Vector2 scale = AbsScale();
+            Vector2 half = (max - min) / 2;
+            return Physics2D.Shape.Box(Center((min + max) / 2), new Vector2(half.x * scale.x, half.y * scale.y));
+        }
+    }
+
+    public struct ContactPoint2D
+    {
+        public Vector2 point { get; internal set; }
+        public Vector2 normal { get; internal set; }
+        public float separation { get; internal set; }
+        public Vector2 relativeVelocity { get; internal set; }
+        public Collider2D collider { get; internal set; }
+        public Collider2D otherCollider { get; internal set; }
+        public Rigidbody2D rigidbody { get; internal set; }
+        public Rigidbody2D otherRigidbody { get; internal set; }
+    }
+
+    /// <summary>
+    /// Sent to each side: collider / gameObject / rigidbody are the OTHER side, otherCollider this side.
+    /// </summary>
+    public class Collision2D
+    {
+        internal ContactPoint2D[] contactArray = new ContactPoint2D[0];
+
+        public Collider2D collider { get; internal set; }
+        public Collider2D otherCollider { get; internal set; }
+        public Rigidbody2D rigidbody { get; internal set; }
+        public Rigidbody2D otherRigidbody { get; internal set; }
+        public Vector2 relativeVelocity { get; internal set; }
+        public bool enabled { get; internal set; } = true;
+
+        public GameObject gameObject
+        {
+            get { return collider == null ? null : collider.gameObject; }
+        }
+
+        public Transform transform
+        {
+            get { return collider == null ? null : collider.transform; }
+        }
+
+        public ContactPoint2D[] contacts
+        {
+            get { return contactArray; }
+        }
+
+        public int contactCount
+        {
+            get { return contactArray.Length; }
+        }
+
+        public ContactPoint2D GetContact(int index)
+        {
+            return contactArray[index];
+        }
+    }
+
+    /// <summary>
+    /// Each fixed step: every simulated Dynamic body gets gravity * gravityScale, then moves by its
+    /// velocity in sub-steps of at most about its smallest collider extent; after each sub-step its
+    /// colliders are tested against the colliders that are not on a Dynamic body. A solid contact
+    /// (no trigger on either side) against a collider without a body or with a Static body pushes
+    /// the body out and reflects the velocity on the contact normal (full bounce, no friction);
+    /// against a Kinematic body's collider only triggers count. Kinematic bodies move by their
+    /// velocity and their colliders are tested against colliders without a body (or Static), for
+    /// triggers only. Pairs are tracked: OnCollisionEnter2D / OnTriggerEnter2D when a pair starts,
+    /// Stay while it lasts, Exit when it ends, sent to both sides after the step. Only live
+    /// colliders (active object, enabled) count. IgnoreLayerCollision is respected (triggers too).
+    /// </summary>
+    public static class Physics2D
+    {
+        internal static readonly List<Rigidbody2D> Bodies = new List<Rigidbody2D>();
+        internal static readonly List<Collider2D> Colliders = new List<Collider2D>();
+        private static readonly bool[,] Ignored = new bool[32, 32];
+        private static Dictionary<PairKey, Contact> _contacts = new Dictionary<PairKey, Contact>();
+
+        public static Vector2 gravity = new Vector2(0, -9.81f);
+        public static bool queriesHitTriggers = true;
+
+        internal struct Shape
+        {
+            public bool circle;
+            public Vector2 center;
+            public Vector2 half;
+            public float radius;
+
+            public static Shape Box(Vector2 center, Vector2 half)
+            {
+                return new Shape { circle = false, center = center, half = half };
+            }
+
+            public static Shape Circle(Vector2 center, float radius)
+            {
+                return new Shape { circle = true, center = center, radius = radius, half = new Vector2(radius, radius) };
+            }
+
+            public float MinExtent
+            {
+                get { return circle ? radius : Mathf.Min(half.x, half.y); }
+            }
+        }
+
+        private struct PairKey : IEquatable<PairKey>
+        {
+            public Collider2D a;
+            public Collider2D b;
+
+            public bool Equals(PairKey other)
+            {
+                return ReferenceEquals(a, other.a) && ReferenceEquals(b, other.b);
+            }
+
+            public override bool Equals(object obj)
+            {
+                return obj is PairKey k && Equals(k);
+            }
+
+            public override int GetHashCode()
+            {
+                return a.GetInstanceID() * 397 ^ b.GetInstanceID();
+            }
+        }
+
+        private sealed class Contact
+        {
+            public bool trigger;
+            public Vector2 point;
+            public Vector2 normal;
+            public Vector2 relativeVelocity;
+        }
+
+        public static void IgnoreLayerCollision(int layer1, int layer2)
+        {
+            IgnoreLayerCollision(layer1, layer2, true);
+        }
+
+        public static void IgnoreLayerCollision(int layer1, int layer2, bool ignore)
+        {
+            Ignored[layer1, layer2] = ignore;
+            Ignored[layer2, layer1] = ignore;
+        }
+
+        public static bool GetIgnoreLayerCollision(int layer1, int layer2)
+        {
+            return Ignored[layer1, layer2];
+        }
+
+        public static Collider2D OverlapPoint(Vector2 point)
+        {
+            foreach (Collider2D c in Colliders)
+            {
+                if (c.Live && (queriesHitTriggers || !c.isTrigger) && c.OverlapPoint(point))
+                {
+                    return c;
+                }
+            }
+            return null;
+        }
+
+        /// <summary>
+        /// Runs one physics step of the given length now (EngineLoop does this every fixed step).
+        /// </summary>
+        public static bool Simulate(float step)
+        {
+            Step(step);
+            return true;
+        }
+
+        internal static void Reset()
+        {
+            _contacts.Clear();
+        }
+
+        private struct Entry
+        {
+            public Collider2D collider;
+            public Shape shape;
+        }
+
+        internal static void Step(float dt)
+        {
+            Dictionary<PairKey, Contact> current = new Dictionary<PairKey, Contact>();
+            List<Entry> statics = new List<Entry>();
+            List<Entry> kinematics = new List<Entry>();
+            Dictionary<Rigidbody2D, List<Collider2D>> bodyColliders = new Dictionary<Rigidbody2D, List<Collider2D>>();
+            foreach (Collider2D c in Colliders.ToArray())
+            {
+                if (!c.Live)
+                {
+                    continue;
+                }
+                Rigidbody2D body = c.attachedRigidbody;
+                if (body != null && !body.Simulating)
+                {
+                    continue;
+                }
+                if (body == null || body.bodyType == RigidbodyType2D.Static)
+                {
+                    statics.Add(new Entry { collider = c, shape = c.WorldShape() });
+                    continue;
+                }
+                List<Collider2D> list;
+                if (!bodyColliders.TryGetValue(body, out list))
+                {
+                    list = new List<Collider2D>();
+                    bodyColliders[body] = list;
+                }
+                list.Add(c);
+            }
+            foreach (Rigidbody2D body in Bodies.ToArray())
+            {
+                if (body.Simulating && body.bodyType == RigidbodyType2D.Kinematic)
+                {
+                    MoveKinematic(body, dt, bodyColliders, statics, current);
+                }
+            }
+            foreach (KeyValuePair<Rigidbody2D, List<Collider2D>> pair in bodyColliders)
+            {
+                if (pair.Key.bodyType == RigidbodyType2D.Kinematic)
+                {
+                    foreach (Collider2D c in pair.Value)
+                    {
+                        kinematics.Add(new Entry { collider = c, shape = c.WorldShape() });
+                    }
+                }
+            }
+            foreach (Rigidbody2D body in Bodies.ToArray())
+            {
+                if (body.Simulating && body.bodyType == RigidbodyType2D.Dynamic)
+                {
+                    MoveDynamic(body, dt, bodyColliders, statics, kinematics, current);
+                }
+            }
+            Dispatch(current);
+        }
+
+        private static void MoveKinematic(Rigidbody2D body, float dt, Dictionary<Rigidbody2D, List<Collider2D>> bodyColliders,
+            List<Entry> statics, Dictionary<PairKey, Contact> current)
+        {
+            if (body.velocity != Vector2.zero)
+            {
+                body.transform.position += (Vector3)(body.velocity * dt);
+            }
+            List<Collider2D> mine;
+            if (!bodyColliders.TryGetValue(body, out mine))
+            {
+                return;
+            }
+            foreach (Collider2D c in mine)
+            {
+                Shape shape = c.WorldShape();
+                foreach (Entry other in statics)
+                {
+                    if (!c.isTrigger && !other.collider.isTrigger)
+                    {
+                        continue;
+                    }
+                    if (Ignored[c.go.layer, other.collider.go.layer])
+                    {
+                        continue;
+                    }
+                    Vector2 normal;
+                    float depth;
+                    Vector2 point;
+                    if (Overlap(shape, other.shape, out normal, out depth, out point))
+                    {
+                        Record(current, c, other.collider, true, point, normal, body.velocity);
+                    }
+                }
+            }
+        }
+
+        private static void MoveDynamic(Rigidbody2D body, float dt, Dictionary<Rigidbody2D, List<Collider2D>> bodyColliders,
+            List<Entry> statics, List<Entry> kinematics, Dictionary<PairKey, Contact> current)
+        {
+            Vector2 v = body.velocity + gravity * body.gravityScale * dt;
+            if (body.drag > 0)
+            {
+                v *= 1f / (1f + dt * body.drag);
+            }
+            List<Collider2D> mine;
+            bodyColliders.TryGetValue(body, out mine);
+            Transform t = body.transform;
+            Vector3 start = t.position;
+            if (mine == null || mine.Count == 0)
+            {
+                body.velocity = v;
+                t.position = start + (Vector3)(v * dt);
+                return;
+            }
+            Shape[] shapes = new Shape[mine.Count];
+            float extent = float.MaxValue;
+            for (int i = 0; i < mine.Count; i++)
+            {
+                shapes[i] = mine[i].WorldShape();
+                extent = Mathf.Min(extent, shapes[i].MinExtent);
+            }
+            extent = Mathf.Max(extent, 1e-3f);
+            int steps = Mathf.Clamp(Mathf.CeilToInt(v.magnitude * dt / extent), 1, 1000);
+            float sub = dt / steps;
+            Vector2 moved = Vector2.zero;
+            for (int s = 0; s < steps; s++)
+            {
+                Vector2 delta = v * sub;
+                moved += delta;
+                for (int i = 0; i < shapes.Length; i++)
+                {
+                    shapes[i].center += delta;
+                }
+                for (int i = 0; i < shapes.Length; i++)
+                {
+                    Collider2D c = mine[i];
+                    foreach (Entry other in statics)
+                    {
+                        Vector2 push = Touch(c, ref shapes[i], other, body, ref v, current, true);
+                        if (push != Vector2.zero)
+                        {
+                            moved += push;
+                            for (int j = 0; j < shapes.Length; j++)
+                            {
+                                if (j != i)
+                                {
+                                    shapes[j].center += push;
+                                }
+                            }
+                        }
+                    }
+                    foreach (Entry other in kinematics)
+                    {
+                        Touch(c, ref shapes[i], other, body, ref v, current, false);
+                    }
+                }
+            }
+            body.velocity = v;
+            t.position = start + (Vector3)moved;
+        }
+
+        /// <summary>
+        /// Tests one collider of a dynamic body against another; returns the push applied.
+        /// </summary>
+        private static Vector2 Touch(Collider2D c, ref Shape shape, Entry other, Rigidbody2D body, ref Vector2 v,
+            Dictionary<PairKey, Contact> current, bool solidAllowed)
+        {
+            if (Ignored[c.go.layer, other.collider.go.layer])
+            {
+                return Vector2.zero;
+            }
+            Vector2 normal;
+            float depth;
+            Vector2 point;
+            if (!Overlap(shape, other.shape, out normal, out depth, out point))
+            {
+                return Vector2.zero;
+            }
+            bool trigger = c.isTrigger || other.collider.isTrigger;
+            if (!trigger && !solidAllowed)
+            {
+                return Vector2.zero;
+            }
+            Record(current, c, other.collider, trigger, point, normal, v);
+            if (trigger)
+            {
+                return Vector2.zero;
+            }
+            Vector2 push = normal * depth;
+            shape.center += push;
+            float along = Vector2.Dot(v, normal);
+            if (along < 0)
+            {
+                v -= 2f * along * normal;
+            }
+            return push;
+        }
+
+        private static void Record(Dictionary<PairKey, Contact> current, Collider2D a, Collider2D b, bool trigger,
+            Vector2 point, Vector2 normal, Vector2 velocity)
+        {
+            PairKey key = new PairKey { a = a, b = b };
+            if (!current.ContainsKey(key))
+            {
+                current[key] = new Contact { trigger = trigger, point = point, normal = normal, relativeVelocity = velocity };
+            }
+        }
+
+        /// <summary>
+        /// Overlap of a and b; normal points from b towards a, depth is how far a must move out.
+        /// </summary>
+        private static bool Overlap(Shape a, Shape b, out Vector2 normal, out float depth, out Vector2 point)
+        {
+            normal = Vector2.zero;
+            depth = 0;
+            point = Vector2.zero;
+            if (Mathf.Abs(a.center.x - b.center.x) >= a.half.x + b.half.x || Mathf.Abs(a.center.y - b.center.y) >= a.half.y + b.half.y)
+            {
+                return false;
+            }
+            if (a.circle && b.circle)
+            {
+                Vector2 d = a.center - b.center;
+                float dist = d.magnitude;
+                if (dist >= a.radius + b.radius)
+                {
+                    return false;
+                }
+                normal = dist > 1e-6f ? d / dist : Vector2.up;
+                depth = a.radius + b.radius - dist;
+                point = b.center + normal * b.radius;
+                return true;
+            }
+            if (a.circle)
+            {
+                return CircleBox(a, b, out normal, out depth, out point);
+            }
+            if (b.circle)
+            {
+                bool hit = CircleBox(b, a, out normal, out depth, out point);
+                normal = -normal;
+                return hit;
+            }
+            Vector2 delta = a.center - b.center;
+            float ox = a.half.x + b.half.x - Mathf.Abs(delta.x);
+            float oy = a.half.y + b.half.y - Mathf.Abs(delta.y);
+            if (ox < oy)
+            {
+                normal = new Vector2(delta.x >= 0 ? 1 : -1, 0);
+                depth = ox;
+            }
+            else
+            {
+                normal = new Vector2(0, delta.y >= 0 ? 1 : -1);
+                depth = oy;
+            }
+            point = (a.center + b.center) / 2;
+            return true;
+        }
+
+        private static bool CircleBox(Shape circle, Shape box, out Vector2 normal, out float depth, out Vector2 point)
+        {
+            Vector2 min = box.center - box.half;
+            Vector2 max = box.center + box.half;
+            Vector2 c = circle.center;
+            Vector2 closest = new Vector2(Mathf.Clamp(c.x, min.x, max.x), Mathf.Clamp(c.y, min.y, max.y));
+            if (closest.x == c.x && closest.y == c.y)
+            {
+                // Centre inside the box: leave by the nearest side.
+                float left = c.x - min.x;
+                float right = max.x - c.x;
+                float bottom = c.y - min.y;
+                float top = max.y - c.y;
+                float least = Mathf.Min(Mathf.Min(left, right), Mathf.Min(bottom, top));
+                if (least == left)
+                {
+                    normal = Vector2.left;
+                }
+                else if (least == right)
+                {
+                    normal = Vector2.right;
+                }
+                else if (least == bottom)
+                {
+                    normal = Vector2.down;
+                }
+                else
+                {
+                    normal = Vector2.up;
+                }
+                depth = least + circle.radius;
+                point = c + normal * least;
+                return true;
+            }
+            Vector2 d = c - closest;
+            float dist = d.magnitude;
+            if (dist >= circle.radius)
+            {
+                normal = Vector2.zero;
+                depth = 0;
+                point = Vector2.zero;
+                return false;
+            }
+            normal = d / dist;
+            depth = circle.radius - dist;
+            point = closest;
+            return true;
+        }
+
+        private static void Dispatch(Dictionary<PairKey, Contact> current)
+        {
+            Dictionary<PairKey, Contact> previous = _contacts;
+            _contacts = current;
+            foreach (KeyValuePair<PairKey, Contact> pair in current)
+            {
+                bool existed = previous.ContainsKey(pair.Key);
+                Notify(pair.Key, pair.Value, existed ? Phase.Stay : Phase.Enter);
+            }
+            foreach (KeyValuePair<PairKey, Contact> pair in previous)
+            {
+                if (!current.ContainsKey(pair.Key))
+                {
+                    Notify(pair.Key, pair.Value, Phase.Exit);
+                }
+            }
+        }
+
+        private enum Phase
+        {
+            Enter,
+            Stay,
+            Exit,
+        }
+
+        private static void Notify(PairKey key, Contact contact, Phase phase)
+        {
+            Collider2D a = key.a;
+            Collider2D b = key.b;
+            if (a.destroyed && b.destroyed)
+            {
+                return;
+            }
+            if (contact.trigger)
+            {
+                MessageKind kind = phase == Phase.Enter ? MessageKind.OnTriggerEnter2D : phase == Phase.Stay ? MessageKind.OnTriggerStay2D : MessageKind.OnTriggerExit2D;
+                SendBoth(a, kind, b);
+                SendBoth(b, kind, a);
+            }
+            else
+            {
+                MessageKind kind = phase == Phase.Enter ? MessageKind.OnCollisionEnter2D : phase == Phase.Stay ? MessageKind.OnCollisionStay2D : MessageKind.OnCollisionExit2D;
+                SendBoth(a, kind, MakeCollision(a, b, contact.point, contact.normal, contact.relativeVelocity));
+                SendBoth(b, kind, MakeCollision(b, a, contact.point, -contact.normal, -contact.relativeVelocity));
+            }
+        }
+
+        private static Collision2D MakeCollision(Collider2D self, Collider2D other, Vector2 point, Vector2 normal, Vector2 relativeVelocity)
+        {
+            Rigidbody2D selfBody = self.destroyed ? null : self.attachedRigidbody;
+            Rigidbody2D otherBody = other.destroyed ? null : other.attachedRigidbody;
+            Collision2D collision = new Collision2D
+            {
+                collider = other,
+                otherCollider = self,
+                rigidbody = otherBody,
+                otherRigidbody = selfBody,
+                relativeVelocity = relativeVelocity,
+            };
+            // Unity's contact normal points from the other collider towards this one's surface.
+            collision.contactArray = new[]
+            {
+                new ContactPoint2D
+                {
+                    point = point,
+                    normal = normal,
+                    relativeVelocity = relativeVelocity,
+                    collider = other,
+                    otherCollider = self,
+                    rigidbody = otherBody,
+                    otherRigidbody = selfBody,
+                },
+            };
+            return collision;
+        }
+
+        private static void SendBoth(Collider2D target, MessageKind kind, object arg)
+        {
+            if (target.destroyed || target.go == null)
+            {
+                return;
+            }
+            GameObject go = target.go;
+            EngineLoop.SendToObject(go, kind, arg);
+            Rigidbody2D body = target.attachedRigidbody;
+            if (body != null && body.go != go)
+            {
+                EngineLoop.SendToObject(body.go, kind, arg);
+            }
+        }
+    }
+}

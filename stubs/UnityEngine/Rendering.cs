@@ -1,0 +1,744 @@
+// Stand-in for the Unity engine: Camera, Canvas, renderers, materials, textures, sprites, animation
+// and audio, all kept as values (nothing is drawn or heard).
+using System;
+using System.Collections.Generic;
+
+namespace UnityEngine
+{
+    public enum CameraClearFlags
+    {
+        Skybox = 1,
+        SolidColor = 2,
+        Depth = 3,
+        Nothing = 4,
+    }
+
+    /// <summary>
+    /// Screen/world conversion for a camera looking along its transform's forward (+z unrotated):
+    /// orthographic from orthographicSize, perspective from fieldOfView; aspect = Screen.width / height.
+    /// </summary>
+    public sealed class Camera : Behaviour
+    {
+        private static readonly List<Camera> Cameras = new List<Camera>();
+        private float _aspect = -1;
+
+        public bool orthographic;
+        public float orthographicSize = 5f;
+        public float fieldOfView = 60f;
+        public float nearClipPlane = 0.3f;
+        public float farClipPlane = 1000f;
+        public float depth;
+        public int cullingMask = -1;
+        public CameraClearFlags clearFlags = CameraClearFlags.Skybox;
+        public Color backgroundColor = new Color(0.19f, 0.3f, 0.47f, 0);
+        public RenderTexture targetTexture;
+        public Rect rect = new Rect(0, 0, 1, 1);
+
+        public float aspect
+        {
+            get { return _aspect > 0 ? _aspect : (float)Screen.width / Screen.height; }
+            set { _aspect = value; }
+        }
+
+        public void ResetAspect()
+        {
+            _aspect = -1;
+        }
+
+        public int pixelWidth
+        {
+            get { return Screen.width; }
+        }
+
+        public int pixelHeight
+        {
+            get { return Screen.height; }
+        }
+
+        /// <summary>
+        /// The first live camera tagged MainCamera, else the first live camera.
+        /// </summary>
+        public static Camera main
+        {
+            get
+            {
+                Camera first = null;
+                foreach (Camera c in Cameras)
+                {
+                    if (c.isActiveAndEnabled)
+                    {
+                        if (c.CompareTag("MainCamera"))
+                        {
+                            return c;
+                        }
+                        first = first ?? c;
+                    }
+                }
+                return first;
+            }
+        }
+
+        public static Camera[] allCameras
+        {
+            get { return Cameras.FindAll(c => c.isActiveAndEnabled).ToArray(); }
+        }
+
+        public static int allCamerasCount
+        {
+            get { return allCameras.Length; }
+        }
+
+        /// <summary>
+        /// Half the view size in world units at distance z in front of the camera.
+        /// </summary>
+        private Vector2 HalfExtent(float z)
+        {
+            float halfHeight = orthographic ? orthographicSize : Mathf.Abs(z) * Mathf.Tan(fieldOfView * 0.5f * Mathf.Deg2Rad);
+            return new Vector2(halfHeight * aspect, halfHeight);
+        }
+
+        public Vector3 ViewportToWorldPoint(Vector3 position)
+        {
+            Vector2 half = HalfExtent(position.z);
+            Vector3 local = new Vector3((position.x * 2 - 1) * half.x, (position.y * 2 - 1) * half.y, position.z);
+            return transform.position + transform.rotation * local;
+        }
+
+        public Vector3 WorldToViewportPoint(Vector3 position)
+        {
+            Vector3 local = Quaternion.Inverse(transform.rotation) * (position - transform.position);
+            Vector2 half = HalfExtent(local.z);
+            return new Vector3(half.x == 0 ? 0.5f : local.x / half.x * 0.5f + 0.5f, half.y == 0 ? 0.5f : local.y / half.y * 0.5f + 0.5f, local.z);
+        }
+
+        public Vector3 ScreenToViewportPoint(Vector3 position)
+        {
+            return new Vector3(position.x / Screen.width, position.y / Screen.height, position.z);
+        }
+
+        public Vector3 ViewportToScreenPoint(Vector3 position)
+        {
+            return new Vector3(position.x * Screen.width, position.y * Screen.height, position.z);
+        }
+
+        public Vector3 ScreenToWorldPoint(Vector3 position)
+        {
+            return ViewportToWorldPoint(ScreenToViewportPoint(position));
+        }
+
+        public Vector3 WorldToScreenPoint(Vector3 position)
+        {
+            return ViewportToScreenPoint(WorldToViewportPoint(position));
+        }
+
+        internal override void OnAttached()
+        {
+            Cameras.Add(this);
+        }
+
+        internal override void OnDetached()
+        {
+            Cameras.Remove(this);
+        }
+    }
+
+    public enum RenderMode
+    {
+        ScreenSpaceOverlay = 0,
+        ScreenSpaceCamera = 1,
+        WorldSpace = 2,
+    }
+
+    /// <summary>
+    /// A root canvas that is not world space drives its RectTransform: the size of the screen
+    /// divided by the scale factor; overlay at the screen centre in pixels, camera mode in front of
+    /// its worldCamera at planeDistance, scaled so the canvas fills the view.
+    /// </summary>
+    [RequireComponent(typeof(RectTransform))]
+    public sealed class Canvas : Behaviour
+    {
+        private float _scaleFactor = 1f;
+
+        public RenderMode renderMode;
+        public Camera worldCamera;
+        public float planeDistance = 100f;
+        public int sortingOrder;
+        public bool overrideSorting;
+        public bool pixelPerfect;
+        public string sortingLayerName = "Default";
+
+        public float scaleFactor
+        {
+            get
+            {
+                UI.CanvasScaler scaler = go == null ? null : go.GetComponent<UI.CanvasScaler>();
+                return scaler != null && scaler.enabled ? scaler.ComputeScaleFactor() : _scaleFactor;
+            }
+            set { _scaleFactor = value; }
+        }
+
+        public bool isRootCanvas
+        {
+            get
+            {
+                for (Transform t = transform.parentField; t != null; t = t.parentField)
+                {
+                    if (t.go.GetComponent<Canvas>() != null)
+                    {
+                        return false;
+                    }
+                }
+                return true;
+            }
+        }
+
+        public Canvas rootCanvas
+        {
+            get
+            {
+                Canvas root = this;
+                for (Transform t = transform.parentField; t != null; t = t.parentField)
+                {
+                    Canvas c = t.go.GetComponent<Canvas>();
+                    root = c ?? root;
+                }
+                return root;
+            }
+        }
+
+        /// <summary>
+        /// Layout is computed whenever a value is read, so there is nothing pending to update.
+        /// </summary>
+        public static void ForceUpdateCanvases()
+        {
+        }
+
+        private bool UsesCamera
+        {
+            get { return renderMode == RenderMode.ScreenSpaceCamera && worldCamera != null; }
+        }
+
+        internal Vector2 DrivenSize()
+        {
+            float s = scaleFactor;
+            return new Vector2(Screen.width / s, Screen.height / s);
+        }
+
+        internal Vector3 DrivenPosition()
+        {
+            if (UsesCamera)
+            {
+                Transform cam = worldCamera.transform;
+                return cam.position + cam.forward * planeDistance;
+            }
+            return new Vector3(Screen.width / 2f, Screen.height / 2f, 0);
+        }
+
+        internal Quaternion DrivenRotation()
+        {
+            return UsesCamera ? worldCamera.transform.rotation : Quaternion.identity;
+        }
+
+        internal Vector3 DrivenScale()
+        {
+            float s = scaleFactor;
+            if (UsesCamera)
+            {
+                float halfHeight = worldCamera.orthographic ? worldCamera.orthographicSize
+                    : planeDistance * Mathf.Tan(worldCamera.fieldOfView * 0.5f * Mathf.Deg2Rad);
+                s *= 2f * halfHeight / Screen.height;
+            }
+            return new Vector3(s, s, s);
+        }
+
+        internal override void OnAttached()
+        {
+            if (go.transform is RectTransform rt)
+            {
+                rt.drivingCanvas = this;
+            }
+        }
+
+        internal override void OnDetached()
+        {
+            if (go != null && go.transform is RectTransform rt && rt.drivingCanvas == this)
+            {
+                rt.drivingCanvas = null;
+            }
+        }
+    }
+
+    public class Renderer : Component
+    {
+        private Material _instance;
+
+        public bool enabled = true;
+        public Material sharedMaterial;
+        public int sortingOrder;
+        public string sortingLayerName = "Default";
+
+        /// <summary>
+        /// This renderer's own copy of sharedMaterial, made on first access as Unity does.
+        /// </summary>
+        public Material material
+        {
+            get
+            {
+                if (_instance == null)
+                {
+                    _instance = sharedMaterial != null ? new Material(sharedMaterial) : new Material((Shader)null);
+                    _instance.name = (sharedMaterial != null ? sharedMaterial.name : "Default-Material") + " (Instance)";
+                    sharedMaterial = _instance;
+                }
+                return _instance;
+            }
+            set
+            {
+                _instance = value;
+                sharedMaterial = value;
+            }
+        }
+
+        public bool isVisible
+        {
+            get { return enabled && go != null && go.activeInHierarchy; }
+        }
+    }
+
+    public sealed class MeshRenderer : Renderer
+    {
+    }
+
+    public enum SpriteDrawMode
+    {
+        Simple = 0,
+        Sliced = 1,
+        Tiled = 2,
+    }
+
+    public sealed class SpriteRenderer : Renderer
+    {
+        public Sprite sprite;
+        public Color color = Color.white;
+        public Vector2 size = Vector2.one;
+        public bool flipX;
+        public bool flipY;
+        public SpriteDrawMode drawMode;
+    }
+
+    public sealed class LineRenderer : Renderer
+    {
+        private Vector3[] _positions = new Vector3[2];
+
+        public float startWidth = 1f;
+        public float endWidth = 1f;
+        public float widthMultiplier = 1f;
+        public Color startColor = Color.white;
+        public Color endColor = Color.white;
+        public bool useWorldSpace = true;
+        public bool loop;
+
+        public int positionCount
+        {
+            get { return _positions.Length; }
+            set { Array.Resize(ref _positions, Math.Max(0, value)); }
+        }
+
+        public void SetPosition(int index, Vector3 position)
+        {
+            if (index < 0 || index >= _positions.Length)
+            {
+                Debug.LogError("LineRenderer.SetPosition index out of bounds!");
+                return;
+            }
+            _positions[index] = position;
+        }
+
+        public Vector3 GetPosition(int index)
+        {
+            if (index < 0 || index >= _positions.Length)
+            {
+                Debug.LogError("LineRenderer.GetPosition index out of bounds!");
+                return Vector3.zero;
+            }
+            return _positions[index];
+        }
+
+        public void SetPositions(Vector3[] positions)
+        {
+            Array.Copy(positions, _positions, Math.Min(positions.Length, _positions.Length));
+        }
+
+        public int GetPositions(Vector3[] positions)
+        {
+            int n = Math.Min(positions.Length, _positions.Length);
+            Array.Copy(_positions, positions, n);
+            return n;
+        }
+    }
+
+    public class Shader : Object
+    {
+        /// <summary>
+        /// A blank shader of that name (there is nothing to compile).
+        /// </summary>
+        public static Shader Find(string name)
+        {
+            return new Shader { name = name };
+        }
+    }
+
+    public class Material : Object
+    {
+        private readonly Dictionary<string, object> _properties = new Dictionary<string, object>();
+
+        public Shader shader;
+        public int renderQueue = 2000;
+        public Color color = Color.white;
+        public Texture mainTexture;
+
+        public Material(Shader shader)
+        {
+            this.shader = shader;
+            name = shader != null ? shader.name : "";
+        }
+
+        public Material(Material source)
+        {
+            shader = source.shader;
+            renderQueue = source.renderQueue;
+            color = source.color;
+            mainTexture = source.mainTexture;
+            name = source.name;
+            _properties = new Dictionary<string, object>(source._properties);
+        }
+
+        public bool HasProperty(string propertyName)
+        {
+            return _properties.ContainsKey(propertyName);
+        }
+
+        public void SetFloat(string propertyName, float value)
+        {
+            _properties[propertyName] = value;
+        }
+
+        public float GetFloat(string propertyName)
+        {
+            object v;
+            return _properties.TryGetValue(propertyName, out v) && v is float f ? f : 0f;
+        }
+
+        public void SetInt(string propertyName, int value)
+        {
+            SetFloat(propertyName, value);
+        }
+
+        public int GetInt(string propertyName)
+        {
+            return (int)GetFloat(propertyName);
+        }
+
+        public void SetColor(string propertyName, Color value)
+        {
+            _properties[propertyName] = value;
+        }
+
+        public Color GetColor(string propertyName)
+        {
+            object v;
+            return _properties.TryGetValue(propertyName, out v) && v is Color c ? c : Color.clear;
+        }
+    }
+
+    public class Texture : Object
+    {
+        public virtual int width { get; set; }
+        public virtual int height { get; set; }
+    }
+
+    public class Texture2D : Texture
+    {
+        public Texture2D(int width, int height)
+        {
+            this.width = width;
+            this.height = height;
+        }
+    }
+
+    public class RenderTexture : Texture
+    {
+        private bool _created;
+
+        public int depth;
+
+        public RenderTexture(int width, int height, int depth)
+        {
+            this.width = width;
+            this.height = height;
+            this.depth = depth;
+        }
+
+        public bool Create()
+        {
+            _created = true;
+            return true;
+        }
+
+        public bool IsCreated()
+        {
+            return _created;
+        }
+
+        public void Release()
+        {
+            _created = false;
+        }
+    }
+
+    public sealed class Sprite : Object
+    {
+        public Texture2D texture { get; internal set; }
+        public Rect rect { get; internal set; }
+        public Vector2 pivot { get; internal set; }
+        public float pixelsPerUnit { get; internal set; } = 100f;
+
+        public static Sprite Create(Texture2D texture, Rect rect, Vector2 pivot)
+        {
+            return new Sprite { texture = texture, rect = rect, pivot = pivot, name = texture != null ? texture.name : "" };
+        }
+    }
+
+    public sealed class Font : Object
+    {
+    }
+
+    public struct AnimatorStateInfo
+    {
+        internal string stateName;
+
+        public float normalizedTime { get; internal set; }
+
+        public bool IsName(string name)
+        {
+            return stateName == name;
+        }
+    }
+
+    /// <summary>
+    /// Records the state played and the parameters set (there is no state machine to run).
+    /// </summary>
+    public sealed class Animator : Behaviour
+    {
+        private readonly Dictionary<string, object> _parameters = new Dictionary<string, object>();
+        private readonly Dictionary<int, string> _states = new Dictionary<int, string>();
+
+        public float speed = 1f;
+        public bool applyRootMotion;
+
+        public void Play(string stateName)
+        {
+            Play(stateName, -1, 0f);
+        }
+
+        public void Play(string stateName, int layer)
+        {
+            Play(stateName, layer, 0f);
+        }
+
+        public void Play(string stateName, int layer, float normalizedTime)
+        {
+            _states[Math.Max(0, layer)] = stateName;
+        }
+
+        public AnimatorStateInfo GetCurrentAnimatorStateInfo(int layerIndex)
+        {
+            string state;
+            _states.TryGetValue(layerIndex, out state);
+            return new AnimatorStateInfo { stateName = state };
+        }
+
+        private T Get<T>(string name)
+        {
+            object v;
+            return _parameters.TryGetValue(name, out v) && v is T t ? t : default(T);
+        }
+
+        public void SetInteger(string name, int value)
+        {
+            _parameters[name] = value;
+        }
+
+        public int GetInteger(string name)
+        {
+            return Get<int>(name);
+        }
+
+        public void SetFloat(string name, float value)
+        {
+            _parameters[name] = value;
+        }
+
+        public float GetFloat(string name)
+        {
+            return Get<float>(name);
+        }
+
+        public void SetBool(string name, bool value)
+        {
+            _parameters[name] = value;
+        }
+
+        public bool GetBool(string name)
+        {
+            return Get<bool>(name);
+        }
+
+        public void SetTrigger(string name)
+        {
+            _parameters[name] = true;
+        }
+
+        public void ResetTrigger(string name)
+        {
+            _parameters[name] = false;
+        }
+    }
+
+    public sealed class AnimationClip : Object
+    {
+        public float length;
+    }
+
+    /// <summary>
+    /// Plays for its clip's length in game time (a missing or blank clip ends at once).
+    /// </summary>
+    public sealed class Animation : Behaviour
+    {
+        private float _endTime = float.NegativeInfinity;
+        private string _playing;
+
+        public AnimationClip clip;
+        public bool playAutomatically = true;
+
+        public bool isPlaying
+        {
+            get { return Time.time < _endTime; }
+        }
+
+        public bool IsPlaying(string name)
+        {
+            return isPlaying && _playing == name;
+        }
+
+        public bool Play()
+        {
+            _playing = clip != null ? clip.name : "";
+            _endTime = Time.time + (clip != null ? clip.length : 0f);
+            return true;
+        }
+
+        public bool Play(string animation)
+        {
+            _playing = animation;
+            _endTime = Time.time + (clip != null && clip.name == animation ? clip.length : 0f);
+            return true;
+        }
+
+        public void Stop()
+        {
+            _endTime = float.NegativeInfinity;
+        }
+    }
+
+    /// <summary>
+    /// A blank clip; length is 1 second unless set.
+    /// </summary>
+    public sealed class AudioClip : Object
+    {
+        public float length { get; set; } = 1f;
+    }
+
+    /// <summary>
+    /// Keeps the play state: a looping source plays until stopped, another for its clip's length
+    /// in unscaled time.
+    /// </summary>
+    public sealed class AudioSource : Behaviour
+    {
+        private bool _playing;
+        private bool _paused;
+        private float _startTime;
+        private float _length;
+
+        public AudioClip clip;
+        public float volume = 1f;
+        public float pitch = 1f;
+        public bool loop;
+        public bool mute;
+        public bool playOnAwake = true;
+        public float spatialBlend;
+        public int priority = 128;
+
+        public bool isPlaying
+        {
+            get { return _playing && !_paused && (loop || Time.unscaledTime < _startTime + _length); }
+        }
+
+        public float time
+        {
+            get { return _playing ? Time.unscaledTime - _startTime : 0f; }
+        }
+
+        public void Play()
+        {
+            Start(clip);
+        }
+
+        public void PlayOneShot(AudioClip oneShot)
+        {
+            PlayOneShot(oneShot, 1f);
+        }
+
+        public void PlayOneShot(AudioClip oneShot, float volumeScale)
+        {
+            if (!isPlaying || !loop)
+            {
+                Start(oneShot);
+            }
+        }
+
+        private void Start(AudioClip played)
+        {
+            if (played == null)
+            {
+                return;
+            }
+            _playing = true;
+            _paused = false;
+            _startTime = Time.unscaledTime;
+            _length = played.length;
+        }
+
+        public void Stop()
+        {
+            _playing = false;
+            _paused = false;
+        }
+
+        public void Pause()
+        {
+            _paused = true;
+        }
+
+        public void UnPause()
+        {
+            _paused = false;
+        }
+    }
+
+    public sealed class AudioListener : Behaviour
+    {
+        public static float volume = 1f;
+        public static bool pause;
+    }
+}

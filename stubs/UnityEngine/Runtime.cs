@@ -1,0 +1,412 @@
+// Stand-in for the Unity engine: Time, Screen, Application, Debug and the runtime enums.
+using System;
+using System.IO;
+
+namespace UnityEngine
+{
+    /// <summary>
+    /// Frame clock. EngineLoop.RunFrame advances it; deltaTime is scaled by timeScale,
+    /// unscaledDeltaTime is not. Inside FixedUpdate deltaTime is fixedDeltaTime.
+    /// </summary>
+    public static class Time
+    {
+        public static float deltaTime { get; internal set; }
+        public static float unscaledDeltaTime { get; internal set; }
+        public static float time { get; internal set; }
+        public static float unscaledTime { get; internal set; }
+        public static float fixedTime { get; internal set; }
+        public static int frameCount { get; internal set; }
+        public static bool inFixedTimeStep { get; internal set; }
+        public static float timeScale { get; set; } = 1f;
+        public static float fixedDeltaTime { get; set; } = 0.02f;
+        public static float maximumDeltaTime { get; set; } = 0.3333333f;
+
+        public static float smoothDeltaTime
+        {
+            get { return deltaTime; }
+        }
+
+        public static float timeSinceLevelLoad
+        {
+            get { return time; }
+        }
+
+        /// <summary>
+        /// Simulated seconds since the start (the unscaled frame clock, not the wall clock).
+        /// </summary>
+        public static float realtimeSinceStartup
+        {
+            get { return unscaledTime; }
+        }
+
+        public static double realtimeSinceStartupAsDouble
+        {
+            get { return unscaledTime; }
+        }
+
+        internal static void Reset()
+        {
+            deltaTime = 0;
+            unscaledDeltaTime = 0;
+            time = 0;
+            unscaledTime = 0;
+            fixedTime = 0;
+            frameCount = 0;
+            inFixedTimeStep = false;
+            timeScale = 1f;
+            fixedDeltaTime = 0.02f;
+        }
+    }
+
+    public static class Screen
+    {
+        public static int width
+        {
+            get { return 720; }
+        }
+
+        public static int height
+        {
+            get { return 1280; }
+        }
+
+        public static float dpi
+        {
+            get { return 320f; }
+        }
+
+        public static Rect safeArea
+        {
+            get { return new Rect(0, 0, width, height); }
+        }
+
+        public static int sleepTimeout { get; set; } = SleepTimeout.SystemSetting;
+    }
+
+    public static class SleepTimeout
+    {
+        public const int NeverSleep = -1;
+        public const int SystemSetting = -2;
+    }
+
+    public enum RuntimePlatform
+    {
+        OSXEditor = 0,
+        OSXPlayer = 1,
+        WindowsPlayer = 2,
+        WindowsEditor = 7,
+        IPhonePlayer = 8,
+        Android = 11,
+        LinuxPlayer = 13,
+        LinuxEditor = 16,
+        WebGLPlayer = 17,
+    }
+
+    public enum NetworkReachability
+    {
+        NotReachable = 0,
+        ReachableViaCarrierDataNetwork = 1,
+        ReachableViaLocalAreaNetwork = 2,
+    }
+
+    public enum SystemLanguage
+    {
+        Afrikaans = 0,
+        Arabic = 1,
+        Basque = 2,
+        Belarusian = 3,
+        Bulgarian = 4,
+        Catalan = 5,
+        Chinese = 6,
+        Czech = 7,
+        Danish = 8,
+        Dutch = 9,
+        English = 10,
+        Estonian = 11,
+        Faroese = 12,
+        Finnish = 13,
+        French = 14,
+        German = 15,
+        Greek = 16,
+        Hebrew = 17,
+        Hungarian = 18,
+        Icelandic = 19,
+        Indonesian = 20,
+        Italian = 21,
+        Japanese = 22,
+        Korean = 23,
+        Latvian = 24,
+        Lithuanian = 25,
+        Norwegian = 26,
+        Polish = 27,
+        Portuguese = 28,
+        Romanian = 29,
+        Russian = 30,
+        SerboCroatian = 31,
+        Slovak = 32,
+        Slovenian = 33,
+        Spanish = 34,
+        Swedish = 35,
+        Thai = 36,
+        Turkish = 37,
+        Ukrainian = 38,
+        Vietnamese = 39,
+        ChineseSimplified = 40,
+        ChineseTraditional = 41,
+        Unknown = 42,
+    }
+
+    public static class Application
+    {
+        public const string PersistentDataPathVariable = "UNITY_PERSISTENT_DATA_PATH";
+        public const string SystemLanguageVariable = "UNITY_SYSTEM_LANGUAGE";
+
+        public delegate void LogCallback(string condition, string stackTrace, LogType type);
+
+        /// <summary>
+        /// Every Debug line, as in Unity (tests can watch for errors and exceptions here).
+        /// </summary>
+        public static event LogCallback logMessageReceived;
+
+        public static event Action quitting;
+
+        public static RuntimePlatform platform
+        {
+            get { return RuntimePlatform.Android; }
+        }
+
+        public static bool isMobilePlatform
+        {
+            get { return true; }
+        }
+
+        public static bool isEditor
+        {
+            get { return false; }
+        }
+
+        public static bool isPlaying
+        {
+            get { return true; }
+        }
+
+        public static string version
+        {
+            get { return "1.0"; }
+        }
+
+        public static int targetFrameRate { get; set; } = -1;
+
+        public static bool runInBackground { get; set; }
+
+        public static NetworkReachability internetReachability
+        {
+            get { return NetworkReachability.ReachableViaLocalAreaNetwork; }
+        }
+
+        /// <summary>
+        /// From UNITY_SYSTEM_LANGUAGE (a SystemLanguage name), English when unset.
+        /// </summary>
+        public static SystemLanguage systemLanguage
+        {
+            get
+            {
+                string value = Environment.GetEnvironmentVariable(SystemLanguageVariable);
+                SystemLanguage language;
+                return !string.IsNullOrEmpty(value) && Enum.TryParse(value, true, out language) ? language : SystemLanguage.English;
+            }
+        }
+
+        public static string dataPath
+        {
+            get { return AppContext.BaseDirectory.TrimEnd('/', '\\'); }
+        }
+
+        public static string streamingAssetsPath
+        {
+            get { return Path.Combine(AppContext.BaseDirectory, "StreamingAssets"); }
+        }
+
+        /// <summary>
+        /// UNITY_PERSISTENT_DATA_PATH, read on every access; default &lt;base directory&gt;/persistent.
+        /// </summary>
+        public static string persistentDataPath
+        {
+            get
+            {
+                string value = Environment.GetEnvironmentVariable(PersistentDataPathVariable);
+                return string.IsNullOrEmpty(value) ? Path.Combine(AppContext.BaseDirectory, "persistent") : value;
+            }
+        }
+
+        public static string temporaryCachePath
+        {
+            get { return Path.Combine(persistentDataPath, "cache"); }
+        }
+
+        public static void OpenURL(string url)
+        {
+            Console.WriteLine("OpenURL: " + url);
+        }
+
+        /// <summary>
+        /// Raises quitting and sets EngineLoop.quitRequested; the host decides when to stop.
+        /// </summary>
+        public static void Quit()
+        {
+            Console.WriteLine("Application.Quit");
+            EngineLoop.quitRequested = true;
+            quitting?.Invoke();
+        }
+
+        public static void Quit(int exitCode)
+        {
+            Quit();
+        }
+
+        internal static void RaiseLog(string condition, string stackTrace, LogType type)
+        {
+            logMessageReceived?.Invoke(condition, stackTrace, type);
+        }
+    }
+
+    public enum LogType
+    {
+        Error = 0,
+        Assert = 1,
+        Warning = 2,
+        Log = 3,
+        Exception = 4,
+    }
+
+    public class Logger
+    {
+        public bool logEnabled = true;
+        public LogType filterLogType = LogType.Log;
+    }
+
+    /// <summary>
+    /// Log and warnings go to standard output, errors and exceptions to standard error.
+    /// </summary>
+    public static class Debug
+    {
+        public static readonly Logger unityLogger = new Logger();
+
+        public static bool isDebugBuild
+        {
+            get { return true; }
+        }
+
+        private static void Write(LogType type, string message, string stackTrace)
+        {
+            Application.RaiseLog(message, stackTrace, type);
+            if (!unityLogger.logEnabled || (type == LogType.Log && unityLogger.filterLogType < LogType.Log)
+                || (type == LogType.Warning && unityLogger.filterLogType < LogType.Warning))
+            {
+                return;
+            }
+            switch (type)
+            {
+                case LogType.Log:
+                    Console.Out.WriteLine(message);
+                    break;
+                case LogType.Warning:
+                    Console.Out.WriteLine("Warning: " + message);
+                    break;
+                case LogType.Exception:
+                    Console.Error.WriteLine("Exception: " + message + Environment.NewLine + stackTrace);
+                    break;
+                default:
+                    Console.Error.WriteLine("Error: " + message);
+                    break;
+            }
+        }
+
+        private static string Text(object message)
+        {
+            return message == null ? "Null" : message.ToString();
+        }
+
+        public static void Log(object message)
+        {
+            Write(LogType.Log, Text(message), "");
+        }
+
+        public static void Log(object message, Object context)
+        {
+            Log(message);
+        }
+
+        public static void LogFormat(string format, params object[] args)
+        {
+            Log(string.Format(format, args));
+        }
+
+        public static void LogWarning(object message)
+        {
+            Write(LogType.Warning, Text(message), "");
+        }
+
+        public static void LogWarning(object message, Object context)
+        {
+            LogWarning(message);
+        }
+
+        public static void LogWarningFormat(string format, params object[] args)
+        {
+            LogWarning(string.Format(format, args));
+        }
+
+        public static void LogError(object message)
+        {
+            Write(LogType.Error, Text(message), "");
+        }
+
+        public static void LogError(object message, Object context)
+        {
+            LogError(message);
+        }
+
+        public static void LogErrorFormat(string format, params object[] args)
+        {
+            LogError(string.Format(format, args));
+        }
+
+        public static void LogException(Exception exception)
+        {
+            Write(LogType.Exception, exception.GetType().Name + ": " + exception.Message, exception.StackTrace ?? "");
+        }
+
+        public static void LogException(Exception exception, Object context)
+        {
+            LogException(exception);
+        }
+
+        public static void Assert(bool condition)
+        {
+            if (!condition)
+            {
+                Write(LogType.Assert, "Assertion failed", Environment.StackTrace);
+            }
+        }
+
+        public static void Assert(bool condition, object message)
+        {
+            if (!condition)
+            {
+                Write(LogType.Assert, Text(message), Environment.StackTrace);
+            }
+        }
+    }
+
+    public class UnityException : Exception
+    {
+        public UnityException()
+        {
+        }
+
+        public UnityException(string message) : base(message)
+        {
+        }
+    }
+}

@@ -1,0 +1,778 @@
+// Stand-in for the Unity engine: UnityEvent, the pointer events and the UI components (as values).
+using System;
+using System.Collections.Generic;
+using UnityEngine.EventSystems;
+using UnityEngine.UI;
+
+namespace UnityEngine.Events
+{
+    public delegate void UnityAction();
+
+    public delegate void UnityAction<T0>(T0 arg0);
+
+    public delegate void UnityAction<T0, T1>(T0 arg0, T1 arg1);
+
+    /// <summary>
+    /// Runtime listeners only; Invoke calls a snapshot, so listeners may change the list.
+    /// </summary>
+    public abstract class UnityEventBase
+    {
+        internal readonly List<Delegate> listeners = new List<Delegate>();
+
+        public void RemoveAllListeners()
+        {
+            listeners.Clear();
+        }
+
+        public int GetPersistentEventCount()
+        {
+            return 0;
+        }
+
+        internal Delegate[] Snapshot()
+        {
+            return listeners.ToArray();
+        }
+    }
+
+    [Serializable]
+    public class UnityEvent : UnityEventBase
+    {
+        public void AddListener(UnityAction call)
+        {
+            listeners.Add(call);
+        }
+
+        public void RemoveListener(UnityAction call)
+        {
+            listeners.Remove(call);
+        }
+
+        public void Invoke()
+        {
+            foreach (Delegate d in Snapshot())
+            {
+                ((UnityAction)d)();
+            }
+        }
+    }
+
+    [Serializable]
+    public class UnityEvent<T0> : UnityEventBase
+    {
+        public void AddListener(UnityAction<T0> call)
+        {
+            listeners.Add(call);
+        }
+
+        public void RemoveListener(UnityAction<T0> call)
+        {
+            listeners.Remove(call);
+        }
+
+        public void Invoke(T0 arg0)
+        {
+            foreach (Delegate d in Snapshot())
+            {
+                ((UnityAction<T0>)d)(arg0);
+            }
+        }
+    }
+
+    [Serializable]
+    public class UnityEvent<T0, T1> : UnityEventBase
+    {
+        public void AddListener(UnityAction<T0, T1> call)
+        {
+            listeners.Add(call);
+        }
+
+        public void RemoveListener(UnityAction<T0, T1> call)
+        {
+            listeners.Remove(call);
+        }
+
+        public void Invoke(T0 arg0, T1 arg1)
+        {
+            foreach (Delegate d in Snapshot())
+            {
+                ((UnityAction<T0, T1>)d)(arg0, arg1);
+            }
+        }
+    }
+}
+
+namespace UnityEngine.EventSystems
+{
+    public interface IEventSystemHandler
+    {
+    }
+
+    public interface IPointerDownHandler : IEventSystemHandler
+    {
+        void OnPointerDown(PointerEventData eventData);
+    }
+
+    public interface IPointerUpHandler : IEventSystemHandler
+    {
+        void OnPointerUp(PointerEventData eventData);
+    }
+
+    public interface IPointerClickHandler : IEventSystemHandler
+    {
+        void OnPointerClick(PointerEventData eventData);
+    }
+
+    public interface IPointerEnterHandler : IEventSystemHandler
+    {
+        void OnPointerEnter(PointerEventData eventData);
+    }
+
+    public interface IPointerExitHandler : IEventSystemHandler
+    {
+        void OnPointerExit(PointerEventData eventData);
+    }
+
+    public interface IBeginDragHandler : IEventSystemHandler
+    {
+        void OnBeginDrag(PointerEventData eventData);
+    }
+
+    public interface IDragHandler : IEventSystemHandler
+    {
+        void OnDrag(PointerEventData eventData);
+    }
+
+    public interface IEndDragHandler : IEventSystemHandler
+    {
+        void OnEndDrag(PointerEventData eventData);
+    }
+
+    public class UIBehaviour : MonoBehaviour
+    {
+        public virtual bool IsActive()
+        {
+            return isActiveAndEnabled;
+        }
+    }
+
+    public class BaseEventData
+    {
+        public BaseEventData(EventSystem eventSystem)
+        {
+            currentInputModule = null;
+        }
+
+        public object currentInputModule { get; private set; }
+
+        public bool used { get; private set; }
+
+        public void Use()
+        {
+            used = true;
+        }
+
+        public void Reset()
+        {
+            used = false;
+        }
+    }
+
+    public class PointerEventData : BaseEventData
+    {
+        public enum InputButton
+        {
+            Left = 0,
+            Right = 1,
+            Middle = 2,
+        }
+
+        public PointerEventData() : base(null)
+        {
+        }
+
+        public PointerEventData(EventSystem eventSystem) : base(eventSystem)
+        {
+        }
+
+        public Vector2 position { get; set; }
+        public Vector2 delta { get; set; }
+        public Vector2 pressPosition { get; set; }
+        public int pointerId { get; set; }
+        public InputButton button { get; set; }
+        public int clickCount { get; set; }
+        public float clickTime { get; set; }
+        public bool dragging { get; set; }
+        public bool eligibleForClick { get; set; }
+        public GameObject pointerPress { get; set; }
+        public GameObject pointerDrag { get; set; }
+        public GameObject pointerEnter { get; set; }
+        public Camera pressEventCamera { get; set; }
+        public Camera enterEventCamera { get; set; }
+    }
+
+    public class EventSystem : UIBehaviour
+    {
+        public static EventSystem current { get; set; }
+
+        private void OnEnable()
+        {
+            current = this;
+        }
+
+        private void OnDisable()
+        {
+            if (current == this)
+            {
+                current = null;
+            }
+        }
+    }
+
+    public class BaseInputModule : UIBehaviour
+    {
+    }
+
+    public class StandaloneInputModule : BaseInputModule
+    {
+    }
+
+    public class BaseRaycaster : UIBehaviour
+    {
+    }
+}
+
+namespace UnityEngine.UI
+{
+    [RequireComponent(typeof(RectTransform))]
+    public class Graphic : UIBehaviour
+    {
+        private Material _material;
+        private Color _color = Color.white;
+
+        public virtual Color color
+        {
+            get { return _color; }
+            set { _color = value; }
+        }
+
+        public bool raycastTarget { get; set; } = true;
+
+        /// <summary>
+        /// This graphic's material (made on first use; UI material queue 3000).
+        /// </summary>
+        public virtual Material material
+        {
+            get
+            {
+                if (_material == null)
+                {
+                    _material = new Material((Shader)null) { name = "Default UI Material", renderQueue = 3000 };
+                }
+                return _material;
+            }
+            set { _material = value; }
+        }
+
+        public RectTransform rectTransform
+        {
+            get { return transform as RectTransform; }
+        }
+
+        public Canvas canvas
+        {
+            get { return GetComponentInParent<Canvas>(); }
+        }
+    }
+
+    public class MaskableGraphic : Graphic
+    {
+        public bool maskable { get; set; } = true;
+    }
+
+    public enum TextAnchor
+    {
+        UpperLeft = 0,
+        UpperCenter = 1,
+        UpperRight = 2,
+        MiddleLeft = 3,
+        MiddleCenter = 4,
+        MiddleRight = 5,
+        LowerLeft = 6,
+        LowerCenter = 7,
+        LowerRight = 8,
+    }
+
+    public class Text : MaskableGraphic
+    {
+        private string _text = "";
+
+        public virtual string text
+        {
+            get { return _text; }
+            set { _text = value ?? ""; }
+        }
+
+        public int fontSize { get; set; } = 14;
+        public Font font { get; set; }
+        public TextAnchor alignment { get; set; }
+        public bool supportRichText { get; set; } = true;
+        public bool resizeTextForBestFit { get; set; }
+    }
+
+    public class Image : MaskableGraphic
+    {
+        public enum Type
+        {
+            Simple = 0,
+            Sliced = 1,
+            Tiled = 2,
+            Filled = 3,
+        }
+
+        public enum FillMethod
+        {
+            Horizontal = 0,
+            Vertical = 1,
+            Radial90 = 2,
+            Radial180 = 3,
+            Radial360 = 4,
+        }
+
+        private float _fillAmount = 1f;
+
+        public Sprite sprite { get; set; }
+        public Sprite overrideSprite { get; set; }
+        public Type type { get; set; }
+        public FillMethod fillMethod { get; set; } = FillMethod.Radial360;
+        public bool preserveAspect { get; set; }
+
+        public float fillAmount
+        {
+            get { return _fillAmount; }
+            set { _fillAmount = Mathf.Clamp01(value); }
+        }
+    }
+
+    public class RawImage : MaskableGraphic
+    {
+        public Texture texture { get; set; }
+        public Rect uvRect { get; set; } = new Rect(0, 0, 1, 1);
+    }
+
+    public class Selectable : UIBehaviour
+    {
+        public bool interactable { get; set; } = true;
+
+        public Graphic targetGraphic { get; set; }
+
+        public bool IsInteractable()
+        {
+            return interactable && isActiveAndEnabled;
+        }
+    }
+
+    /// <summary>
+    /// A pointer click on an active, interactable button invokes onClick.
+    /// </summary>
+    public class Button : Selectable, IPointerClickHandler
+    {
+        [Serializable]
+        public class ButtonClickedEvent : UnityEngine.Events.UnityEvent
+        {
+        }
+
+        private ButtonClickedEvent _onClick = new ButtonClickedEvent();
+
+        public ButtonClickedEvent onClick
+        {
+            get { return _onClick; }
+            set { _onClick = value; }
+        }
+
+        public virtual void OnPointerClick(PointerEventData eventData)
+        {
+            if (IsActive() && IsInteractable())
+            {
+                _onClick.Invoke();
+            }
+        }
+    }
+
+    public class Toggle : Selectable, IPointerClickHandler
+    {
+        [Serializable]
+        public class ToggleEvent : UnityEngine.Events.UnityEvent<bool>
+        {
+        }
+
+        private bool _isOn;
+
+        public ToggleEvent onValueChanged { get; set; } = new ToggleEvent();
+
+        public bool isOn
+        {
+            get { return _isOn; }
+            set
+            {
+                if (_isOn != value)
+                {
+                    _isOn = value;
+                    onValueChanged.Invoke(value);
+                }
+            }
+        }
+
+        public void OnPointerClick(PointerEventData eventData)
+        {
+            if (IsActive() && IsInteractable())
+            {
+                isOn = !isOn;
+            }
+        }
+    }
+
+    public class Mask : UIBehaviour
+    {
+        public bool showMaskGraphic { get; set; } = true;
+    }
+
+    public class RectMask2D : UIBehaviour
+    {
+    }
+
+    public class GraphicRaycaster : BaseRaycaster
+    {
+    }
+
+    /// <summary>
+    /// Dragging moves content (clamped to the viewport, no elasticity or inertia); onValueChanged
+    /// is raised with normalizedPosition whenever the content has moved, checked in LateUpdate as
+    /// Unity does, and at once when dragging or setting a normalized position.
+    /// </summary>
+    public class ScrollRect : UIBehaviour, IBeginDragHandler, IDragHandler, IEndDragHandler
+    {
+        public enum MovementType
+        {
+            Unrestricted = 0,
+            Elastic = 1,
+            Clamped = 2,
+        }
+
+        [Serializable]
+        public class ScrollRectEvent : UnityEngine.Events.UnityEvent<Vector2>
+        {
+        }
+
+        private Vector2 _lastContentPosition;
+        private bool _hasLast;
+
+        public RectTransform content;
+        public RectTransform viewport;
+        public bool horizontal = true;
+        public bool vertical = true;
+        public MovementType movementType = MovementType.Elastic;
+        public bool inertia = true;
+        public float elasticity = 0.1f;
+        public float decelerationRate = 0.135f;
+        public float scrollSensitivity = 1f;
+        public Vector2 velocity;
+        private ScrollRectEvent _onValueChanged = new ScrollRectEvent();
+
+        public ScrollRectEvent onValueChanged
+        {
+            get { return _onValueChanged; }
+            set { _onValueChanged = value; }
+        }
+
+        private RectTransform ViewRect
+        {
+            get { return viewport != null ? viewport : transform as RectTransform; }
+        }
+
+        /// <summary>
+        /// Content rect in the view's local space (content is expected under the view, unrotated).
+        /// </summary>
+        private Rect ContentInView()
+        {
+            Rect r = content.rect;
+            Vector3 min = ViewRect.InverseTransformPoint(content.TransformPoint(new Vector3(r.xMin, r.yMin, 0)));
+            Vector3 max = ViewRect.InverseTransformPoint(content.TransformPoint(new Vector3(r.xMax, r.yMax, 0)));
+            return Rect.MinMaxRect(min.x, min.y, max.x, max.y);
+        }
+
+        private float Normalized(int axis)
+        {
+            if (content == null)
+            {
+                return 0f;
+            }
+            Rect view = ViewRect.rect;
+            Rect c = ContentInView();
+            float viewMin = axis == 0 ? view.xMin : view.yMin;
+            float contentMin = axis == 0 ? c.xMin : c.yMin;
+            float range = (axis == 0 ? c.width - view.width : c.height - view.height);
+            if (range <= 0)
+            {
+                return viewMin > contentMin ? 1f : 0f;
+            }
+            return (viewMin - contentMin) / range;
+        }
+
+        private void SetNormalized(float value, int axis)
+        {
+            if (content == null)
+            {
+                return;
+            }
+            Rect view = ViewRect.rect;
+            Rect c = ContentInView();
+            float viewMin = axis == 0 ? view.xMin : view.yMin;
+            float contentMin = axis == 0 ? c.xMin : c.yMin;
+            float range = Mathf.Max(0, axis == 0 ? c.width - view.width : c.height - view.height);
+            float offset = viewMin - value * range - contentMin;
+            Vector2 p = content.anchoredPosition;
+            p[axis] += offset;
+            content.anchoredPosition = p;
+            RaiseIfMoved();
+        }
+
+        public float horizontalNormalizedPosition
+        {
+            get { return Normalized(0); }
+            set { SetNormalized(value, 0); }
+        }
+
+        public float verticalNormalizedPosition
+        {
+            get { return Normalized(1); }
+            set { SetNormalized(value, 1); }
+        }
+
+        public Vector2 normalizedPosition
+        {
+            get { return new Vector2(horizontalNormalizedPosition, verticalNormalizedPosition); }
+            set
+            {
+                SetNormalized(value.x, 0);
+                SetNormalized(value.y, 1);
+            }
+        }
+
+        public void StopMovement()
+        {
+            velocity = Vector2.zero;
+        }
+
+        public virtual void OnBeginDrag(PointerEventData eventData)
+        {
+            velocity = Vector2.zero;
+        }
+
+        public virtual void OnDrag(PointerEventData eventData)
+        {
+            if (content == null || !IsActive())
+            {
+                return;
+            }
+            Vector2 from;
+            Vector2 to;
+            Camera cam = eventData.pressEventCamera;
+            RectTransformUtility.ScreenPointToLocalPointInRectangle(ViewRect, eventData.position - eventData.delta, cam, out from);
+            RectTransformUtility.ScreenPointToLocalPointInRectangle(ViewRect, eventData.position, cam, out to);
+            Vector2 move = to - from;
+            if (!horizontal)
+            {
+                move.x = 0;
+            }
+            if (!vertical)
+            {
+                move.y = 0;
+            }
+            content.anchoredPosition += move;
+            if (movementType != MovementType.Unrestricted)
+            {
+                Clamp();
+            }
+            RaiseIfMoved();
+        }
+
+        public virtual void OnEndDrag(PointerEventData eventData)
+        {
+            velocity = Vector2.zero;
+        }
+
+        private void Clamp()
+        {
+            Rect view = ViewRect.rect;
+            Rect c = ContentInView();
+            Vector2 offset = Vector2.zero;
+            for (int axis = 0; axis < 2; axis++)
+            {
+                float viewMin = axis == 0 ? view.xMin : view.yMin;
+                float viewMax = axis == 0 ? view.xMax : view.yMax;
+                float cMin = axis == 0 ? c.xMin : c.yMin;
+                float cMax = axis == 0 ? c.xMax : c.yMax;
+                float size = cMax - cMin;
+                if (size < viewMax - viewMin)
+                {
+                    // Smaller content stays where its pivot puts it against the view's top/left.
+                    offset[axis] = axis == 0 ? viewMin - cMin : viewMax - cMax;
+                }
+                else if (cMin > viewMin)
+                {
+                    offset[axis] = viewMin - cMin;
+                }
+                else if (cMax < viewMax)
+                {
+                    offset[axis] = viewMax - cMax;
+                }
+            }
+            content.anchoredPosition += offset;
+        }
+
+        private void RaiseIfMoved()
+        {
+            if (content == null)
+            {
+                return;
+            }
+            Vector2 now = content.anchoredPosition;
+            if (!_hasLast || now != _lastContentPosition)
+            {
+                _hasLast = true;
+                _lastContentPosition = now;
+                _onValueChanged.Invoke(normalizedPosition);
+            }
+        }
+
+        protected virtual void LateUpdate()
+        {
+            if (content == null)
+            {
+                return;
+            }
+            if (!_hasLast)
+            {
+                _hasLast = true;
+                _lastContentPosition = content.anchoredPosition;
+                return;
+            }
+            RaiseIfMoved();
+        }
+    }
+
+    public class CanvasScaler : UIBehaviour
+    {
+        public enum ScaleMode
+        {
+            ConstantPixelSize = 0,
+            ScaleWithScreenSize = 1,
+            ConstantPhysicalSize = 2,
+        }
+
+        public enum ScreenMatchMode
+        {
+            MatchWidthOrHeight = 0,
+            Expand = 1,
+            Shrink = 2,
+        }
+
+        public ScaleMode uiScaleMode;
+        public ScreenMatchMode screenMatchMode;
+        public Vector2 referenceResolution = new Vector2(800, 600);
+        public float matchWidthOrHeight;
+        public float scaleFactor = 1f;
+        public float referencePixelsPerUnit = 100f;
+        public float dynamicPixelsPerUnit = 1f;
+
+        internal float ComputeScaleFactor()
+        {
+            if (uiScaleMode != ScaleMode.ScaleWithScreenSize || referenceResolution.x <= 0 || referenceResolution.y <= 0)
+            {
+                return scaleFactor;
+            }
+            float w = Screen.width / referenceResolution.x;
+            float h = Screen.height / referenceResolution.y;
+            switch (screenMatchMode)
+            {
+                case ScreenMatchMode.Expand:
+                    return Mathf.Min(w, h);
+                case ScreenMatchMode.Shrink:
+                    return Mathf.Max(w, h);
+                default:
+                    float log = Mathf.Lerp(Mathf.Log(w, 2), Mathf.Log(h, 2), matchWidthOrHeight);
+                    return Mathf.Pow(2, log);
+            }
+        }
+    }
+}
+
+namespace UnityEngine
+{
+    public static class RectTransformUtility
+    {
+        /// <summary>
+        /// The world point where the ray through screenPoint (from cam; straight on when cam is
+        /// null, i.e. an overlay canvas in pixels) meets rect's plane.
+        /// </summary>
+        public static bool ScreenPointToWorldPointInRectangle(RectTransform rect, Vector2 screenPoint, Camera cam, out Vector3 worldPoint)
+        {
+            Vector3 planePoint = rect.position;
+            Vector3 normal = rect.rotation * Vector3.back;
+            Vector3 origin;
+            Vector3 direction;
+            if (cam == null)
+            {
+                origin = new Vector3(screenPoint.x, screenPoint.y, planePoint.z - 1000f);
+                direction = Vector3.forward;
+            }
+            else
+            {
+                Transform ct = cam.transform;
+                if (cam.orthographic)
+                {
+                    origin = cam.ScreenToWorldPoint(new Vector3(screenPoint.x, screenPoint.y, 0));
+                    direction = ct.forward;
+                }
+                else
+                {
+                    origin = ct.position;
+                    direction = (cam.ScreenToWorldPoint(new Vector3(screenPoint.x, screenPoint.y, 1)) - origin).normalized;
+                }
+            }
+            float denominator = Vector3.Dot(direction, normal);
+            if (Mathf.Abs(denominator) < 1e-6f)
+            {
+                worldPoint = Vector3.zero;
+                return false;
+            }
+            float distance = Vector3.Dot(planePoint - origin, normal) / denominator;
+            worldPoint = origin + direction * distance;
+            return true;
+        }
+
+        public static bool ScreenPointToLocalPointInRectangle(RectTransform rect, Vector2 screenPoint, Camera cam, out Vector2 localPoint)
+        {
+            Vector3 world;
+            if (!ScreenPointToWorldPointInRectangle(rect, screenPoint, cam, out world))
+            {
+                localPoint = Vector2.zero;
+                return false;
+            }
+            localPoint = rect.InverseTransformPoint(world);
+            return true;
+        }
+
+        public static bool RectangleContainsScreenPoint(RectTransform rect, Vector2 screenPoint, Camera cam)
+        {
+            Vector2 local;
+            return ScreenPointToLocalPointInRectangle(rect, screenPoint, cam, out local) && rect.rect.Contains(local);
+        }
+
+        public static Vector2 WorldToScreenPoint(Camera cam, Vector3 worldPoint)
+        {
+            return cam == null ? new Vector2(worldPoint.x, worldPoint.y) : (Vector2)cam.WorldToScreenPoint(worldPoint);
+        }
+    }
+}
