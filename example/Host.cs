@@ -74,12 +74,13 @@ public class Host
     }
 
     /// <summary>
-    /// Runs frames until the given seconds of game (scaled) time have passed.
+    /// Runs frames until the given seconds of game (scaled) time have passed, or as many frames as
+    /// that many real seconds take while the game is paused.
     /// </summary>
     public void Wait(float seconds)
     {
         float end = Time.time + seconds;
-        for (int i = 0; i < 100000 && Time.time < end; i++)
+        for (int i = 0; i <= seconds / FrameTime && Time.time < end; i++)
         {
             EngineLoop.RunFrame(FrameTime);
         }

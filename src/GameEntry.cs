@@ -9,6 +9,12 @@ public class GameEntry : WEntry
     protected override void Awake()
     {
         base.Awake();
+        // The project's layer collision matrix: balls pass the bottom wall to the fail line, and
+        // falling picked-up balls meet neither blocks nor props.
+        Physics2D.IgnoreLayerCollision(MyDefine.LayerBall, MyDefine.LayerDownWall);
+        Physics2D.IgnoreLayerCollision(MyDefine.LayerBallPre, MyDefine.LayerDownWall);
+        Physics2D.IgnoreLayerCollision(MyDefine.LayerBallPre, MyDefine.LayerBlock);
+        Physics2D.IgnoreLayerCollision(MyDefine.LayerBallPre, MyDefine.LayerBallProp);
         AddManager<GamePoolManager>();
         AddManager<GameSceneLoaderManager>();
         AddManager<GameSceneManager>();

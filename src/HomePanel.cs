@@ -98,7 +98,7 @@ public class HomePanel : CPanel
     public override void UpdateLanguage(SystemLanguage currentLanguage)
     {
         base.UpdateLanguage(currentLanguage);
-        _newEvent_img.GetComponentInChildren<Text>().text = WTools.GetLanguageText(100003, currentLanguage);
+        _newEvent_img.GetComponentInChildren<Text>(true).text = WTools.GetLanguageText(100003, currentLanguage);
         _button_play.GetComponentInChildren<Text>().text = WTools.GetLanguageText(100001, currentLanguage);
         _button_stage.GetComponentInChildren<Text>().text = WTools.GetLanguageText(100002, currentLanguage);
         _button_prop.GetComponentInChildren<Text>().text = WTools.GetLanguageText(100004, currentLanguage);

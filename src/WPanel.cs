@@ -82,12 +82,6 @@ public abstract class WPanel : WLogic
     public virtual void Open(bool direct = false, params object[] args)
     {
         _state = WDefine.Opening;
-        _gameobject.SetActive(true);
-        _gameobject.transform.SetAsLastSibling();
-        if (_depth != int.MinValue)
-        {
-            _gameobject.transform.SetSiblingIndex(Mathf.Clamp(_depth, 0, _gameobject.transform.parent.childCount - 1));
-        }
     }
 
     /// <summary>
@@ -110,7 +104,8 @@ public abstract class WPanel : WLogic
     }
 
     /// <summary>
-    /// Takes an instance from the panel pool under the parent, then DoStart and UpdateLanguage.
+    /// Takes an instance from the panel pool under the parent, then DoStart and UpdateLanguage
+    /// while it is active (as the nodes' own lookups need).
     /// </summary>
     internal bool Load(Transform parent)
     {
@@ -124,11 +119,23 @@ public abstract class WPanel : WLogic
             Debug.LogError("面板加载失败: " + _prefabName);
             return false;
         }
-        _gameobject.SetActive(false);
         _gameobject.transform.SetParent(parent, false);
         DoStart();
         UpdateLanguage(ClientConfig.LANGUAGE);
         return true;
+    }
+
+    /// <summary>
+    /// Shows the instance in front of the open panels (or at its depth), before Open runs.
+    /// </summary>
+    internal void BeginOpen()
+    {
+        _gameobject.SetActive(true);
+        _gameobject.transform.SetAsLastSibling();
+        if (_depth != int.MinValue)
+        {
+            _gameobject.transform.SetSiblingIndex(Mathf.Clamp(_depth, 0, _gameobject.transform.parent.childCount - 1));
+        }
     }
 
     internal void FinishOpen()

@@ -108,6 +108,7 @@ public class WUIManager : WManager
         }
         _panelStack.Remove(panel);
         _panelStack.Add(panel);
+        panel.BeginOpen();
         panel.Open(direct, args ?? new object[0]);
         panel.FinishOpen();
         if (onOpened != null)

@@ -11,7 +11,7 @@ namespace UnityEngine
     /// without its extension (home_panel.prefab.bundle holds "home_panel"). LoadAsset&lt;T&gt; reads
     /// the text as T asks: GameObject = a prefab (PrefabLoader format), TextAsset = the text,
     /// AssetBundleManifest = one bundle name per line; AudioClip, Shader, Sprite, Texture,
-    /// Texture2D, VideoClip, Material, Font = a blank placeholder of the asset's name. An asset
+    /// Texture2D, VideoClip, Material = a blank placeholder of the asset's name. An asset
     /// is made once per bundle and type. Loading an already loaded file gives the same bundle.
     /// </summary>
     public sealed class AssetBundle : Object
@@ -66,27 +66,12 @@ namespace UnityEngine
             return full.StartsWith(root, StringComparison.Ordinal) ? full.Substring(root.Length).Replace('\\', '/') : Path.GetFileName(full);
         }
 
-        public static IEnumerable<AssetBundle> GetAllLoadedAssetBundles()
-        {
-            return new List<AssetBundle>(Loaded.Values);
-        }
-
         public static void UnloadAllAssetBundles(bool unloadAllObjects)
         {
             foreach (AssetBundle bundle in new List<AssetBundle>(Loaded.Values))
             {
                 bundle.Unload(unloadAllObjects);
             }
-        }
-
-        public string[] GetAllAssetNames()
-        {
-            return new[] { _assetName.ToLowerInvariant() + _extension };
-        }
-
-        public bool Contains(string assetName)
-        {
-            return NameMatches(assetName);
         }
 
         private bool NameMatches(string requested)
@@ -148,12 +133,6 @@ namespace UnityEngine
             return asset == null ? new Object[0] : new[] { asset };
         }
 
-        public T[] LoadAllAssets<T>() where T : Object
-        {
-            T asset = LoadAsset(_assetName, typeof(T)) as T;
-            return asset == null ? new T[0] : new[] { asset };
-        }
-
         private Type DefaultType()
         {
             switch (_extension)
@@ -207,7 +186,7 @@ namespace UnityEngine
             {
                 return new Texture2D(0, 0) { name = _assetName };
             }
-            if (type == typeof(AudioClip) || type == typeof(Shader) || type == typeof(Sprite) || type == typeof(Font)
+            if (type == typeof(AudioClip) || type == typeof(Shader) || type == typeof(Sprite)
                 || type == typeof(Video.VideoClip) || type == typeof(AnimationClip))
             {
                 Object placeholder = (Object)Activator.CreateInstance(type, true);
@@ -271,19 +250,6 @@ namespace UnityEngine
         {
             return (string[])_bundles.Clone();
         }
-
-        /// <summary>
-        /// Bundles here hold one self-contained asset, so there are no dependencies.
-        /// </summary>
-        public string[] GetAllDependencies(string assetBundleName)
-        {
-            return new string[0];
-        }
-
-        public string[] GetDirectDependencies(string assetBundleName)
-        {
-            return new string[0];
-        }
     }
 
     public class TextAsset : Object
@@ -302,11 +268,6 @@ namespace UnityEngine
         public string text
         {
             get { return _text; }
-        }
-
-        public byte[] bytes
-        {
-            get { return Encoding.UTF8.GetBytes(_text); }
         }
 
         public override string ToString()

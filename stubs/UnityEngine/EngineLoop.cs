@@ -1,6 +1,5 @@
 // Stand-in for the Unity engine: the player loop the host drives, script messages and destruction.
 using System;
-using System.Collections;
 using System.Collections.Generic;
 using System.Reflection;
 
@@ -28,8 +27,8 @@ namespace UnityEngine
 
     /// <summary>
     /// The player loop. RunFrame(dt): pending Start calls; fixed steps of Time.fixedDeltaTime in
-    /// scaled time (FixedUpdate, then the 2D physics step and its messages); Update; coroutines;
-    /// LateUpdate; end-of-frame coroutines and Destroy; then the per-frame input is cleared.
+    /// scaled time (FixedUpdate, then the 2D physics step and its messages); Update; LateUpdate;
+    /// end-of-frame Destroy; then the per-frame input is cleared.
     /// Reset(): every object gone at once (no messages), Time, Input, bundles, PlayerPrefs reloaded.
     /// </summary>
     public static class EngineLoop
@@ -74,7 +73,6 @@ namespace UnityEngine
                     Time.deltaTime = step;
                     Time.fixedTime += step;
                     SendToAll(MessageKind.FixedUpdate);
-                    Coroutines.Resume(Coroutines.Phase.FixedUpdate);
                     Physics2D.Step(step);
                     Time.inFixedTimeStep = false;
                     Time.deltaTime = scaled;
@@ -83,10 +81,7 @@ namespace UnityEngine
 
             RunPendingStarts();
             SendToAll(MessageKind.Update);
-            Coroutines.Resume(Coroutines.Phase.Update);
-            RunPendingStarts();
             SendToAll(MessageKind.LateUpdate);
-            Coroutines.Resume(Coroutines.Phase.EndOfFrame);
             ProcessPendingDestroys();
             Input.EndFrame();
             Compact();
@@ -98,14 +93,13 @@ namespace UnityEngine
             {
                 if (!go.destroyed)
                 {
-                    MarkDestroyed(go.transform, false);
+                    MarkDestroyed(go.transform);
                 }
             }
             Objects.Clear();
             Behaviours.Clear();
             PendingStart.Clear();
             PendingDestroy.Clear();
-            Coroutines.Clear();
             Physics2D.Reset();
             AssetBundle.UnloadAllAssetBundles(true);
             Time.Reset();
@@ -113,6 +107,20 @@ namespace UnityEngine
             PlayerPrefs.Reload();
             _fixedAccumulator = 0;
             quitRequested = false;
+        }
+
+        /// <summary>
+        /// OnApplicationQuit to every live behaviour (Application.Quit).
+        /// </summary>
+        internal static void SendQuit()
+        {
+            foreach (MonoBehaviour mb in Behaviours.ToArray())
+            {
+                if (!mb.destroyed && mb.awoken)
+                {
+                    Send(mb, MessageKind.OnApplicationQuit);
+                }
+            }
         }
 
         // ---- registry ----
@@ -128,14 +136,29 @@ namespace UnityEngine
             PendingStart.Add(mb);
         }
 
-        internal static IEnumerable<GameObject> SceneObjects()
+        /// <summary>
+        /// Live scene objects in hierarchy order: roots in creation order, each followed by its
+        /// children depth first in sibling order.
+        /// </summary>
+        internal static List<GameObject> SceneObjects()
         {
-            foreach (GameObject go in Objects.ToArray())
+            List<GameObject> list = new List<GameObject>();
+            foreach (GameObject go in Objects)
             {
-                if (!go.destroyed)
+                if (!go.destroyed && go.transformField.parentField == null)
                 {
-                    yield return go;
+                    AddTree(go.transformField, list);
                 }
+            }
+            return list;
+        }
+
+        private static void AddTree(Transform t, List<GameObject> list)
+        {
+            list.Add(t.go);
+            foreach (Transform child in t.children)
+            {
+                AddTree(child, list);
             }
         }
 
@@ -166,35 +189,32 @@ namespace UnityEngine
             methods = new MethodInfo[(int)MessageKind.Count];
             for (int i = 0; i < methods.Length; i++)
             {
-                string name = ((MessageKind)i).ToString();
-                for (Type t = type; t != null && t != typeof(MonoBehaviour); t = t.BaseType)
+                MessageKind kind = (MessageKind)i;
+                Type argType = kind >= MessageKind.OnCollisionEnter2D && kind <= MessageKind.OnCollisionStay2D ? typeof(Collision2D)
+                    : kind >= MessageKind.OnTriggerEnter2D && kind <= MessageKind.OnTriggerStay2D ? typeof(Collider2D) : null;
+                for (Type t = type; t != null && t != typeof(MonoBehaviour) && methods[i] == null; t = t.BaseType)
                 {
-                    MethodInfo m = null;
-                    foreach (MethodInfo candidate in t.GetMethods(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
+                    foreach (MethodInfo m in t.GetMethods(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
                     {
-                        if (candidate.Name == name && !candidate.IsAbstract && !candidate.ContainsGenericParameters && candidate.GetParameters().Length <= 1)
+                        if (m.Name != kind.ToString() || m.IsAbstract || m.ContainsGenericParameters)
                         {
-                            m = candidate;
-                            if (candidate.GetParameters().Length == 1)
-                            {
-                                break;
-                            }
+                            continue;
                         }
-                    }
-                    if (m != null)
-                    {
-                        methods[i] = m;
-                        break;
+                        ParameterInfo[] ps = m.GetParameters();
+                        if (ps.Length == 1 && argType != null && ps[0].ParameterType.IsAssignableFrom(argType))
+                        {
+                            methods[i] = m;
+                            break;
+                        }
+                        if (ps.Length == 0)
+                        {
+                            methods[i] = m;
+                        }
                     }
                 }
             }
             MessageCache[type] = methods;
             return methods;
-        }
-
-        internal static bool HasMessage(MonoBehaviour mb, MessageKind kind)
-        {
-            return MessagesOf(mb.GetType())[(int)kind] != null;
         }
 
         internal static void Send(MonoBehaviour mb, MessageKind kind, object arg = null)
@@ -206,11 +226,7 @@ namespace UnityEngine
             }
             try
             {
-                object result = m.Invoke(mb, m.GetParameters().Length == 1 ? new[] { arg } : null);
-                if (result is IEnumerator routine && kind == MessageKind.Start && mb.isActiveAndEnabled)
-                {
-                    Coroutines.Start(mb, routine);
-                }
+                m.Invoke(mb, m.GetParameters().Length == 1 ? new[] { arg } : null);
             }
             catch (TargetInvocationException e)
             {
@@ -226,7 +242,7 @@ namespace UnityEngine
         {
             foreach (MonoBehaviour mb in Behaviours.ToArray())
             {
-                if (mb.started && !mb.destroyed && mb.isActiveAndEnabled && !mb.go.isAsset)
+                if (mb.startDone && !mb.destroyed && mb.isActiveAndEnabled && !mb.go.isAsset)
                 {
                     Send(mb, kind);
                 }
@@ -263,9 +279,9 @@ namespace UnityEngine
                 {
                     PendingStart.Remove(mb);
                 }
-                else if (!mb.started && mb.awoken && mb.isActiveAndEnabled)
+                else if (!mb.startDone && mb.awoken && mb.isActiveAndEnabled)
                 {
-                    mb.started = true;
+                    mb.startDone = true;
                     PendingStart.Remove(mb);
                     Send(mb, MessageKind.Start);
                 }
@@ -291,7 +307,7 @@ namespace UnityEngine
         /// <summary>
         /// The active-in-hierarchy state of go's subtree flipped: Awake/OnEnable or OnDisable.
         /// </summary>
-        internal static void PropagateActivation(GameObject go, bool nowActive)
+        internal static void PropagateActivation(GameObject go, bool nowActive, bool destroying = false)
         {
             if (go.isAsset)
             {
@@ -303,7 +319,7 @@ namespace UnityEngine
             {
                 foreach (Component c in g.components.ToArray())
                 {
-                    if (!(c is MonoBehaviour mb) || mb.destroyed || g.activeInHierarchy != nowActive)
+                    if (!(c is MonoBehaviour mb) || mb.destroyed || (!destroying && g.activeInHierarchy != nowActive))
                     {
                         continue;
                     }
@@ -317,7 +333,6 @@ namespace UnityEngine
                         {
                             Send(mb, MessageKind.OnDisable);
                         }
-                        mb.StopAllCoroutines();
                     }
                 }
             }
@@ -389,7 +404,7 @@ namespace UnityEngine
                 }
                 if (messages && go.activeInHierarchy)
                 {
-                    PropagateActivation(go, false);
+                    PropagateActivation(go, false, true);
                 }
                 if (messages)
                 {
@@ -399,7 +414,7 @@ namespace UnityEngine
                 {
                     go.transformField.parentField.children.Remove(go.transformField);
                 }
-                MarkDestroyed(go.transformField, true);
+                MarkDestroyed(go.transformField);
             }
             else if (obj is Component c)
             {
@@ -414,7 +429,6 @@ namespace UnityEngine
                     {
                         Send(mb, MessageKind.OnDisable);
                     }
-                    mb.StopAllCoroutines();
                     Send(mb, MessageKind.OnDestroy);
                 }
                 c.destroyed = true;
@@ -443,25 +457,18 @@ namespace UnityEngine
             }
         }
 
-        private static void MarkDestroyed(Transform t, bool detach)
+        private static void MarkDestroyed(Transform t)
         {
             GameObject go = t.go;
             foreach (Component c in go.components.ToArray())
             {
-                if (c is MonoBehaviour mb)
-                {
-                    mb.StopAllCoroutines();
-                }
                 c.destroyed = true;
-                if (detach)
-                {
-                    c.OnDetached();
-                }
+                c.OnDetached();
             }
             go.destroyed = true;
             foreach (Transform child in t.children.ToArray())
             {
-                MarkDestroyed(child, detach);
+                MarkDestroyed(child);
             }
             _objectsDirty = true;
             _behavioursDirty = true;

@@ -10,6 +10,7 @@ namespace UnityEngine
         internal readonly List<Component> components = new List<Component>();
         internal Transform transformField;
         internal bool activeSelfField = true;
+
         /// <summary>
         /// A prefab loaded from a bundle: not in the scene, gets no messages, no physics.
         /// </summary>
@@ -164,11 +165,6 @@ namespace UnityEngine
                 Debug.LogError("AddComponent asking for invalid type " + componentType.Name);
                 return null;
             }
-            if (componentType.GetCustomAttribute<DisallowMultipleComponent>(true) != null && GetComponent(componentType) != null)
-            {
-                Debug.LogWarning("Can't add component '" + componentType.Name + "' to " + name + " because it does not allow multiple instances.");
-                return null;
-            }
             foreach (RequireComponent req in componentType.GetCustomAttributes<RequireComponent>(true))
             {
                 if (req.m_Type0 != null && GetComponent(req.m_Type0) == null)
@@ -199,18 +195,6 @@ namespace UnityEngine
             c.go = this;
             components.Add(c);
             if (!isAsset)
-            {
-                c.OnAttached();
-                if (c is MonoBehaviour mb)
-                {
-                    EngineLoop.RegisterBehaviour(mb);
-                }
-            }
-        }
-
-        internal void OnBecameSceneObject()
-        {
-            foreach (Component c in components)
             {
                 c.OnAttached();
                 if (c is MonoBehaviour mb)
@@ -281,24 +265,6 @@ namespace UnityEngine
                 }
             }
             return null;
-        }
-
-        public Component GetComponent(string type)
-        {
-            foreach (Component c in components)
-            {
-                if (c.GetType().Name == type && !c.destroyed)
-                {
-                    return c;
-                }
-            }
-            return null;
-        }
-
-        public bool TryGetComponent<T>(out T component)
-        {
-            component = GetComponent<T>();
-            return component != null;
         }
 
         public T[] GetComponents<T>()
@@ -402,19 +368,6 @@ namespace UnityEngine
                 }
             }
             return default(T);
-        }
-
-        public T[] GetComponentsInParent<T>(bool includeInactive = false)
-        {
-            List<T> list = new List<T>();
-            for (Transform t = transformField; t != null; t = t.parentField)
-            {
-                if (includeInactive || t.go.activeInHierarchy)
-                {
-                    list.AddRange(t.go.GetComponents<T>());
-                }
-            }
-            return list.ToArray();
         }
     }
 }

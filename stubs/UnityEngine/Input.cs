@@ -16,10 +16,7 @@ namespace UnityEngine
     {
         public int fingerId { get; set; }
         public Vector2 position { get; set; }
-        public Vector2 rawPosition { get; set; }
         public Vector2 deltaPosition { get; set; }
-        public float deltaTime { get; set; }
-        public int tapCount { get; set; }
         public TouchPhase phase { get; set; }
     }
 
@@ -92,21 +89,9 @@ namespace UnityEngine
         private static Vector2 _lastPosition;
         private static readonly HashSet<KeyCode> KeysDown = new HashSet<KeyCode>();
 
-        public static bool multiTouchEnabled { get; set; } = true;
-
-        public static bool touchSupported
-        {
-            get { return true; }
-        }
-
         public static int touchCount
         {
             get { return _hasTouch ? 1 : 0; }
-        }
-
-        public static Touch[] touches
-        {
-            get { return _hasTouch ? new[] { _touch } : new Touch[0]; }
         }
 
         public static Vector3 mousePosition
@@ -153,16 +138,6 @@ namespace UnityEngine
             return KeysDown.Contains(key) || (key == KeyCode.Mouse0 && Held);
         }
 
-        public static bool GetKeyUp(KeyCode key)
-        {
-            return key == KeyCode.Mouse0 && _buttonUp;
-        }
-
-        public static bool anyKeyDown
-        {
-            get { return KeysDown.Count > 0 || _buttonDown; }
-        }
-
         // ---- host side ----
 
         /// <summary>
@@ -175,10 +150,7 @@ namespace UnityEngine
             {
                 fingerId = 0,
                 position = screenPos,
-                rawPosition = screenPos,
                 deltaPosition = delta,
-                deltaTime = Time.unscaledDeltaTime,
-                tapCount = 1,
                 phase = phase,
             };
             _hasTouch = true;

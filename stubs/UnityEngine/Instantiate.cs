@@ -10,8 +10,9 @@ namespace UnityEngine
     /// <summary>
     /// Clones a GameObject tree: same names (root gets "(Clone)"), layers, tags, active flags,
     /// transform values and components. Component fields are copied by reflection: the stand-in's
-    /// own components copy all their state, script components their public and [SerializeField]
-    /// fields (not [NonSerialized], events or delegates). References to objects inside the cloned
+    /// own components copy their state except runtime state marked [NonSerialized], script
+    /// components their public and [SerializeField] fields (not [NonSerialized], events or
+    /// delegates). References to objects inside the cloned
     /// tree are remapped to the clone; arrays and lists are copied. UnityEvent listeners are not
     /// copied (runtime listeners, as in Unity). Other objects (ScriptableObject, Material...) are
     /// copied field by field.
@@ -197,8 +198,12 @@ namespace UnityEngine
                 {
                     continue;
                 }
+                if (f.IsDefined(typeof(NonSerializedAttribute), false))
+                {
+                    continue;
+                }
                 bool engine = f.DeclaringType.Assembly == EngineAssembly;
-                bool serialized = (f.IsPublic || f.GetCustomAttribute<SerializeField>() != null) && !f.IsNotSerialized && !f.IsInitOnly;
+                bool serialized = (f.IsPublic || f.GetCustomAttribute<SerializeField>() != null) && !f.IsInitOnly;
                 if (engine || (serialized && IsSerializable(f.FieldType)))
                 {
                     list.Add(f);
@@ -225,9 +230,9 @@ namespace UnityEngine
             }
             if (t.IsValueType)
             {
-                return t.Assembly == EngineAssembly || t.IsSerializable;
+                return t.Assembly == EngineAssembly || t.IsDefined(typeof(SerializableAttribute), false);
             }
-            return t.IsSerializable && !typeof(IDictionary).IsAssignableFrom(t);
+            return t.IsDefined(typeof(SerializableAttribute), false) && !typeof(IDictionary).IsAssignableFrom(t);
         }
 
         private static IEnumerable<FieldInfo> AllFields(Type type, Type stopAt)

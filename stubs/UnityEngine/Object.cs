@@ -1,6 +1,5 @@
 // Stand-in for the Unity engine: Object, Component, Behaviour, MonoBehaviour and the script attributes.
 using System;
-using System.Collections;
 using System.Collections.Generic;
 
 namespace UnityEngine
@@ -334,12 +333,6 @@ namespace UnityEngine
         {
             return go.GetComponentInParent<T>();
         }
-
-        public bool TryGetComponent<T>(out T component)
-        {
-            component = go.GetComponent<T>();
-            return component != null;
-        }
     }
 
     public class Behaviour : Component
@@ -376,92 +369,11 @@ namespace UnityEngine
     public class MonoBehaviour : Behaviour
     {
         internal bool awoken;
-        internal bool started;
-        internal List<Coroutine> coroutines;
-
-        public static void print(object message)
-        {
-            Debug.Log(message);
-        }
-
-        public Coroutine StartCoroutine(IEnumerator routine)
-        {
-            if (routine == null)
-            {
-                return null;
-            }
-            if (go == null || !go.activeInHierarchy)
-            {
-                Debug.LogError("Coroutine couldn't be started because the game object '" + name + "' is inactive!");
-                return null;
-            }
-            return Coroutines.Start(this, routine);
-        }
-
-        public void StopCoroutine(Coroutine routine)
-        {
-            if (routine != null)
-            {
-                routine.Stop();
-            }
-        }
-
-        public void StopCoroutine(IEnumerator routine)
-        {
-            if (coroutines == null)
-            {
-                return;
-            }
-            foreach (Coroutine c in coroutines.ToArray())
-            {
-                if (c.routine == routine)
-                {
-                    c.Stop();
-                }
-            }
-        }
-
-        public void StopAllCoroutines()
-        {
-            if (coroutines == null)
-            {
-                return;
-            }
-            foreach (Coroutine c in coroutines.ToArray())
-            {
-                c.Stop();
-            }
-        }
+        internal bool startDone;
     }
 
     [AttributeUsage(AttributeTargets.Field)]
     public sealed class SerializeField : Attribute
-    {
-    }
-
-    [AttributeUsage(AttributeTargets.Field)]
-    public sealed class HideInInspector : Attribute
-    {
-    }
-
-    [AttributeUsage(AttributeTargets.Field, AllowMultiple = true)]
-    public sealed class HeaderAttribute : Attribute
-    {
-        public HeaderAttribute(string header)
-        {
-        }
-    }
-
-    [AttributeUsage(AttributeTargets.Field)]
-    public sealed class TooltipAttribute : Attribute
-    {
-        public TooltipAttribute(string tooltip)
-        {
-        }
-    }
-
-    [AttributeUsage(AttributeTargets.Class)]
-    public sealed class DisallowMultipleComponent : Attribute
     {
     }
 

@@ -23,13 +23,6 @@ namespace UnityEngine
         Continuous = 1,
     }
 
-    public enum RigidbodyInterpolation2D
-    {
-        None = 0,
-        Interpolate = 1,
-        Extrapolate = 2,
-    }
-
     /// <summary>
     /// A body moved by the physics step through its transform's world position.
     /// AddForce follows Unity: Force adds force / mass * fixedDeltaTime to the velocity (a sheet
@@ -42,13 +35,9 @@ namespace UnityEngine
 
         public float mass = 1f;
         public float drag;
-        public float angularDrag = 0.05f;
-        public float angularVelocity;
         public float gravityScale = 1f;
         public bool simulated = true;
-        public bool freezeRotation;
         public CollisionDetectionMode2D collisionDetectionMode;
-        public RigidbodyInterpolation2D interpolation;
 
         public Vector2 velocity
         {
@@ -81,11 +70,6 @@ namespace UnityEngine
             set { transform.position = new Vector3(value.x, value.y, transform.position.z); }
         }
 
-        public void MovePosition(Vector2 target)
-        {
-            position = target;
-        }
-
         public void AddForce(Vector2 force)
         {
             AddForce(force, ForceMode2D.Force);
@@ -98,11 +82,6 @@ namespace UnityEngine
                 return;
             }
             _velocity += mode == ForceMode2D.Impulse ? force / mass : force / mass * Time.fixedDeltaTime;
-        }
-
-        public bool IsAwake()
-        {
-            return true;
         }
 
         internal bool Simulating
@@ -129,7 +108,6 @@ namespace UnityEngine
     {
         public bool isTrigger;
         public Vector2 offset;
-        public bool usedByEffector;
 
         public Rigidbody2D attachedRigidbody
         {
@@ -155,16 +133,6 @@ namespace UnityEngine
                 Vector2 half = s.circle ? new Vector2(s.radius, s.radius) : s.half;
                 return new Bounds(new Vector3(s.center.x, s.center.y, transform.position.z), new Vector3(half.x * 2, half.y * 2, 0));
             }
-        }
-
-        public bool OverlapPoint(Vector2 point)
-        {
-            Physics2D.Shape s = WorldShape();
-            if (s.circle)
-            {
-                return (point - s.center).sqrMagnitude <= s.radius * s.radius;
-            }
-            return Mathf.Abs(point.x - s.center.x) <= s.half.x && Mathf.Abs(point.y - s.center.y) <= s.half.y;
         }
 
         internal bool Live
@@ -199,7 +167,6 @@ namespace UnityEngine
     public sealed class BoxCollider2D : Collider2D
     {
         public Vector2 size = Vector2.one;
-        public float edgeRadius;
 
         internal override Physics2D.Shape WorldShape()
         {
@@ -249,7 +216,6 @@ namespace UnityEngine
     {
         public Vector2 point { get; internal set; }
         public Vector2 normal { get; internal set; }
-        public float separation { get; internal set; }
         public Vector2 relativeVelocity { get; internal set; }
         public Collider2D collider { get; internal set; }
         public Collider2D otherCollider { get; internal set; }
@@ -269,8 +235,6 @@ namespace UnityEngine
         public Rigidbody2D rigidbody { get; internal set; }
         public Rigidbody2D otherRigidbody { get; internal set; }
         public Vector2 relativeVelocity { get; internal set; }
-        public bool enabled { get; internal set; } = true;
-
         public GameObject gameObject
         {
             get { return collider == null ? null : collider.gameObject; }
@@ -317,7 +281,6 @@ namespace UnityEngine
         private static Dictionary<PairKey, Contact> _contacts = new Dictionary<PairKey, Contact>();
 
         public static Vector2 gravity = new Vector2(0, -9.81f);
-        public static bool queriesHitTriggers = true;
 
         internal struct Shape
         {
@@ -387,30 +350,11 @@ namespace UnityEngine
             return Ignored[layer1, layer2];
         }
 
-        public static Collider2D OverlapPoint(Vector2 point)
-        {
-            foreach (Collider2D c in Colliders)
-            {
-                if (c.Live && (queriesHitTriggers || !c.isTrigger) && c.OverlapPoint(point))
-                {
-                    return c;
-                }
-            }
-            return null;
-        }
-
-        /// <summary>
-        /// Runs one physics step of the given length now (EngineLoop does this every fixed step).
-        /// </summary>
-        public static bool Simulate(float step)
-        {
-            Step(step);
-            return true;
-        }
-
         internal static void Reset()
         {
             _contacts.Clear();
+            Bodies.Clear();
+            Colliders.Clear();
         }
 
         private struct Entry

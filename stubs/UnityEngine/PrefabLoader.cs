@@ -57,7 +57,7 @@ namespace UnityEngine
         public static GameObject Load(string text, string source)
         {
             GameObject root = null;
-            List<Transform> stack = new List<Transform>();
+            List<GameObject> stack = new List<GameObject>();
             List<PendingReference> references = new List<PendingReference>();
             int lineNumber = 0;
             foreach (string rawLine in text.Replace("\r", "").Split('\n'))
@@ -75,7 +75,7 @@ namespace UnityEngine
                 if (root == null)
                 {
                     root = go;
-                    stack.Add(go.transform);
+                    stack.Add(go);
                 }
                 else
                 {
@@ -85,11 +85,11 @@ namespace UnityEngine
                         Warn(source, lineNumber, "indented too deep; placed under the previous node");
                         depth = stack.Count;
                     }
-                    Transform parent = stack[depth - 1];
+                    Transform parent = stack[depth - 1].transform;
                     go.transform.parentField = parent;
                     parent.children.Add(go.transform);
                     stack.RemoveRange(depth, stack.Count - depth);
-                    stack.Add(go.transform);
+                    stack.Add(go);
                 }
                 ApplyTokens(go, tokens, source, lineNumber, references);
             }

@@ -5,14 +5,6 @@ using System.Collections.Generic;
 
 namespace UnityEngine
 {
-    public enum CameraClearFlags
-    {
-        Skybox = 1,
-        SolidColor = 2,
-        Depth = 3,
-        Nothing = 4,
-    }
-
     /// <summary>
     /// Screen/world conversion for a camera looking along its transform's forward (+z unrotated):
     /// orthographic from orthographicSize, perspective from fieldOfView; aspect = Screen.width / height.
@@ -25,34 +17,13 @@ namespace UnityEngine
         public bool orthographic;
         public float orthographicSize = 5f;
         public float fieldOfView = 60f;
-        public float nearClipPlane = 0.3f;
-        public float farClipPlane = 1000f;
         public float depth;
         public int cullingMask = -1;
-        public CameraClearFlags clearFlags = CameraClearFlags.Skybox;
-        public Color backgroundColor = new Color(0.19f, 0.3f, 0.47f, 0);
-        public RenderTexture targetTexture;
-        public Rect rect = new Rect(0, 0, 1, 1);
 
         public float aspect
         {
             get { return _aspect > 0 ? _aspect : (float)Screen.width / Screen.height; }
             set { _aspect = value; }
-        }
-
-        public void ResetAspect()
-        {
-            _aspect = -1;
-        }
-
-        public int pixelWidth
-        {
-            get { return Screen.width; }
-        }
-
-        public int pixelHeight
-        {
-            get { return Screen.height; }
         }
 
         /// <summary>
@@ -76,16 +47,6 @@ namespace UnityEngine
                 }
                 return first;
             }
-        }
-
-        public static Camera[] allCameras
-        {
-            get { return Cameras.FindAll(c => c.isActiveAndEnabled).ToArray(); }
-        }
-
-        public static int allCamerasCount
-        {
-            get { return allCameras.Length; }
         }
 
         /// <summary>
@@ -163,9 +124,6 @@ namespace UnityEngine
         public Camera worldCamera;
         public float planeDistance = 100f;
         public int sortingOrder;
-        public bool overrideSorting;
-        public bool pixelPerfect;
-        public string sortingLayerName = "Default";
 
         public float scaleFactor
         {
@@ -175,42 +133,6 @@ namespace UnityEngine
                 return scaler != null && scaler.enabled ? scaler.ComputeScaleFactor() : _scaleFactor;
             }
             set { _scaleFactor = value; }
-        }
-
-        public bool isRootCanvas
-        {
-            get
-            {
-                for (Transform t = transform.parentField; t != null; t = t.parentField)
-                {
-                    if (t.go.GetComponent<Canvas>() != null)
-                    {
-                        return false;
-                    }
-                }
-                return true;
-            }
-        }
-
-        public Canvas rootCanvas
-        {
-            get
-            {
-                Canvas root = this;
-                for (Transform t = transform.parentField; t != null; t = t.parentField)
-                {
-                    Canvas c = t.go.GetComponent<Canvas>();
-                    root = c ?? root;
-                }
-                return root;
-            }
-        }
-
-        /// <summary>
-        /// Layout is computed whenever a value is read, so there is nothing pending to update.
-        /// </summary>
-        public static void ForceUpdateCanvases()
-        {
         }
 
         private bool UsesCamera
@@ -270,12 +192,12 @@ namespace UnityEngine
 
     public class Renderer : Component
     {
+        [NonSerialized]
         private Material _instance;
 
         public bool enabled = true;
         public Material sharedMaterial;
         public int sortingOrder;
-        public string sortingLayerName = "Default";
 
         /// <summary>
         /// This renderer's own copy of sharedMaterial, made on first access as Unity does.
@@ -298,22 +220,10 @@ namespace UnityEngine
                 sharedMaterial = value;
             }
         }
-
-        public bool isVisible
-        {
-            get { return enabled && go != null && go.activeInHierarchy; }
-        }
     }
 
     public sealed class MeshRenderer : Renderer
     {
-    }
-
-    public enum SpriteDrawMode
-    {
-        Simple = 0,
-        Sliced = 1,
-        Tiled = 2,
     }
 
     public sealed class SpriteRenderer : Renderer
@@ -321,9 +231,6 @@ namespace UnityEngine
         public Sprite sprite;
         public Color color = Color.white;
         public Vector2 size = Vector2.one;
-        public bool flipX;
-        public bool flipY;
-        public SpriteDrawMode drawMode;
     }
 
     public sealed class LineRenderer : Renderer
@@ -332,11 +239,9 @@ namespace UnityEngine
 
         public float startWidth = 1f;
         public float endWidth = 1f;
-        public float widthMultiplier = 1f;
         public Color startColor = Color.white;
         public Color endColor = Color.white;
         public bool useWorldSpace = true;
-        public bool loop;
 
         public int positionCount
         {
@@ -363,35 +268,14 @@ namespace UnityEngine
             }
             return _positions[index];
         }
-
-        public void SetPositions(Vector3[] positions)
-        {
-            Array.Copy(positions, _positions, Math.Min(positions.Length, _positions.Length));
-        }
-
-        public int GetPositions(Vector3[] positions)
-        {
-            int n = Math.Min(positions.Length, _positions.Length);
-            Array.Copy(_positions, positions, n);
-            return n;
-        }
     }
 
     public class Shader : Object
     {
-        /// <summary>
-        /// A blank shader of that name (there is nothing to compile).
-        /// </summary>
-        public static Shader Find(string name)
-        {
-            return new Shader { name = name };
-        }
     }
 
     public class Material : Object
     {
-        private readonly Dictionary<string, object> _properties = new Dictionary<string, object>();
-
         public Shader shader;
         public int renderQueue = 2000;
         public Color color = Color.white;
@@ -410,44 +294,6 @@ namespace UnityEngine
             color = source.color;
             mainTexture = source.mainTexture;
             name = source.name;
-            _properties = new Dictionary<string, object>(source._properties);
-        }
-
-        public bool HasProperty(string propertyName)
-        {
-            return _properties.ContainsKey(propertyName);
-        }
-
-        public void SetFloat(string propertyName, float value)
-        {
-            _properties[propertyName] = value;
-        }
-
-        public float GetFloat(string propertyName)
-        {
-            object v;
-            return _properties.TryGetValue(propertyName, out v) && v is float f ? f : 0f;
-        }
-
-        public void SetInt(string propertyName, int value)
-        {
-            SetFloat(propertyName, value);
-        }
-
-        public int GetInt(string propertyName)
-        {
-            return (int)GetFloat(propertyName);
-        }
-
-        public void SetColor(string propertyName, Color value)
-        {
-            _properties[propertyName] = value;
-        }
-
-        public Color GetColor(string propertyName)
-        {
-            object v;
-            return _properties.TryGetValue(propertyName, out v) && v is Color c ? c : Color.clear;
         }
     }
 
@@ -468,8 +314,6 @@ namespace UnityEngine
 
     public class RenderTexture : Texture
     {
-        private bool _created;
-
         public int depth;
 
         public RenderTexture(int width, int height, int depth)
@@ -478,38 +322,9 @@ namespace UnityEngine
             this.height = height;
             this.depth = depth;
         }
-
-        public bool Create()
-        {
-            _created = true;
-            return true;
-        }
-
-        public bool IsCreated()
-        {
-            return _created;
-        }
-
-        public void Release()
-        {
-            _created = false;
-        }
     }
 
     public sealed class Sprite : Object
-    {
-        public Texture2D texture { get; internal set; }
-        public Rect rect { get; internal set; }
-        public Vector2 pivot { get; internal set; }
-        public float pixelsPerUnit { get; internal set; } = 100f;
-
-        public static Sprite Create(Texture2D texture, Rect rect, Vector2 pivot)
-        {
-            return new Sprite { texture = texture, rect = rect, pivot = pivot, name = texture != null ? texture.name : "" };
-        }
-    }
-
-    public sealed class Font : Object
     {
     }
 
@@ -530,11 +345,12 @@ namespace UnityEngine
     /// </summary>
     public sealed class Animator : Behaviour
     {
+        [NonSerialized]
         private readonly Dictionary<string, object> _parameters = new Dictionary<string, object>();
+        [NonSerialized]
         private readonly Dictionary<int, string> _states = new Dictionary<int, string>();
 
         public float speed = 1f;
-        public bool applyRootMotion;
 
         public void Play(string stateName)
         {
@@ -615,32 +431,24 @@ namespace UnityEngine
     /// </summary>
     public sealed class Animation : Behaviour
     {
+        [NonSerialized]
         private float _endTime = float.NegativeInfinity;
-        private string _playing;
 
         public AnimationClip clip;
-        public bool playAutomatically = true;
 
         public bool isPlaying
         {
             get { return Time.time < _endTime; }
         }
 
-        public bool IsPlaying(string name)
-        {
-            return isPlaying && _playing == name;
-        }
-
         public bool Play()
         {
-            _playing = clip != null ? clip.name : "";
             _endTime = Time.time + (clip != null ? clip.length : 0f);
             return true;
         }
 
         public bool Play(string animation)
         {
-            _playing = animation;
             _endTime = Time.time + (clip != null && clip.name == animation ? clip.length : 0f);
             return true;
         }
@@ -665,80 +473,37 @@ namespace UnityEngine
     /// </summary>
     public sealed class AudioSource : Behaviour
     {
+        [NonSerialized]
         private bool _playing;
-        private bool _paused;
+        [NonSerialized]
         private float _startTime;
+        [NonSerialized]
         private float _length;
 
         public AudioClip clip;
         public float volume = 1f;
-        public float pitch = 1f;
         public bool loop;
         public bool mute;
-        public bool playOnAwake = true;
-        public float spatialBlend;
-        public int priority = 128;
 
         public bool isPlaying
         {
-            get { return _playing && !_paused && (loop || Time.unscaledTime < _startTime + _length); }
-        }
-
-        public float time
-        {
-            get { return _playing ? Time.unscaledTime - _startTime : 0f; }
+            get { return _playing && (loop || Time.unscaledTime < _startTime + _length); }
         }
 
         public void Play()
         {
-            Start(clip);
-        }
-
-        public void PlayOneShot(AudioClip oneShot)
-        {
-            PlayOneShot(oneShot, 1f);
-        }
-
-        public void PlayOneShot(AudioClip oneShot, float volumeScale)
-        {
-            if (!isPlaying || !loop)
-            {
-                Start(oneShot);
-            }
-        }
-
-        private void Start(AudioClip played)
-        {
-            if (played == null)
+            if (clip == null)
             {
                 return;
             }
             _playing = true;
-            _paused = false;
             _startTime = Time.unscaledTime;
-            _length = played.length;
+            _length = clip.length;
         }
 
         public void Stop()
         {
             _playing = false;
-            _paused = false;
         }
-
-        public void Pause()
-        {
-            _paused = true;
-        }
-
-        public void UnPause()
-        {
-            _paused = false;
-        }
-    }
-
-    public sealed class AudioListener : Behaviour
-    {
-        public static float volume = 1f;
-        public static bool pause;
     }
 }

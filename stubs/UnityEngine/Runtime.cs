@@ -19,27 +19,11 @@ namespace UnityEngine
         public static bool inFixedTimeStep { get; internal set; }
         public static float timeScale { get; set; } = 1f;
         public static float fixedDeltaTime { get; set; } = 0.02f;
-        public static float maximumDeltaTime { get; set; } = 0.3333333f;
-
-        public static float smoothDeltaTime
-        {
-            get { return deltaTime; }
-        }
-
-        public static float timeSinceLevelLoad
-        {
-            get { return time; }
-        }
 
         /// <summary>
         /// Simulated seconds since the start (the unscaled frame clock, not the wall clock).
         /// </summary>
         public static float realtimeSinceStartup
-        {
-            get { return unscaledTime; }
-        }
-
-        public static double realtimeSinceStartupAsDouble
         {
             get { return unscaledTime; }
         }
@@ -69,24 +53,6 @@ namespace UnityEngine
         {
             get { return 1280; }
         }
-
-        public static float dpi
-        {
-            get { return 320f; }
-        }
-
-        public static Rect safeArea
-        {
-            get { return new Rect(0, 0, width, height); }
-        }
-
-        public static int sleepTimeout { get; set; } = SleepTimeout.SystemSetting;
-    }
-
-    public static class SleepTimeout
-    {
-        public const int NeverSleep = -1;
-        public const int SystemSetting = -2;
     }
 
     public enum RuntimePlatform
@@ -100,13 +66,6 @@ namespace UnityEngine
         LinuxPlayer = 13,
         LinuxEditor = 16,
         WebGLPlayer = 17,
-    }
-
-    public enum NetworkReachability
-    {
-        NotReachable = 0,
-        ReachableViaCarrierDataNetwork = 1,
-        ReachableViaLocalAreaNetwork = 2,
     }
 
     public enum SystemLanguage
@@ -159,8 +118,6 @@ namespace UnityEngine
     public static class Application
     {
         public const string PersistentDataPathVariable = "UNITY_PERSISTENT_DATA_PATH";
-        public const string SystemLanguageVariable = "UNITY_SYSTEM_LANGUAGE";
-
         public delegate void LogCallback(string condition, string stackTrace, LogType type);
 
         /// <summary>
@@ -173,53 +130,6 @@ namespace UnityEngine
         public static RuntimePlatform platform
         {
             get { return RuntimePlatform.Android; }
-        }
-
-        public static bool isMobilePlatform
-        {
-            get { return true; }
-        }
-
-        public static bool isEditor
-        {
-            get { return false; }
-        }
-
-        public static bool isPlaying
-        {
-            get { return true; }
-        }
-
-        public static string version
-        {
-            get { return "1.0"; }
-        }
-
-        public static int targetFrameRate { get; set; } = -1;
-
-        public static bool runInBackground { get; set; }
-
-        public static NetworkReachability internetReachability
-        {
-            get { return NetworkReachability.ReachableViaLocalAreaNetwork; }
-        }
-
-        /// <summary>
-        /// From UNITY_SYSTEM_LANGUAGE (a SystemLanguage name), English when unset.
-        /// </summary>
-        public static SystemLanguage systemLanguage
-        {
-            get
-            {
-                string value = Environment.GetEnvironmentVariable(SystemLanguageVariable);
-                SystemLanguage language;
-                return !string.IsNullOrEmpty(value) && Enum.TryParse(value, true, out language) ? language : SystemLanguage.English;
-            }
-        }
-
-        public static string dataPath
-        {
-            get { return AppContext.BaseDirectory.TrimEnd('/', '\\'); }
         }
 
         public static string streamingAssetsPath
@@ -239,29 +149,21 @@ namespace UnityEngine
             }
         }
 
-        public static string temporaryCachePath
-        {
-            get { return Path.Combine(persistentDataPath, "cache"); }
-        }
-
         public static void OpenURL(string url)
         {
             Console.WriteLine("OpenURL: " + url);
         }
 
         /// <summary>
-        /// Raises quitting and sets EngineLoop.quitRequested; the host decides when to stop.
+        /// Sends OnApplicationQuit, raises quitting and sets EngineLoop.quitRequested; the host
+        /// decides when to stop.
         /// </summary>
         public static void Quit()
         {
             Console.WriteLine("Application.Quit");
             EngineLoop.quitRequested = true;
+            EngineLoop.SendQuit();
             quitting?.Invoke();
-        }
-
-        public static void Quit(int exitCode)
-        {
-            Quit();
         }
 
         internal static void RaiseLog(string condition, string stackTrace, LogType type)
@@ -291,11 +193,6 @@ namespace UnityEngine
     public static class Debug
     {
         public static readonly Logger unityLogger = new Logger();
-
-        public static bool isDebugBuild
-        {
-            get { return true; }
-        }
 
         private static void Write(LogType type, string message, string stackTrace)
         {
@@ -380,22 +277,6 @@ namespace UnityEngine
         public static void LogException(Exception exception, Object context)
         {
             LogException(exception);
-        }
-
-        public static void Assert(bool condition)
-        {
-            if (!condition)
-            {
-                Write(LogType.Assert, "Assertion failed", Environment.StackTrace);
-            }
-        }
-
-        public static void Assert(bool condition, object message)
-        {
-            if (!condition)
-            {
-                Write(LogType.Assert, Text(message), Environment.StackTrace);
-            }
         }
     }
 

@@ -84,16 +84,6 @@ namespace UnityEngine
             get { return parentField == null ? GetLocalScale() : Vector3.Scale(parentField.lossyScale, GetLocalScale()); }
         }
 
-        public Vector3 right
-        {
-            get { return rotation * Vector3.right; }
-        }
-
-        public Vector3 up
-        {
-            get { return rotation * Vector3.up; }
-        }
-
         public Vector3 forward
         {
             get { return rotation * Vector3.forward; }
@@ -116,24 +106,9 @@ namespace UnityEngine
             return DivideScale(p, GetLocalScale());
         }
 
-        public Vector3 TransformDirection(Vector3 direction)
-        {
-            return rotation * direction;
-        }
-
-        public Vector3 InverseTransformDirection(Vector3 direction)
-        {
-            return Quaternion.Inverse(rotation) * direction;
-        }
-
         private static Vector3 DivideScale(Vector3 v, Vector3 s)
         {
             return new Vector3(s.x == 0 ? 0 : v.x / s.x, s.y == 0 ? 0 : v.y / s.y, s.z == 0 ? 0 : v.z / s.z);
-        }
-
-        public void Translate(Vector3 translation)
-        {
-            position += rotation * translation;
         }
 
         // ---- hierarchy ----
@@ -183,12 +158,6 @@ namespace UnityEngine
             }
             if (p == parentField)
             {
-                if (p != null)
-                {
-                    // Unity moves it to the end even when the parent does not change.
-                    p.children.Remove(this);
-                    p.children.Add(this);
-                }
                 return;
             }
             bool wasActive = go.activeInHierarchy;
@@ -294,14 +263,6 @@ namespace UnityEngine
             SetSiblingIndex(int.MaxValue);
         }
 
-        public void DetachChildren()
-        {
-            foreach (Transform child in children.ToArray())
-            {
-                child.SetParent(null, true);
-            }
-        }
-
         public IEnumerator GetEnumerator()
         {
             return children.ToArray().GetEnumerator();
@@ -315,20 +276,6 @@ namespace UnityEngine
     /// </summary>
     public sealed class RectTransform : Transform
     {
-        public enum Axis
-        {
-            Horizontal = 0,
-            Vertical = 1,
-        }
-
-        public enum Edge
-        {
-            Left = 0,
-            Right = 1,
-            Top = 2,
-            Bottom = 3,
-        }
-
         private Vector2 _anchoredPosition;
         private Vector2 _sizeDelta = new Vector2(100, 100);
         private Vector2 _anchorMin = new Vector2(0.5f, 0.5f);
@@ -428,28 +375,6 @@ namespace UnityEngine
             set { _pivot = value; }
         }
 
-        public Vector2 offsetMin
-        {
-            get { return anchoredPosition - Vector2.Scale(sizeDelta, _pivot); }
-            set
-            {
-                Vector2 offset = value - offsetMin;
-                _sizeDelta -= offset;
-                _anchoredPosition += Vector2.Scale(offset, Vector2.one - _pivot);
-            }
-        }
-
-        public Vector2 offsetMax
-        {
-            get { return anchoredPosition + Vector2.Scale(sizeDelta, Vector2.one - _pivot); }
-            set
-            {
-                Vector2 offset = value - offsetMax;
-                _sizeDelta += offset;
-                _anchoredPosition += Vector2.Scale(offset, _pivot);
-            }
-        }
-
         /// <summary>
         /// The rect in local space: size from sizeDelta plus the anchors' share of the parent rect.
         /// </summary>
@@ -466,28 +391,6 @@ namespace UnityEngine
                 }
                 return new Rect(-_pivot.x * size.x, -_pivot.y * size.y, size.x, size.y);
             }
-        }
-
-        public void SetSizeWithCurrentAnchors(Axis axis, float size)
-        {
-            int i = (int)axis;
-            float parentSize = 0;
-            if (parentField is RectTransform p)
-            {
-                parentSize = i == 0 ? p.rect.width : p.rect.height;
-            }
-            Vector2 delta = _sizeDelta;
-            delta[i] = size - parentSize * (_anchorMax[i] - _anchorMin[i]);
-            _sizeDelta = delta;
-        }
-
-        public void GetWorldCorners(Vector3[] fourCornersArray)
-        {
-            Rect r = rect;
-            fourCornersArray[0] = TransformPoint(new Vector3(r.xMin, r.yMin, 0));
-            fourCornersArray[1] = TransformPoint(new Vector3(r.xMin, r.yMax, 0));
-            fourCornersArray[2] = TransformPoint(new Vector3(r.xMax, r.yMax, 0));
-            fourCornersArray[3] = TransformPoint(new Vector3(r.xMax, r.yMin, 0));
         }
     }
 }

@@ -24,11 +24,6 @@ namespace UnityEngine.Events
             listeners.Clear();
         }
 
-        public int GetPersistentEventCount()
-        {
-            return 0;
-        }
-
         internal Delegate[] Snapshot()
         {
             return listeners.ToArray();
@@ -123,16 +118,6 @@ namespace UnityEngine.EventSystems
         void OnPointerClick(PointerEventData eventData);
     }
 
-    public interface IPointerEnterHandler : IEventSystemHandler
-    {
-        void OnPointerEnter(PointerEventData eventData);
-    }
-
-    public interface IPointerExitHandler : IEventSystemHandler
-    {
-        void OnPointerExit(PointerEventData eventData);
-    }
-
     public interface IBeginDragHandler : IEventSystemHandler
     {
         void OnBeginDrag(PointerEventData eventData);
@@ -160,21 +145,13 @@ namespace UnityEngine.EventSystems
     {
         public BaseEventData(EventSystem eventSystem)
         {
-            currentInputModule = null;
         }
-
-        public object currentInputModule { get; private set; }
 
         public bool used { get; private set; }
 
         public void Use()
         {
             used = true;
-        }
-
-        public void Reset()
-        {
-            used = false;
         }
     }
 
@@ -201,14 +178,7 @@ namespace UnityEngine.EventSystems
         public int pointerId { get; set; }
         public InputButton button { get; set; }
         public int clickCount { get; set; }
-        public float clickTime { get; set; }
-        public bool dragging { get; set; }
-        public bool eligibleForClick { get; set; }
-        public GameObject pointerPress { get; set; }
-        public GameObject pointerDrag { get; set; }
-        public GameObject pointerEnter { get; set; }
         public Camera pressEventCamera { get; set; }
-        public Camera enterEventCamera { get; set; }
     }
 
     public class EventSystem : UIBehaviour
@@ -227,18 +197,6 @@ namespace UnityEngine.EventSystems
                 current = null;
             }
         }
-    }
-
-    public class BaseInputModule : UIBehaviour
-    {
-    }
-
-    public class StandaloneInputModule : BaseInputModule
-    {
-    }
-
-    public class BaseRaycaster : UIBehaviour
-    {
     }
 }
 
@@ -287,20 +245,6 @@ namespace UnityEngine.UI
 
     public class MaskableGraphic : Graphic
     {
-        public bool maskable { get; set; } = true;
-    }
-
-    public enum TextAnchor
-    {
-        UpperLeft = 0,
-        UpperCenter = 1,
-        UpperRight = 2,
-        MiddleLeft = 3,
-        MiddleCenter = 4,
-        MiddleRight = 5,
-        LowerLeft = 6,
-        LowerCenter = 7,
-        LowerRight = 8,
     }
 
     public class Text : MaskableGraphic
@@ -314,10 +258,6 @@ namespace UnityEngine.UI
         }
 
         public int fontSize { get; set; } = 14;
-        public Font font { get; set; }
-        public TextAnchor alignment { get; set; }
-        public bool supportRichText { get; set; } = true;
-        public bool resizeTextForBestFit { get; set; }
     }
 
     public class Image : MaskableGraphic
@@ -330,23 +270,10 @@ namespace UnityEngine.UI
             Filled = 3,
         }
 
-        public enum FillMethod
-        {
-            Horizontal = 0,
-            Vertical = 1,
-            Radial90 = 2,
-            Radial180 = 3,
-            Radial360 = 4,
-        }
-
         private float _fillAmount = 1f;
 
         public Sprite sprite { get; set; }
-        public Sprite overrideSprite { get; set; }
         public Type type { get; set; }
-        public FillMethod fillMethod { get; set; } = FillMethod.Radial360;
-        public bool preserveAspect { get; set; }
-
         public float fillAmount
         {
             get { return _fillAmount; }
@@ -363,8 +290,6 @@ namespace UnityEngine.UI
     public class Selectable : UIBehaviour
     {
         public bool interactable { get; set; } = true;
-
-        public Graphic targetGraphic { get; set; }
 
         public bool IsInteractable()
         {
@@ -399,54 +324,9 @@ namespace UnityEngine.UI
         }
     }
 
-    public class Toggle : Selectable, IPointerClickHandler
-    {
-        [Serializable]
-        public class ToggleEvent : UnityEngine.Events.UnityEvent<bool>
-        {
-        }
-
-        private bool _isOn;
-
-        public ToggleEvent onValueChanged { get; set; } = new ToggleEvent();
-
-        public bool isOn
-        {
-            get { return _isOn; }
-            set
-            {
-                if (_isOn != value)
-                {
-                    _isOn = value;
-                    onValueChanged.Invoke(value);
-                }
-            }
-        }
-
-        public void OnPointerClick(PointerEventData eventData)
-        {
-            if (IsActive() && IsInteractable())
-            {
-                isOn = !isOn;
-            }
-        }
-    }
-
-    public class Mask : UIBehaviour
-    {
-        public bool showMaskGraphic { get; set; } = true;
-    }
-
-    public class RectMask2D : UIBehaviour
-    {
-    }
-
-    public class GraphicRaycaster : BaseRaycaster
-    {
-    }
-
     /// <summary>
-    /// Dragging moves content (clamped to the viewport, no elasticity or inertia); onValueChanged
+    /// Dragging moves content by the event's delta (or, when that is zero, the touch's
+    /// deltaPosition), clamped to the viewport, no elasticity or inertia; onValueChanged
     /// is raised with normalizedPosition whenever the content has moved, checked in LateUpdate as
     /// Unity does, and at once when dragging or setting a normalized position.
     /// </summary>
@@ -464,7 +344,9 @@ namespace UnityEngine.UI
         {
         }
 
+        [NonSerialized]
         private Vector2 _lastContentPosition;
+        [NonSerialized]
         private bool _hasLast;
 
         public RectTransform content;
@@ -473,9 +355,6 @@ namespace UnityEngine.UI
         public bool vertical = true;
         public MovementType movementType = MovementType.Elastic;
         public bool inertia = true;
-        public float elasticity = 0.1f;
-        public float decelerationRate = 0.135f;
-        public float scrollSensitivity = 1f;
         public Vector2 velocity;
         private ScrollRectEvent _onValueChanged = new ScrollRectEvent();
 
@@ -559,11 +438,6 @@ namespace UnityEngine.UI
             }
         }
 
-        public void StopMovement()
-        {
-            velocity = Vector2.zero;
-        }
-
         public virtual void OnBeginDrag(PointerEventData eventData)
         {
             velocity = Vector2.zero;
@@ -578,7 +452,12 @@ namespace UnityEngine.UI
             Vector2 from;
             Vector2 to;
             Camera cam = eventData.pressEventCamera;
-            RectTransformUtility.ScreenPointToLocalPointInRectangle(ViewRect, eventData.position - eventData.delta, cam, out from);
+            Vector2 delta = eventData.delta;
+            if (delta == Vector2.zero && Input.touchCount > 0)
+            {
+                delta = Input.GetTouch(0).deltaPosition;
+            }
+            RectTransformUtility.ScreenPointToLocalPointInRectangle(ViewRect, eventData.position - delta, cam, out from);
             RectTransformUtility.ScreenPointToLocalPointInRectangle(ViewRect, eventData.position, cam, out to);
             Vector2 move = to - from;
             if (!horizontal)
@@ -762,12 +641,6 @@ namespace UnityEngine
             }
             localPoint = rect.InverseTransformPoint(world);
             return true;
-        }
-
-        public static bool RectangleContainsScreenPoint(RectTransform rect, Vector2 screenPoint, Camera cam)
-        {
-            Vector2 local;
-            return ScreenPointToLocalPointInRectangle(rect, screenPoint, cam, out local) && rect.rect.Contains(local);
         }
 
         public static Vector2 WorldToScreenPoint(Camera cam, Vector3 worldPoint)

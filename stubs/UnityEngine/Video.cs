@@ -43,14 +43,16 @@ namespace UnityEngine.Video
     {
         public delegate void EventHandler(VideoPlayer source);
 
+        [System.NonSerialized]
         private bool _preparing;
+        [System.NonSerialized]
         private bool _prepared;
+        [System.NonSerialized]
         private bool _playing;
-        private bool _paused;
+        [System.NonSerialized]
         private double _time;
 
         public event EventHandler prepareCompleted;
-        public event EventHandler started;
         public event EventHandler loopPointReached;
 
         public VideoClip clip;
@@ -59,7 +61,6 @@ namespace UnityEngine.Video
         public VideoRenderMode renderMode;
         public RenderTexture targetTexture;
         public bool isLooping;
-        public bool playOnAwake = true;
         public VideoAspectRatio aspectRatio = VideoAspectRatio.FitHorizontally;
 
         public bool isPrepared
@@ -69,18 +70,7 @@ namespace UnityEngine.Video
 
         public bool isPlaying
         {
-            get { return _playing && !_paused; }
-        }
-
-        public bool isPaused
-        {
-            get { return _paused; }
-        }
-
-        public double time
-        {
-            get { return _time; }
-            set { _time = value; }
+            get { return _playing; }
         }
 
         public void Prepare()
@@ -93,31 +83,16 @@ namespace UnityEngine.Video
 
         public void Play()
         {
-            _paused = false;
-            if (_playing)
-            {
-                return;
-            }
             _playing = true;
             if (!_prepared)
             {
                 _preparing = true;
             }
-            else
-            {
-                started?.Invoke(this);
-            }
-        }
-
-        public void Pause()
-        {
-            _paused = true;
         }
 
         public void Stop()
         {
             _playing = false;
-            _paused = false;
             _prepared = false;
             _preparing = false;
             _time = 0;
@@ -135,13 +110,9 @@ namespace UnityEngine.Video
                 _preparing = false;
                 _prepared = true;
                 prepareCompleted?.Invoke(this);
-                if (_playing)
-                {
-                    started?.Invoke(this);
-                }
                 return;
             }
-            if (!_playing || _paused)
+            if (!_playing)
             {
                 return;
             }
