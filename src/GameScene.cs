@@ -81,7 +81,7 @@ public abstract class GameScene : WScene
 
     /// <summary>
     /// Music stops before cameras and pools go away, and the pools are cleared before base.DoClean
-    /// runs; the listed pool types are the ones dropped on every scene exit.
+    /// runs; the listed pool types, loaded once at launch, are kept and every other pool is dropped.
     /// </summary>
     public override void DoClean()
     {
