@@ -6,7 +6,7 @@ public class FailTests
     /// Saves a classic game at row 9 with a strong block in column 0 of rows 1 to 5: when the game
     /// continues, the next row pushes row 1 onto the fail line.
     /// </summary>
-    public static void SaveBoardAboutToFail()
+    internal static void SaveBoardAboutToFail()
     {
         DataRecord.AutoSaveCurrentScore(10001, 9);
         for (int row = 1; row <= 5; row++)

@@ -90,14 +90,6 @@ namespace UnityEngine
             return LoadAsset(name, typeof(T)) as T;
         }
 
-        /// <summary>
-        /// Without a type the asset's kind follows the file extension.
-        /// </summary>
-        public Object LoadAsset(string name)
-        {
-            return LoadAsset(name, DefaultType());
-        }
-
         public Object LoadAsset(string name, Type type)
         {
             if (destroyed)
@@ -125,12 +117,6 @@ namespace UnityEngine
                 _assets[type] = asset;
             }
             return asset;
-        }
-
-        public Object[] LoadAllAssets()
-        {
-            Object asset = LoadAsset(_assetName, DefaultType());
-            return asset == null ? new Object[0] : new[] { asset };
         }
 
         private Type DefaultType()
@@ -283,11 +269,6 @@ namespace UnityEngine
             ScriptableObject so = (ScriptableObject)Activator.CreateInstance(type, true);
             so.name = "";
             return so;
-        }
-
-        public static T CreateInstance<T>() where T : ScriptableObject
-        {
-            return (T)CreateInstance(typeof(T));
         }
     }
 }

@@ -42,11 +42,6 @@ namespace UnityEngine
         private static bool _objectsDirty;
         private static bool _behavioursDirty;
 
-        /// <summary>
-        /// Set by Application.Quit.
-        /// </summary>
-        public static bool quitRequested { get; internal set; }
-
         public static void RunFrame(float deltaTime)
         {
             if (deltaTime < 0)
@@ -106,21 +101,6 @@ namespace UnityEngine
             Input.Reset();
             PlayerPrefs.Reload();
             _fixedAccumulator = 0;
-            quitRequested = false;
-        }
-
-        /// <summary>
-        /// OnApplicationQuit to every live behaviour (Application.Quit).
-        /// </summary>
-        internal static void SendQuit()
-        {
-            foreach (MonoBehaviour mb in Behaviours.ToArray())
-            {
-                if (!mb.destroyed && mb.awoken)
-                {
-                    Send(mb, MessageKind.OnApplicationQuit);
-                }
-            }
         }
 
         // ---- registry ----

@@ -25,14 +25,6 @@ namespace UnityEngine
         {
         }
 
-        public GameObject(string name, params Type[] components) : this(name, false)
-        {
-            foreach (Type t in components)
-            {
-                AddComponent(t);
-            }
-        }
-
         internal GameObject(string name, bool asset)
         {
             this.name = name;
@@ -70,11 +62,6 @@ namespace UnityEngine
         }
 
         public string tag { get; set; } = "Untagged";
-
-        public bool CompareTag(string value)
-        {
-            return tag == value;
-        }
 
         public bool activeSelf
         {
@@ -280,19 +267,6 @@ namespace UnityEngine
             return list.ToArray();
         }
 
-        public Component[] GetComponents(Type type)
-        {
-            List<Component> list = new List<Component>();
-            foreach (Component c in components)
-            {
-                if (type.IsInstanceOfType(c) && !c.destroyed)
-                {
-                    list.Add(c);
-                }
-            }
-            return list.ToArray();
-        }
-
         public T GetComponentInChildren<T>()
         {
             return GetComponentInChildren<T>(false);
@@ -302,13 +276,6 @@ namespace UnityEngine
         {
             T[] all = GetComponentsInChildren<T>(includeInactive);
             return all.Length > 0 ? all[0] : default(T);
-        }
-
-        public Component GetComponentInChildren(Type type, bool includeInactive = false)
-        {
-            List<Component> list = new List<Component>();
-            CollectInChildren(transformField, type, includeInactive, list);
-            return list.Count > 0 ? list[0] : null;
         }
 
         public T[] GetComponentsInChildren<T>()
@@ -329,13 +296,6 @@ namespace UnityEngine
                 result[i] = (T)(object)list[i];
             }
             return result;
-        }
-
-        public Component[] GetComponentsInChildren(Type type, bool includeInactive = false)
-        {
-            List<Component> list = new List<Component>();
-            CollectInChildren(transformField, type, includeInactive, list);
-            return list.ToArray();
         }
 
         private static void CollectInChildren(Transform t, Type type, bool includeInactive, List<Component> list)

@@ -94,11 +94,6 @@ namespace UnityEngine
             get { return _hasTouch ? 1 : 0; }
         }
 
-        public static Vector3 mousePosition
-        {
-            get { return _lastPosition; }
-        }
-
         public static Touch GetTouch(int index)
         {
             if (!_hasTouch || index != 0)
@@ -118,24 +113,9 @@ namespace UnityEngine
             return button == 0 && Held;
         }
 
-        public static bool GetMouseButtonDown(int button)
-        {
-            return button == 0 && _buttonDown;
-        }
-
-        public static bool GetMouseButtonUp(int button)
-        {
-            return button == 0 && _buttonUp;
-        }
-
         public static bool GetKeyDown(KeyCode key)
         {
             return KeysDown.Contains(key) || (key == KeyCode.Mouse0 && _buttonDown);
-        }
-
-        public static bool GetKey(KeyCode key)
-        {
-            return KeysDown.Contains(key) || (key == KeyCode.Mouse0 && Held);
         }
 
         // ---- host side ----

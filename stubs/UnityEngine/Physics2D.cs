@@ -58,18 +58,6 @@ namespace UnityEngine
             }
         }
 
-        public bool isKinematic
-        {
-            get { return _bodyType == RigidbodyType2D.Kinematic; }
-            set { bodyType = value ? RigidbodyType2D.Kinematic : RigidbodyType2D.Dynamic; }
-        }
-
-        public Vector2 position
-        {
-            get { return transform.position; }
-            set { transform.position = new Vector3(value.x, value.y, transform.position.z); }
-        }
-
         public void AddForce(Vector2 force)
         {
             AddForce(force, ForceMode2D.Force);
@@ -125,16 +113,6 @@ namespace UnityEngine
             }
         }
 
-        public Bounds bounds
-        {
-            get
-            {
-                Physics2D.Shape s = WorldShape();
-                Vector2 half = s.circle ? new Vector2(s.radius, s.radius) : s.half;
-                return new Bounds(new Vector3(s.center.x, s.center.y, transform.position.z), new Vector3(half.x * 2, half.y * 2, 0));
-            }
-        }
-
         internal bool Live
         {
             get { return enabledField && !destroyed && go != null && go.activeInHierarchy; }
@@ -186,32 +164,6 @@ namespace UnityEngine
         }
     }
 
-    /// <summary>
-    /// Tested by the bounds of its points.
-    /// </summary>
-    public sealed class PolygonCollider2D : Collider2D
-    {
-        public Vector2[] points = { new Vector2(-0.5f, -0.5f), new Vector2(0.5f, -0.5f), new Vector2(0.5f, 0.5f), new Vector2(-0.5f, 0.5f) };
-
-        internal override Physics2D.Shape WorldShape()
-        {
-            Vector2 min = new Vector2(float.MaxValue, float.MaxValue);
-            Vector2 max = new Vector2(float.MinValue, float.MinValue);
-            foreach (Vector2 p in points)
-            {
-                min = Vector2.Min(min, p);
-                max = Vector2.Max(max, p);
-            }
-            if (points.Length == 0)
-            {
-                min = max = Vector2.zero;
-            }
-            Vector2 scale = AbsScale();
-            Vector2 half = (max - min) / 2;
-            return Physics2D.Shape.Box(Center((min + max) / 2), new Vector2(half.x * scale.x, half.y * scale.y));
-        }
-    }
-
     public struct ContactPoint2D
     {
         public Vector2 point { get; internal set; }
@@ -238,26 +190,6 @@ namespace UnityEngine
         public GameObject gameObject
         {
             get { return collider == null ? null : collider.gameObject; }
-        }
-
-        public Transform transform
-        {
-            get { return collider == null ? null : collider.transform; }
-        }
-
-        public ContactPoint2D[] contacts
-        {
-            get { return contactArray; }
-        }
-
-        public int contactCount
-        {
-            get { return contactArray.Length; }
-        }
-
-        public ContactPoint2D GetContact(int index)
-        {
-            return contactArray[index];
         }
     }
 
@@ -343,11 +275,6 @@ namespace UnityEngine
         {
             Ignored[layer1, layer2] = ignore;
             Ignored[layer2, layer1] = ignore;
-        }
-
-        public static bool GetIgnoreLayerCollision(int layer1, int layer2)
-        {
-            return Ignored[layer1, layer2];
         }
 
         internal static void Reset()

@@ -133,11 +133,6 @@ namespace UnityEngine
             Set(key, 'f', value.ToString("R", CultureInfo.InvariantCulture));
         }
 
-        public static float GetFloat(string key)
-        {
-            return GetFloat(key, 0f);
-        }
-
         public static float GetFloat(string key, float defaultValue)
         {
             string raw;

@@ -17,36 +17,12 @@ namespace UnityEngine
         public bool orthographic;
         public float orthographicSize = 5f;
         public float fieldOfView = 60f;
-        public float depth;
         public int cullingMask = -1;
 
         public float aspect
         {
             get { return _aspect > 0 ? _aspect : (float)Screen.width / Screen.height; }
             set { _aspect = value; }
-        }
-
-        /// <summary>
-        /// The first live camera tagged MainCamera, else the first live camera.
-        /// </summary>
-        public static Camera main
-        {
-            get
-            {
-                Camera first = null;
-                foreach (Camera c in Cameras)
-                {
-                    if (c.isActiveAndEnabled)
-                    {
-                        if (c.CompareTag("MainCamera"))
-                        {
-                            return c;
-                        }
-                        first = first ?? c;
-                    }
-                }
-                return first;
-            }
         }
 
         /// <summary>
@@ -123,7 +99,6 @@ namespace UnityEngine
         public RenderMode renderMode;
         public Camera worldCamera;
         public float planeDistance = 100f;
-        public int sortingOrder;
 
         public float scaleFactor
         {
@@ -194,10 +169,7 @@ namespace UnityEngine
     {
         [NonSerialized]
         private Material _instance;
-
-        public bool enabled = true;
         public Material sharedMaterial;
-        public int sortingOrder;
 
         /// <summary>
         /// This renderer's own copy of sharedMaterial, made on first access as Unity does.
@@ -228,7 +200,6 @@ namespace UnityEngine
 
     public sealed class SpriteRenderer : Renderer
     {
-        public Sprite sprite;
         public Color color = Color.white;
         public Vector2 size = Vector2.one;
     }
@@ -236,11 +207,6 @@ namespace UnityEngine
     public sealed class LineRenderer : Renderer
     {
         private Vector3[] _positions = new Vector3[2];
-
-        public float startWidth = 1f;
-        public float endWidth = 1f;
-        public Color startColor = Color.white;
-        public Color endColor = Color.white;
         public bool useWorldSpace = true;
 
         public int positionCount
@@ -328,18 +294,6 @@ namespace UnityEngine
     {
     }
 
-    public struct AnimatorStateInfo
-    {
-        internal string stateName;
-
-        public float normalizedTime { get; internal set; }
-
-        public bool IsName(string name)
-        {
-            return stateName == name;
-        }
-    }
-
     /// <summary>
     /// Records the state played and the parameters set (there is no state machine to run).
     /// </summary>
@@ -350,74 +304,14 @@ namespace UnityEngine
         [NonSerialized]
         private readonly Dictionary<int, string> _states = new Dictionary<int, string>();
 
-        public float speed = 1f;
-
-        public void Play(string stateName)
-        {
-            Play(stateName, -1, 0f);
-        }
-
-        public void Play(string stateName, int layer)
-        {
-            Play(stateName, layer, 0f);
-        }
-
         public void Play(string stateName, int layer, float normalizedTime)
         {
             _states[Math.Max(0, layer)] = stateName;
         }
 
-        public AnimatorStateInfo GetCurrentAnimatorStateInfo(int layerIndex)
-        {
-            string state;
-            _states.TryGetValue(layerIndex, out state);
-            return new AnimatorStateInfo { stateName = state };
-        }
-
-        private T Get<T>(string name)
-        {
-            object v;
-            return _parameters.TryGetValue(name, out v) && v is T t ? t : default(T);
-        }
-
         public void SetInteger(string name, int value)
         {
             _parameters[name] = value;
-        }
-
-        public int GetInteger(string name)
-        {
-            return Get<int>(name);
-        }
-
-        public void SetFloat(string name, float value)
-        {
-            _parameters[name] = value;
-        }
-
-        public float GetFloat(string name)
-        {
-            return Get<float>(name);
-        }
-
-        public void SetBool(string name, bool value)
-        {
-            _parameters[name] = value;
-        }
-
-        public bool GetBool(string name)
-        {
-            return Get<bool>(name);
-        }
-
-        public void SetTrigger(string name)
-        {
-            _parameters[name] = true;
-        }
-
-        public void ResetTrigger(string name)
-        {
-            _parameters[name] = false;
         }
     }
 
@@ -446,17 +340,6 @@ namespace UnityEngine
             _endTime = Time.time + (clip != null ? clip.length : 0f);
             return true;
         }
-
-        public bool Play(string animation)
-        {
-            _endTime = Time.time + (clip != null && clip.name == animation ? clip.length : 0f);
-            return true;
-        }
-
-        public void Stop()
-        {
-            _endTime = float.NegativeInfinity;
-        }
     }
 
     /// <summary>
@@ -483,7 +366,6 @@ namespace UnityEngine
         public AudioClip clip;
         public float volume = 1f;
         public bool loop;
-        public bool mute;
 
         public bool isPlaying
         {

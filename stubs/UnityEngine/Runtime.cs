@@ -20,14 +20,6 @@ namespace UnityEngine
         public static float timeScale { get; set; } = 1f;
         public static float fixedDeltaTime { get; set; } = 0.02f;
 
-        /// <summary>
-        /// Simulated seconds since the start (the unscaled frame clock, not the wall clock).
-        /// </summary>
-        public static float realtimeSinceStartup
-        {
-            get { return unscaledTime; }
-        }
-
         internal static void Reset()
         {
             deltaTime = 0;
@@ -125,8 +117,6 @@ namespace UnityEngine
         /// </summary>
         public static event LogCallback logMessageReceived;
 
-        public static event Action quitting;
-
         public static RuntimePlatform platform
         {
             get { return RuntimePlatform.Android; }
@@ -152,18 +142,6 @@ namespace UnityEngine
         public static void OpenURL(string url)
         {
             Console.WriteLine("OpenURL: " + url);
-        }
-
-        /// <summary>
-        /// Sends OnApplicationQuit, raises quitting and sets EngineLoop.quitRequested; the host
-        /// decides when to stop.
-        /// </summary>
-        public static void Quit()
-        {
-            Console.WriteLine("Application.Quit");
-            EngineLoop.quitRequested = true;
-            EngineLoop.SendQuit();
-            quitting?.Invoke();
         }
 
         internal static void RaiseLog(string condition, string stackTrace, LogType type)
@@ -229,29 +207,9 @@ namespace UnityEngine
             Write(LogType.Log, Text(message), "");
         }
 
-        public static void Log(object message, Object context)
-        {
-            Log(message);
-        }
-
-        public static void LogFormat(string format, params object[] args)
-        {
-            Log(string.Format(format, args));
-        }
-
         public static void LogWarning(object message)
         {
             Write(LogType.Warning, Text(message), "");
-        }
-
-        public static void LogWarning(object message, Object context)
-        {
-            LogWarning(message);
-        }
-
-        public static void LogWarningFormat(string format, params object[] args)
-        {
-            LogWarning(string.Format(format, args));
         }
 
         public static void LogError(object message)
@@ -259,33 +217,14 @@ namespace UnityEngine
             Write(LogType.Error, Text(message), "");
         }
 
-        public static void LogError(object message, Object context)
-        {
-            LogError(message);
-        }
-
-        public static void LogErrorFormat(string format, params object[] args)
-        {
-            LogError(string.Format(format, args));
-        }
-
         public static void LogException(Exception exception)
         {
             Write(LogType.Exception, exception.GetType().Name + ": " + exception.Message, exception.StackTrace ?? "");
-        }
-
-        public static void LogException(Exception exception, Object context)
-        {
-            LogException(exception);
         }
     }
 
     public class UnityException : Exception
     {
-        public UnityException()
-        {
-        }
-
         public UnityException(string message) : base(message)
         {
         }

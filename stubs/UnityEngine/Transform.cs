@@ -55,12 +55,6 @@ namespace UnityEngine
             set { localScaleField = value; }
         }
 
-        public Vector3 localEulerAngles
-        {
-            get { return localRotation.eulerAngles; }
-            set { localRotation = Quaternion.Euler(value); }
-        }
-
         public Vector3 position
         {
             get { return parentField == null ? GetLocalPosition() : parentField.TransformPoint(GetLocalPosition()); }
@@ -71,12 +65,6 @@ namespace UnityEngine
         {
             get { return parentField == null ? GetLocalRotation() : parentField.rotation * GetLocalRotation(); }
             set { localRotation = parentField == null ? value : Quaternion.Inverse(parentField.rotation) * value; }
-        }
-
-        public Vector3 eulerAngles
-        {
-            get { return rotation.eulerAngles; }
-            set { rotation = Quaternion.Euler(value); }
         }
 
         public Vector3 lossyScale
@@ -117,19 +105,6 @@ namespace UnityEngine
         {
             get { return parentField; }
             set { SetParent(value, true); }
-        }
-
-        public Transform root
-        {
-            get
-            {
-                Transform t = this;
-                while (t.parentField != null)
-                {
-                    t = t.parentField;
-                }
-                return t;
-            }
         }
 
         public int childCount
@@ -225,23 +200,6 @@ namespace UnityEngine
             return t;
         }
 
-        public bool IsChildOf(Transform p)
-        {
-            for (Transform t = this; t != null; t = t.parentField)
-            {
-                if (t == p)
-                {
-                    return true;
-                }
-            }
-            return false;
-        }
-
-        public int GetSiblingIndex()
-        {
-            return parentField == null ? 0 : parentField.children.IndexOf(this);
-        }
-
         public void SetSiblingIndex(int index)
         {
             if (parentField == null)
@@ -251,11 +209,6 @@ namespace UnityEngine
             List<Transform> list = parentField.children;
             list.Remove(this);
             list.Insert(Mathf.Clamp(index, 0, list.Count), this);
-        }
-
-        public void SetAsFirstSibling()
-        {
-            SetSiblingIndex(0);
         }
 
         public void SetAsLastSibling()

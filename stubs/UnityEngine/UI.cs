@@ -10,8 +10,6 @@ namespace UnityEngine.Events
 
     public delegate void UnityAction<T0>(T0 arg0);
 
-    public delegate void UnityAction<T0, T1>(T0 arg0, T1 arg1);
-
     /// <summary>
     /// Runtime listeners only; Invoke calls a snapshot, so listeners may change the list.
     /// </summary>
@@ -38,11 +36,6 @@ namespace UnityEngine.Events
             listeners.Add(call);
         }
 
-        public void RemoveListener(UnityAction call)
-        {
-            listeners.Remove(call);
-        }
-
         public void Invoke()
         {
             foreach (Delegate d in Snapshot())
@@ -60,38 +53,11 @@ namespace UnityEngine.Events
             listeners.Add(call);
         }
 
-        public void RemoveListener(UnityAction<T0> call)
-        {
-            listeners.Remove(call);
-        }
-
         public void Invoke(T0 arg0)
         {
             foreach (Delegate d in Snapshot())
             {
                 ((UnityAction<T0>)d)(arg0);
-            }
-        }
-    }
-
-    [Serializable]
-    public class UnityEvent<T0, T1> : UnityEventBase
-    {
-        public void AddListener(UnityAction<T0, T1> call)
-        {
-            listeners.Add(call);
-        }
-
-        public void RemoveListener(UnityAction<T0, T1> call)
-        {
-            listeners.Remove(call);
-        }
-
-        public void Invoke(T0 arg0, T1 arg1)
-        {
-            foreach (Delegate d in Snapshot())
-            {
-                ((UnityAction<T0, T1>)d)(arg0, arg1);
             }
         }
     }
@@ -146,38 +112,16 @@ namespace UnityEngine.EventSystems
         public BaseEventData(EventSystem eventSystem)
         {
         }
-
-        public bool used { get; private set; }
-
-        public void Use()
-        {
-            used = true;
-        }
     }
 
     public class PointerEventData : BaseEventData
     {
-        public enum InputButton
-        {
-            Left = 0,
-            Right = 1,
-            Middle = 2,
-        }
-
         public PointerEventData() : base(null)
-        {
-        }
-
-        public PointerEventData(EventSystem eventSystem) : base(eventSystem)
         {
         }
 
         public Vector2 position { get; set; }
         public Vector2 delta { get; set; }
-        public Vector2 pressPosition { get; set; }
-        public int pointerId { get; set; }
-        public InputButton button { get; set; }
-        public int clickCount { get; set; }
         public Camera pressEventCamera { get; set; }
     }
 
@@ -214,8 +158,6 @@ namespace UnityEngine.UI
             set { _color = value; }
         }
 
-        public bool raycastTarget { get; set; } = true;
-
         /// <summary>
         /// This graphic's material (made on first use; UI material queue 3000).
         /// </summary>
@@ -230,16 +172,6 @@ namespace UnityEngine.UI
                 return _material;
             }
             set { _material = value; }
-        }
-
-        public RectTransform rectTransform
-        {
-            get { return transform as RectTransform; }
-        }
-
-        public Canvas canvas
-        {
-            get { return GetComponentInParent<Canvas>(); }
         }
     }
 
@@ -262,29 +194,12 @@ namespace UnityEngine.UI
 
     public class Image : MaskableGraphic
     {
-        public enum Type
-        {
-            Simple = 0,
-            Sliced = 1,
-            Tiled = 2,
-            Filled = 3,
-        }
-
-        private float _fillAmount = 1f;
-
         public Sprite sprite { get; set; }
-        public Type type { get; set; }
-        public float fillAmount
-        {
-            get { return _fillAmount; }
-            set { _fillAmount = Mathf.Clamp01(value); }
-        }
     }
 
     public class RawImage : MaskableGraphic
     {
         public Texture texture { get; set; }
-        public Rect uvRect { get; set; } = new Rect(0, 0, 1, 1);
     }
 
     public class Selectable : UIBehaviour
@@ -354,7 +269,6 @@ namespace UnityEngine.UI
         public bool horizontal = true;
         public bool vertical = true;
         public MovementType movementType = MovementType.Elastic;
-        public bool inertia = true;
         public Vector2 velocity;
         private ScrollRectEvent _onValueChanged = new ScrollRectEvent();
 
@@ -562,7 +476,6 @@ namespace UnityEngine.UI
         public Vector2 referenceResolution = new Vector2(800, 600);
         public float matchWidthOrHeight;
         public float scaleFactor = 1f;
-        public float referencePixelsPerUnit = 100f;
         public float dynamicPixelsPerUnit = 1f;
 
         internal float ComputeScaleFactor()
@@ -641,11 +554,6 @@ namespace UnityEngine
             }
             localPoint = rect.InverseTransformPoint(world);
             return true;
-        }
-
-        public static Vector2 WorldToScreenPoint(Camera cam, Vector3 worldPoint)
-        {
-            return cam == null ? new Vector2(worldPoint.x, worldPoint.y) : (Vector2)cam.WorldToScreenPoint(worldPoint);
         }
     }
 }

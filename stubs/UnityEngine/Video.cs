@@ -63,16 +63,6 @@ namespace UnityEngine.Video
         public bool isLooping;
         public VideoAspectRatio aspectRatio = VideoAspectRatio.FitHorizontally;
 
-        public bool isPrepared
-        {
-            get { return _prepared; }
-        }
-
-        public bool isPlaying
-        {
-            get { return _playing; }
-        }
-
         public void Prepare()
         {
             if (!_prepared)
