@@ -74,6 +74,9 @@ public class PropTests
             Assert.Contains(frames, f => f.Any(b => b.x > 0));
             int floor = frames.FindIndex(f => f.Any(b => b.y < -4.7f && b.x != -2f));
             Assert.True(floor > 0 && frames.Skip(floor).Any(f => f.Any(b => b.y > -4f)));
+            // Once the balls are back the board is saved again: the rebound prop stays a rebound.
+            game.Do("wait 8");
+            Assert.Equal(MyDefine.ReboundProp, DataRecord.AutoGetBlock(PropMode, 7, 1)[0]);
             Assert.Empty(game.errors);
         }
     }

@@ -85,7 +85,6 @@ namespace UnityEngine
         private static bool _hasTouch;
         private static Touch _touch;
         private static bool _buttonDown;
-        private static bool _buttonUp;
         private static Vector2 _lastPosition;
         private static readonly HashSet<KeyCode> KeysDown = new HashSet<KeyCode>();
 
@@ -139,10 +138,6 @@ namespace UnityEngine
             {
                 _buttonDown = true;
             }
-            else if (phase == TouchPhase.Ended || phase == TouchPhase.Canceled)
-            {
-                _buttonUp = true;
-            }
         }
 
         /// <summary>
@@ -169,7 +164,6 @@ namespace UnityEngine
         {
             KeysDown.Clear();
             _buttonDown = false;
-            _buttonUp = false;
             if (_hasTouch)
             {
                 if (_touch.phase == TouchPhase.Ended || _touch.phase == TouchPhase.Canceled)
@@ -191,7 +185,6 @@ namespace UnityEngine
             KeysDown.Clear();
             _hasTouch = false;
             _buttonDown = false;
-            _buttonUp = false;
             _lastPosition = Vector2.zero;
         }
     }
