@@ -89,7 +89,11 @@ public class Host
     private void Tap(string name)
     {
         GameObject go = Find(name);
-        Button button = go == null ? null : go.GetComponent<Button>();
+        if (go == null)
+        {
+            return;
+        }
+        Button button = go.GetComponent<Button>();
         if (button == null || !button.interactable)
         {
             _output.WriteLine("no button: " + name);
