@@ -41,10 +41,10 @@ public class Host
         switch (words[0])
         {
             case "tap":
-                Tap(words[1]);
+                Tap(words[1], Nth(words, 2));
                 break;
             case "press":
-                _pressed = Find(words[1]);
+                _pressed = Find(words[1], Nth(words, 4));
                 Touch(TouchPhase.Began, words[2], words[3]);
                 break;
             case "move":
@@ -86,9 +86,17 @@ public class Host
         }
     }
 
-    private void Tap(string name)
+    /// <summary>
+    /// The optional number at words[at]: which of several same-named objects (from 1); 0 for the last.
+    /// </summary>
+    private static int Nth(string[] words, int at)
     {
-        GameObject go = Find(name);
+        return words.Length > at ? int.Parse(words[at], CultureInfo.InvariantCulture) : 0;
+    }
+
+    private void Tap(string name, int nth)
+    {
+        GameObject go = Find(name, nth);
         if (go == null)
         {
             return;
@@ -136,7 +144,13 @@ public class Host
                 }
             }
         }
-        EngineLoop.RunFrame(FrameTime);
+        // Frames until at least one physics step has run, where the game reads the touch.
+        float start = Time.time;
+        do
+        {
+            EngineLoop.RunFrame(FrameTime);
+        }
+        while (Time.timeScale > 0 && Time.time - start < Time.fixedDeltaTime);
         if (phase == TouchPhase.Ended)
         {
             Input.ClearTouch();
@@ -144,23 +158,73 @@ public class Host
     }
 
     /// <summary>
-    /// The active object of that name, the last one in the hierarchy winning (the top panel).
+    /// The nth active object of that name in hierarchy order (from 1), or the last one for 0; null,
+    /// with a line saying why, when there is none or a panel opened after its own covers it.
     /// </summary>
-    private GameObject Find(string name)
+    private GameObject Find(string name, int nth)
     {
-        GameObject found = null;
+        List<GameObject> found = new List<GameObject>();
         foreach (var transform in UnityEngine.Object.FindObjectsOfType<Transform>())
         {
-            if (transform.name == name && transform.gameObject.activeInHierarchy)
+            if (transform.parent == null)
             {
-                found = transform.gameObject;
+                Collect(transform, name, found);
             }
         }
-        if (found == null)
+        GameObject go = nth == 0 && found.Count > 0 ? found[found.Count - 1] : nth > 0 && nth <= found.Count ? found[nth - 1] : null;
+        if (go == null)
         {
             _output.WriteLine("not found: " + name);
         }
-        return found;
+        else if (IsCovered(go.transform))
+        {
+            _output.WriteLine("covered: " + name);
+            go = null;
+        }
+        return go;
+    }
+
+    private static void Collect(Transform transform, string name, List<GameObject> found)
+    {
+        if (!transform.gameObject.activeInHierarchy)
+        {
+            return;
+        }
+        if (transform.name == name)
+        {
+            found.Add(transform.gameObject);
+        }
+        for (int i = 0; i < transform.childCount; i++)
+        {
+            Collect(transform.GetChild(i), name, found);
+        }
+    }
+
+    /// <summary>
+    /// Whether an active panel (a child of the canvas) opened after the object's own lies over it.
+    /// </summary>
+    private static bool IsCovered(Transform transform)
+    {
+        Transform panel = transform;
+        while (panel.parent != null && panel.parent.GetComponent<Canvas>() == null)
+        {
+            panel = panel.parent;
+        }
+        if (panel.parent == null)
+        {
+            return false;
+        }
+        bool after = false;
+        for (int i = 0; i < panel.parent.childCount; i++)
+        {
+            Transform child = panel.parent.GetChild(i);
+            if (after && child.gameObject.activeSelf)
+            {
+                return true;
+            }
+            after |= child == panel;
+        }
+        return false;
     }
 
     private void Show()

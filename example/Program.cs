@@ -9,7 +9,7 @@ public static class Program
     {
         Host host = new Host(Console.Out);
         host.Boot();
-        Console.WriteLine("ready: tap NAME | press NAME X Y | move X Y | release X Y | back | wait SECONDS | show | quit");
+        Console.WriteLine("ready: tap NAME [N] | press NAME X Y [N] | move X Y | release X Y | back | wait SECONDS | show | quit");
         string line;
         while ((line = Console.ReadLine()) != null && host.Execute(line))
         {

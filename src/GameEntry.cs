@@ -1,4 +1,5 @@
 using UnityEngine;
+using XFramework;
 
 /// <summary>
 /// The start the engine calls: registers the game's managers and machine, runs the launch loader,
@@ -9,6 +10,8 @@ public class GameEntry : WEntry
     protected override void Awake()
     {
         base.Awake();
+        ClientConfig.LANGUAGE = Application.systemLanguage;
+        XSingleton<RecordMgr>.Instance.Create();
         // The project's layer collision matrix: balls pass the bottom wall to the fail line, and
         // falling picked-up balls meet neither blocks nor props.
         Physics2D.IgnoreLayerCollision(MyDefine.LayerBall, MyDefine.LayerDownWall);

@@ -47,11 +47,6 @@ public abstract class WEntity : WLogic
         get { return _collider2D; }
     }
 
-    public WEntityMachine machine
-    {
-        get { return _machine; }
-    }
-
     /// <summary>
     /// Replaces the model with an instance of the asset, placed at the root, then InitGameObject.
     /// </summary>
@@ -120,15 +115,7 @@ public abstract class WEntity : WLogic
 /// </summary>
 public class WEntityMachine
 {
-    private readonly WEntity _entity;
-
     public WEntityMachine(WEntity entity)
     {
-        _entity = entity;
-    }
-
-    public WEntity entity
-    {
-        get { return _entity; }
     }
 }

@@ -13,11 +13,6 @@ public class WGameMachine
     {
     }
 
-    public WGameState currentState
-    {
-        get { return _currentState; }
-    }
-
     /// <summary>
     /// Registers the framework's own states; overrides call it first, then add theirs.
     /// </summary>

@@ -11,7 +11,6 @@ public abstract class WPanel : WLogic
     private readonly int _depth;
     private readonly bool _destroyOnClosed;
     private GameObject _gameobject;
-    private string _state = WDefine.Closed;
 
     /// <summary>
     /// depth: the sibling index under the canvas when opened, int.MinValue for on top of the open
@@ -36,14 +35,6 @@ public abstract class WPanel : WLogic
     public GameObject gameobject
     {
         get { return _gameobject; }
-    }
-
-    /// <summary>
-    /// WDefine.Opening, Opened, Closing or Closed.
-    /// </summary>
-    public string state
-    {
-        get { return _state; }
     }
 
     private string assetPath
@@ -81,7 +72,6 @@ public abstract class WPanel : WLogic
 
     public virtual void Open(bool direct = false, params object[] args)
     {
-        _state = WDefine.Opening;
     }
 
     /// <summary>
@@ -93,7 +83,6 @@ public abstract class WPanel : WLogic
 
     public virtual void Close(bool direct = false)
     {
-        _state = WDefine.Closing;
     }
 
     /// <summary>
@@ -140,7 +129,6 @@ public abstract class WPanel : WLogic
 
     internal void FinishOpen()
     {
-        _state = WDefine.Opened;
         Opened();
     }
 
@@ -150,7 +138,6 @@ public abstract class WPanel : WLogic
         {
             _gameobject.SetActive(false);
         }
-        _state = WDefine.Closed;
         Closed();
         if (_destroyOnClosed)
         {

@@ -8,16 +8,10 @@ using WXlsx.Logic;
 public abstract class WSceneLoader : WMultBatchLoader
 {
     private SceneRowData _sceneRowData;
-    private WScene _scene;
 
     public SceneRowData sceneRowData
     {
         get { return _sceneRowData; }
-    }
-
-    public WScene scene
-    {
-        get { return _scene; }
     }
 
     public override bool Enter(params object[] args)
@@ -32,7 +26,6 @@ public abstract class WSceneLoader : WMultBatchLoader
         {
             return false;
         }
-        _scene = args[0] as WScene;
         _sceneRowData = rowData;
         AddLoader(new WBatchLoader(1.0f, LoadOtherAssets));
         return base.Enter(args);

@@ -15,6 +15,7 @@ public class PauseTests
             Assert.Contains("pause_panel/Text_title_pause: Paused", screen);
             Assert.Contains("Text_Score: 1", screen);
             Assert.Equal(0f, Time.timeScale);
+            Assert.Contains("covered: GameWorld", game.Do("press GameWorld 360 400", "release 360 400"));
 
             game.Do("tap Button_resume_pause", "wait 10");
             screen = game.Screen();

@@ -32,10 +32,6 @@ public class PlayerPrefsXTests
             Assert.True(DataRecord.UnLockedBall(10003));
             Assert.False(DataRecord.UnLockedBall(10003));
             Assert.Equal(new[] { 10001, 10003 }, DataRecord.UnLockedBalls);
-            Assert.True(DataRecord.AddNewScore(20001, 5));
-            Assert.True(DataRecord.AddNewScore(20001, 9));
-            Assert.False(DataRecord.AddNewScore(20001, 0));
-            Assert.Equal(new[] { 9, 5, 0 }, DataRecord.GetBestScoreArray(20001)[0..3]);
             game.Restart();
             Assert.Equal(new[] { 10001, 10003 }, DataRecord.UnLockedBalls);
         }

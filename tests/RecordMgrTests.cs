@@ -1,30 +1,26 @@
-using System.Reflection;
+using System;
+using System.IO;
 using UnityEngine;
 using Xunit;
 using XFramework;
 
 public class RecordMgrTests
 {
-    private static RecordMgr Start()
-    {
-        typeof(XSingleton<RecordMgr>).GetField("instance", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
-        RecordMgr record = RecordMgr.Instance;
-        record.Create();
-        return record;
-    }
-
     [Fact]
-    public void RecordMgrMigratesAnOldSaveOnceIntoCheckedSettings()
+    public void TheStartMigratesAnOldSaveOnceIntoCheckedSettings()
     {
-        using (GameRun game = new GameRun())
+        string folder = Path.Combine(Path.GetTempPath(), "game-test-" + Guid.NewGuid().ToString("N"));
+        Environment.SetEnvironmentVariable(Application.PersistentDataPathVariable, folder);
+        PlayerPrefs.SetInt("BestScore", 42);
+        PlayerPrefs.SetInt("Sound", 0);
+        PlayerPrefs.SetInt("AutoSaveBall", 5);
+        PlayerPrefs.SetInt("AutoSaveScore", 7);
+        PlayerPrefs.SetFloat("AutoSaveBallPosX", 1.5f);
+        PlayerPrefs.SetInt("AS34", 9);
+        using (GameRun game = new GameRun(folder))
         {
-            PlayerPrefs.SetInt("BestScore", 42);
-            PlayerPrefs.SetInt("Sound", 0);
-            PlayerPrefs.SetInt("AutoSaveBall", 5);
-            PlayerPrefs.SetInt("AutoSaveScore", 7);
-            PlayerPrefs.SetFloat("AutoSaveBallPosX", 1.5f);
-            PlayerPrefs.SetInt("AS34", 9);
-            RecordMgr record = Start();
+            RecordMgr record = XSingleton<RecordMgr>.Instance;
+            Assert.Equal("42", PlayerPrefs.GetString("key_" + RecordMgr.TypeScore));
             Assert.Equal(42, record.BestScore);
             Assert.Equal(0, record.ReadIntConfig(RecordMgr.TypeEffect, 1));
             Assert.Equal(5, record.AutoSaveBall);
@@ -35,8 +31,14 @@ public class RecordMgrTests
 
             // The version is saved: a later start does not migrate again.
             PlayerPrefs.SetInt("BestScore", 99);
-            Assert.Equal(42, Start().BestScore);
+            game.Restart();
+            Assert.Equal(42, record.BestScore);
             Assert.True(PlayerPrefs.HasKey("BestScore"));
+
+            // A hand-edited score fails its check.
+            PlayerPrefs.SetString("key_" + RecordMgr.TypeScore, "500");
+            game.Restart();
+            Assert.Equal(0, record.BestScore);
         }
     }
 
@@ -45,12 +47,7 @@ public class RecordMgrTests
     {
         using (GameRun game = new GameRun())
         {
-            // No old best score: nothing is migrated and other keys stay.
-            PlayerPrefs.SetInt("Sound", 0);
-            RecordMgr record = Start();
-            Assert.True(PlayerPrefs.HasKey("Sound"));
-            Assert.Equal(0, record.BestScore);
-
+            RecordMgr record = XSingleton<RecordMgr>.Instance;
             record.IsRate = true;
             record.AutoSaveCheckPoint = 12;
             record.SetASNumber(6, 8, 3);

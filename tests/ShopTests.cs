@@ -1,20 +1,8 @@
-using System.Linq;
 using UnityEngine;
-using UnityEngine.UI;
 using Xunit;
 
 public class ShopTests
 {
-    /// <summary>
-    /// Taps the shop cell whose lock shows that price (every cell has the same names).
-    /// </summary>
-    private static string TapBall(GameRun game, string price)
-    {
-        Object.FindObjectsOfType<Text>().First(t => t.name == "Text_coins" && t.text == price && t.gameObject.activeInHierarchy)
-            .GetComponentInParent<Button>().onClick.Invoke();
-        return game.Do("wait 0.1", "show");
-    }
-
     [Fact]
     public void ShopBuysBallsWithCoinsSelectsTheBallAndGivesVideoCoinsOncePer30Minutes()
     {
@@ -23,9 +11,9 @@ public class ShopTests
             DataRecord.Coins = 60;
             game.Restart();
             game.Do("tap Button_shop_home", "wait 0.5");
-            Assert.Contains("Text_message_errortip: Not enough coins!", TapBall(game, "100"));
+            Assert.Contains("Text_message_errortip: Not enough coins!", game.Do("tap Button_selected 3", "wait 0.1", "show"));
             game.Do("tap BackGround", "wait 0.5");
-            string bought = TapBall(game, "50");
+            string bought = game.Do("tap Button_selected 2", "wait 0.1", "show");
             Assert.Contains("Text_coins_shop: 10", bought);
             Assert.Contains("item_gift_component/Text_title: Congratulations", bought);
             Assert.Equal(10, DataRecord.Coins);

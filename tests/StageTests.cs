@@ -20,12 +20,11 @@ public class StageTests
     }
 
     /// <summary>
-    /// Taps the list item of a level (every item has the same name, so the host cannot).
+    /// Taps the list item of a level: the nth item of the first page.
     /// </summary>
     private static string TapLevel(GameRun game, string level)
     {
-        Item(level).GetComponent<Button>().onClick.Invoke();
-        return game.Do("wait 0.1", "show");
+        return game.Do("tap item_challenge_component " + level, "wait 0.1", "show");
     }
 
     /// <summary>

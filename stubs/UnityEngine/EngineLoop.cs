@@ -21,7 +21,6 @@ namespace UnityEngine
         OnTriggerEnter2D,
         OnTriggerExit2D,
         OnTriggerStay2D,
-        OnApplicationQuit,
         Count,
     }
 
@@ -48,7 +47,6 @@ namespace UnityEngine
             {
                 deltaTime = 0;
             }
-            Time.frameCount++;
             Time.unscaledDeltaTime = deltaTime;
             Time.unscaledTime += deltaTime;
             float scaled = deltaTime * Time.timeScale;
@@ -64,12 +62,9 @@ namespace UnityEngine
                 while (_fixedAccumulator >= step - 1e-6f)
                 {
                     _fixedAccumulator -= step;
-                    Time.inFixedTimeStep = true;
                     Time.deltaTime = step;
-                    Time.fixedTime += step;
                     SendToAll(MessageKind.FixedUpdate);
                     Physics2D.Step(step);
-                    Time.inFixedTimeStep = false;
                     Time.deltaTime = scaled;
                 }
             }

@@ -61,8 +61,6 @@ namespace UnityEngine
             }
         }
 
-        public string tag { get; set; } = "Untagged";
-
         public bool activeSelf
         {
             get { return activeSelfField; }

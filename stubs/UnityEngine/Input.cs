@@ -14,7 +14,6 @@ namespace UnityEngine
 
     public struct Touch
     {
-        public int fingerId { get; set; }
         public Vector2 position { get; set; }
         public Vector2 deltaPosition { get; set; }
         public TouchPhase phase { get; set; }
@@ -85,7 +84,6 @@ namespace UnityEngine
         private static bool _hasTouch;
         private static Touch _touch;
         private static bool _buttonDown;
-        private static Vector2 _lastPosition;
         private static readonly HashSet<KeyCode> KeysDown = new HashSet<KeyCode>();
 
         public static int touchCount
@@ -127,13 +125,11 @@ namespace UnityEngine
             Vector2 delta = _hasTouch && phase != TouchPhase.Began ? screenPos - _touch.position : Vector2.zero;
             _touch = new Touch
             {
-                fingerId = 0,
                 position = screenPos,
                 deltaPosition = delta,
                 phase = phase,
             };
             _hasTouch = true;
-            _lastPosition = screenPos;
             if (phase == TouchPhase.Began)
             {
                 _buttonDown = true;
@@ -185,7 +181,6 @@ namespace UnityEngine
             KeysDown.Clear();
             _hasTouch = false;
             _buttonDown = false;
-            _lastPosition = Vector2.zero;
         }
     }
 }

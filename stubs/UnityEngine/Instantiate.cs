@@ -8,7 +8,7 @@ using UnityEngine.Events;
 namespace UnityEngine
 {
     /// <summary>
-    /// Clones a GameObject tree: same names (root gets "(Clone)"), layers, tags, active flags,
+    /// Clones a GameObject tree: same names (root gets "(Clone)"), layers, active flags,
     /// transform values and components. Component fields are copied by reflection: the stand-in's
     /// own components copy their state except runtime state marked [NonSerialized], script
     /// components their public and [SerializeField] fields (not [NonSerialized], events or
@@ -73,7 +73,6 @@ namespace UnityEngine
             GameObject src = from.gameObject;
             GameObject go = new GameObject(src.name, false);
             go.layer = src.layer;
-            go.tag = src.tag;
             go.activeSelfField = src.activeSelfField;
             map[src] = go;
             Transform t = go.transform;

@@ -25,18 +25,15 @@ namespace UnityEngine
 
     /// <summary>
     /// A body moved by the physics step through its transform's world position.
-    /// AddForce follows Unity: Force adds force / mass * fixedDeltaTime to the velocity (a sheet
-    /// speed of 500 launches at 10 units/s), Impulse adds force / mass.
+    /// AddForce follows Unity for a body of mass 1: Force adds force * fixedDeltaTime to the velocity
+    /// (a sheet speed of 500 launches at 10 units/s), Impulse adds force.
     /// </summary>
     public sealed class Rigidbody2D : Component
     {
         private RigidbodyType2D _bodyType = RigidbodyType2D.Dynamic;
         private Vector2 _velocity;
 
-        public float mass = 1f;
-        public float drag;
         public float gravityScale = 1f;
-        public bool simulated = true;
         public CollisionDetectionMode2D collisionDetectionMode;
 
         public Vector2 velocity
@@ -65,16 +62,16 @@ namespace UnityEngine
 
         public void AddForce(Vector2 force, ForceMode2D mode)
         {
-            if (_bodyType != RigidbodyType2D.Dynamic || mass <= 0)
+            if (_bodyType != RigidbodyType2D.Dynamic)
             {
                 return;
             }
-            _velocity += mode == ForceMode2D.Impulse ? force / mass : force / mass * Time.fixedDeltaTime;
+            _velocity += mode == ForceMode2D.Impulse ? force : force * Time.fixedDeltaTime;
         }
 
         internal bool Simulating
         {
-            get { return simulated && !destroyed && go != null && go.activeInHierarchy; }
+            get { return !destroyed && go != null && go.activeInHierarchy; }
         }
 
         internal override void OnAttached()
@@ -95,7 +92,6 @@ namespace UnityEngine
     public abstract class Collider2D : Behaviour
     {
         public bool isTrigger;
-        public Vector2 offset;
 
         public Rigidbody2D attachedRigidbody
         {
@@ -120,7 +116,7 @@ namespace UnityEngine
 
         internal Vector2 Center(Vector2 localCenter)
         {
-            return transform.TransformPoint(localCenter + offset);
+            return transform.TransformPoint(localCenter);
         }
 
         internal Vector2 AbsScale()
@@ -164,29 +160,12 @@ namespace UnityEngine
         }
     }
 
-    public struct ContactPoint2D
-    {
-        public Vector2 point { get; internal set; }
-        public Vector2 normal { get; internal set; }
-        public Vector2 relativeVelocity { get; internal set; }
-        public Collider2D collider { get; internal set; }
-        public Collider2D otherCollider { get; internal set; }
-        public Rigidbody2D rigidbody { get; internal set; }
-        public Rigidbody2D otherRigidbody { get; internal set; }
-    }
-
     /// <summary>
-    /// Sent to each side: collider / gameObject / rigidbody are the OTHER side, otherCollider this side.
+    /// Sent to each side: collider / gameObject are the OTHER side.
     /// </summary>
     public class Collision2D
     {
-        internal ContactPoint2D[] contactArray = new ContactPoint2D[0];
-
         public Collider2D collider { get; internal set; }
-        public Collider2D otherCollider { get; internal set; }
-        public Rigidbody2D rigidbody { get; internal set; }
-        public Rigidbody2D otherRigidbody { get; internal set; }
-        public Vector2 relativeVelocity { get; internal set; }
         public GameObject gameObject
         {
             get { return collider == null ? null : collider.gameObject; }
@@ -261,9 +240,6 @@ namespace UnityEngine
         private sealed class Contact
         {
             public bool trigger;
-            public Vector2 point;
-            public Vector2 normal;
-            public Vector2 relativeVelocity;
         }
 
         public static void IgnoreLayerCollision(int layer1, int layer2)
@@ -374,10 +350,9 @@ namespace UnityEngine
                     }
                     Vector2 normal;
                     float depth;
-                    Vector2 point;
-                    if (Overlap(shape, other.shape, out normal, out depth, out point))
+                    if (Overlap(shape, other.shape, out normal, out depth))
                     {
-                        Record(current, c, other.collider, true, point, normal, body.velocity);
+                        Record(current, c, other.collider, true);
                     }
                 }
             }
@@ -387,10 +362,6 @@ namespace UnityEngine
             List<Entry> statics, List<Entry> kinematics, Dictionary<PairKey, Contact> current)
         {
             Vector2 v = body.velocity + gravity * body.gravityScale * dt;
-            if (body.drag > 0)
-            {
-                v *= 1f / (1f + dt * body.drag);
-            }
             List<Collider2D> mine;
             bodyColliders.TryGetValue(body, out mine);
             Transform t = body.transform;
@@ -460,8 +431,7 @@ namespace UnityEngine
             }
             Vector2 normal;
             float depth;
-            Vector2 point;
-            if (!Overlap(shape, other.shape, out normal, out depth, out point))
+            if (!Overlap(shape, other.shape, out normal, out depth))
             {
                 return Vector2.zero;
             }
@@ -470,7 +440,7 @@ namespace UnityEngine
             {
                 return Vector2.zero;
             }
-            Record(current, c, other.collider, trigger, point, normal, v);
+            Record(current, c, other.collider, trigger);
             if (trigger)
             {
                 return Vector2.zero;
@@ -485,24 +455,22 @@ namespace UnityEngine
             return push;
         }
 
-        private static void Record(Dictionary<PairKey, Contact> current, Collider2D a, Collider2D b, bool trigger,
-            Vector2 point, Vector2 normal, Vector2 velocity)
+        private static void Record(Dictionary<PairKey, Contact> current, Collider2D a, Collider2D b, bool trigger)
         {
             PairKey key = new PairKey { a = a, b = b };
             if (!current.ContainsKey(key))
             {
-                current[key] = new Contact { trigger = trigger, point = point, normal = normal, relativeVelocity = velocity };
+                current[key] = new Contact { trigger = trigger };
             }
         }
 
         /// <summary>
         /// Overlap of a and b; normal points from b towards a, depth is how far a must move out.
         /// </summary>
-        private static bool Overlap(Shape a, Shape b, out Vector2 normal, out float depth, out Vector2 point)
+        private static bool Overlap(Shape a, Shape b, out Vector2 normal, out float depth)
         {
             normal = Vector2.zero;
             depth = 0;
-            point = Vector2.zero;
             if (Mathf.Abs(a.center.x - b.center.x) >= a.half.x + b.half.x || Mathf.Abs(a.center.y - b.center.y) >= a.half.y + b.half.y)
             {
                 return false;
@@ -517,16 +485,15 @@ namespace UnityEngine
                 }
                 normal = dist > 1e-6f ? d / dist : Vector2.up;
                 depth = a.radius + b.radius - dist;
-                point = b.center + normal * b.radius;
                 return true;
             }
             if (a.circle)
             {
-                return CircleBox(a, b, out normal, out depth, out point);
+                return CircleBox(a, b, out normal, out depth);
             }
             if (b.circle)
             {
-                bool hit = CircleBox(b, a, out normal, out depth, out point);
+                bool hit = CircleBox(b, a, out normal, out depth);
                 normal = -normal;
                 return hit;
             }
@@ -543,11 +510,10 @@ namespace UnityEngine
                 normal = new Vector2(0, delta.y >= 0 ? 1 : -1);
                 depth = oy;
             }
-            point = (a.center + b.center) / 2;
             return true;
         }
 
-        private static bool CircleBox(Shape circle, Shape box, out Vector2 normal, out float depth, out Vector2 point)
+        private static bool CircleBox(Shape circle, Shape box, out Vector2 normal, out float depth)
         {
             Vector2 min = box.center - box.half;
             Vector2 max = box.center + box.half;
@@ -578,7 +544,6 @@ namespace UnityEngine
                     normal = Vector2.up;
                 }
                 depth = least + circle.radius;
-                point = c + normal * least;
                 return true;
             }
             Vector2 d = c - closest;
@@ -587,12 +552,10 @@ namespace UnityEngine
             {
                 normal = Vector2.zero;
                 depth = 0;
-                point = Vector2.zero;
                 return false;
             }
             normal = d / dist;
             depth = circle.radius - dist;
-            point = closest;
             return true;
         }
 
@@ -638,38 +601,14 @@ namespace UnityEngine
             else
             {
                 MessageKind kind = phase == Phase.Enter ? MessageKind.OnCollisionEnter2D : phase == Phase.Stay ? MessageKind.OnCollisionStay2D : MessageKind.OnCollisionExit2D;
-                SendBoth(a, kind, MakeCollision(a, b, contact.point, contact.normal, contact.relativeVelocity));
-                SendBoth(b, kind, MakeCollision(b, a, contact.point, -contact.normal, -contact.relativeVelocity));
+                SendBoth(a, kind, MakeCollision(b));
+                SendBoth(b, kind, MakeCollision(a));
             }
         }
 
-        private static Collision2D MakeCollision(Collider2D self, Collider2D other, Vector2 point, Vector2 normal, Vector2 relativeVelocity)
+        private static Collision2D MakeCollision(Collider2D other)
         {
-            Rigidbody2D selfBody = self.destroyed ? null : self.attachedRigidbody;
-            Rigidbody2D otherBody = other.destroyed ? null : other.attachedRigidbody;
-            Collision2D collision = new Collision2D
-            {
-                collider = other,
-                otherCollider = self,
-                rigidbody = otherBody,
-                otherRigidbody = selfBody,
-                relativeVelocity = relativeVelocity,
-            };
-            // Unity's contact normal points from the other collider towards this one's surface.
-            collision.contactArray = new[]
-            {
-                new ContactPoint2D
-                {
-                    point = point,
-                    normal = normal,
-                    relativeVelocity = relativeVelocity,
-                    collider = other,
-                    otherCollider = self,
-                    rigidbody = otherBody,
-                    otherRigidbody = selfBody,
-                },
-            };
-            return collision;
+            return new Collision2D { collider = other };
         }
 
         private static void SendBoth(Collider2D target, MessageKind kind, object arg)

@@ -13,9 +13,7 @@
 // - Token 1 is the node name (no spaces). Other tokens, separated by spaces:
 //     inactive         the node starts SetActive(false)
 //     layer=N          GameObject.layer
-//     tag=T            GameObject.tag
 //     pos=x:y[:z]      localPosition (applied after the node's components)
-//     scale=x:y[:z]    localScale
 //     TypeName         add a component
 //     TypeName(f=v;g=w)  add a component and set public fields / settable properties (or
 //                      [SerializeField] fields) by name
@@ -25,15 +23,14 @@
 //   UnityEngine.UI, UnityEngine.Video, ...) first, then among the Component subclasses of every
 //   loaded assembly (e.g. WAtlas, Trigger2DDivertor). An unknown type is logged and skipped.
 // - Values convert by the target's type: int, float, bool (true/false), string (as written; no
-//   spaces, `_` stays), enum by name, Vector2 `x:y`, Vector3 `x:y[:z]`, Color `r:g:b[:a]` (0..1),
-//   Rect `x:y:w:h`; arrays and List<T> of those `a|b|c`; Sprite / Texture / AudioClip / Material /
-//   other blank asset types: a blank named placeholder (Sprite[] `a|b|c` makes named Sprites).
+//   spaces, `_` stays), Vector2 `x:y`, Vector3 `x:y[:z]`; arrays of those `a|b|c`; Sprite /
+//   Texture / AudioClip / Material / other blank asset types: a blank named placeholder (Sprite[]
+//   `a|b|c` makes named Sprites).
 //   A GameObject or Component field takes the name of a node of the same prefab (searched below
 //   the node first, then in the whole prefab), e.g. ScrollRect(content=Content;viewport=Viewport).
 // - Components are added as on a prefab asset: no Awake/OnEnable until the prefab is
 //   instantiated (RequireComponent is honoured).
 using System;
-using System.Collections;
 using System.Collections.Generic;
 using System.Globalization;
 using System.Reflection;
@@ -124,17 +121,9 @@ namespace UnityEngine
                 {
                     go.layer = int.Parse(token.Substring(6), CultureInfo.InvariantCulture);
                 }
-                else if (token.StartsWith("tag="))
-                {
-                    go.tag = token.Substring(4);
-                }
                 else if (token.StartsWith("pos="))
                 {
                     pos = token.Substring(4);
-                }
-                else if (token.StartsWith("scale="))
-                {
-                    go.transform.localScaleField = (Vector3)Convert(token.Substring(6), typeof(Vector3));
                 }
                 else
                 {
@@ -277,10 +266,6 @@ namespace UnityEngine
             {
                 return t.GetElementType();
             }
-            if (t.IsGenericType && t.GetGenericTypeDefinition() == typeof(List<>))
-            {
-                return t.GetGenericArguments()[0];
-            }
             return null;
         }
 
@@ -311,15 +296,6 @@ namespace UnityEngine
                     array.SetValue(items[i], i);
                 }
                 return array;
-            }
-            if (ElementType(type) != null)
-            {
-                IList list = (IList)Activator.CreateInstance(type);
-                foreach (object item in items)
-                {
-                    list.Add(item);
-                }
-                return list;
             }
             return items.Count > 0 ? items[0] : null;
         }
@@ -368,10 +344,6 @@ namespace UnityEngine
             {
                 return value == "1" || bool.Parse(value);
             }
-            if (type.IsEnum)
-            {
-                return Enum.Parse(type, value, true);
-            }
             Type element = ElementType(type);
             if (element != null)
             {
@@ -382,11 +354,11 @@ namespace UnityEngine
                 }
                 return MakeCollection(type, element, items);
             }
-            if (type == typeof(Vector2) || type == typeof(Vector3) || type == typeof(Color) || type == typeof(Rect))
+            if (type == typeof(Vector2) || type == typeof(Vector3))
             {
                 string[] parts = value.Split(':');
-                float[] n = new float[4];
-                for (int i = 0; i < parts.Length && i < 4; i++)
+                float[] n = new float[3];
+                for (int i = 0; i < parts.Length && i < 3; i++)
                 {
                     n[i] = float.Parse(parts[i], inv);
                 }
@@ -394,15 +366,7 @@ namespace UnityEngine
                 {
                     return new Vector2(n[0], n[1]);
                 }
-                if (type == typeof(Vector3))
-                {
-                    return new Vector3(n[0], n[1], n[2]);
-                }
-                if (type == typeof(Color))
-                {
-                    return new Color(n[0], n[1], n[2], parts.Length > 3 ? n[3] : 1f);
-                }
-                return new Rect(n[0], n[1], n[2], n[3]);
+                return new Vector3(n[0], n[1], n[2]);
             }
             if (typeof(Object).IsAssignableFrom(type))
             {

@@ -6,8 +6,8 @@ using System.Collections.Generic;
 namespace UnityEngine
 {
     /// <summary>
-    /// Screen/world conversion for a camera looking along its transform's forward (+z unrotated):
-    /// orthographic from orthographicSize, perspective from fieldOfView; aspect = Screen.width / height.
+    /// Screen/world conversion for an orthographic camera looking along its transform's forward
+    /// (+z unrotated): half height orthographicSize; aspect = Screen.width / height.
     /// </summary>
     public sealed class Camera : Behaviour
     {
@@ -16,7 +16,6 @@ namespace UnityEngine
 
         public bool orthographic;
         public float orthographicSize = 5f;
-        public float fieldOfView = 60f;
         public int cullingMask = -1;
 
         public float aspect
@@ -26,17 +25,17 @@ namespace UnityEngine
         }
 
         /// <summary>
-        /// Half the view size in world units at distance z in front of the camera.
+        /// Half the view size in world units.
         /// </summary>
-        private Vector2 HalfExtent(float z)
+        private Vector2 HalfExtent()
         {
-            float halfHeight = orthographic ? orthographicSize : Mathf.Abs(z) * Mathf.Tan(fieldOfView * 0.5f * Mathf.Deg2Rad);
+            float halfHeight = orthographicSize;
             return new Vector2(halfHeight * aspect, halfHeight);
         }
 
         public Vector3 ViewportToWorldPoint(Vector3 position)
         {
-            Vector2 half = HalfExtent(position.z);
+            Vector2 half = HalfExtent();
             Vector3 local = new Vector3((position.x * 2 - 1) * half.x, (position.y * 2 - 1) * half.y, position.z);
             return transform.position + transform.rotation * local;
         }
@@ -44,7 +43,7 @@ namespace UnityEngine
         public Vector3 WorldToViewportPoint(Vector3 position)
         {
             Vector3 local = Quaternion.Inverse(transform.rotation) * (position - transform.position);
-            Vector2 half = HalfExtent(local.z);
+            Vector2 half = HalfExtent();
             return new Vector3(half.x == 0 ? 0.5f : local.x / half.x * 0.5f + 0.5f, half.y == 0 ? 0.5f : local.y / half.y * 0.5f + 0.5f, local.z);
         }
 
@@ -89,16 +88,16 @@ namespace UnityEngine
     /// <summary>
     /// A root canvas that is not world space drives its RectTransform: the size of the screen
     /// divided by the scale factor; overlay at the screen centre in pixels, camera mode in front of
-    /// its worldCamera at planeDistance, scaled so the canvas fills the view.
+    /// its worldCamera at Unity's default plane distance (100), scaled so the canvas fills the view.
     /// </summary>
     [RequireComponent(typeof(RectTransform))]
     public sealed class Canvas : Behaviour
     {
+        private const float PlaneDistance = 100f;
         private float _scaleFactor = 1f;
 
         public RenderMode renderMode;
         public Camera worldCamera;
-        public float planeDistance = 100f;
 
         public float scaleFactor
         {
@@ -126,7 +125,7 @@ namespace UnityEngine
             if (UsesCamera)
             {
                 Transform cam = worldCamera.transform;
-                return cam.position + cam.forward * planeDistance;
+                return cam.position + cam.forward * PlaneDistance;
             }
             return new Vector3(Screen.width / 2f, Screen.height / 2f, 0);
         }
@@ -141,9 +140,7 @@ namespace UnityEngine
             float s = scaleFactor;
             if (UsesCamera)
             {
-                float halfHeight = worldCamera.orthographic ? worldCamera.orthographicSize
-                    : planeDistance * Mathf.Tan(worldCamera.fieldOfView * 0.5f * Mathf.Deg2Rad);
-                s *= 2f * halfHeight / Screen.height;
+                s *= 2f * worldCamera.orthographicSize / Screen.height;
             }
             return new Vector3(s, s, s);
         }

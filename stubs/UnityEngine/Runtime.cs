@@ -1,5 +1,6 @@
 // Stand-in for the Unity engine: Time, Screen, Application, Debug and the runtime enums.
 using System;
+using System.Globalization;
 using System.IO;
 
 namespace UnityEngine
@@ -14,9 +15,6 @@ namespace UnityEngine
         public static float unscaledDeltaTime { get; internal set; }
         public static float time { get; internal set; }
         public static float unscaledTime { get; internal set; }
-        public static float fixedTime { get; internal set; }
-        public static int frameCount { get; internal set; }
-        public static bool inFixedTimeStep { get; internal set; }
         public static float timeScale { get; set; } = 1f;
         public static float fixedDeltaTime { get; set; } = 0.02f;
 
@@ -26,9 +24,6 @@ namespace UnityEngine
             unscaledDeltaTime = 0;
             time = 0;
             unscaledTime = 0;
-            fixedTime = 0;
-            frameCount = 0;
-            inFixedTimeStep = false;
             timeScale = 1f;
             fixedDeltaTime = 0.02f;
         }
@@ -122,6 +117,31 @@ namespace UnityEngine
             get { return RuntimePlatform.Android; }
         }
 
+        /// <summary>
+        /// The device's language, from the process's current UI culture: Chinese by script or
+        /// region, any other language by its English name, Unknown when none matches.
+        /// </summary>
+        public static SystemLanguage systemLanguage
+        {
+            get
+            {
+                CultureInfo culture = CultureInfo.CurrentUICulture;
+                if (culture.TwoLetterISOLanguageName == "zh")
+                {
+                    string name = culture.Name;
+                    bool traditional = name.Contains("Hant") || (!name.Contains("Hans") && (name.EndsWith("TW") || name.EndsWith("HK") || name.EndsWith("MO")));
+                    return traditional ? SystemLanguage.ChineseTraditional : SystemLanguage.ChineseSimplified;
+                }
+                while (!culture.IsNeutralCulture && culture.Parent != CultureInfo.InvariantCulture)
+                {
+                    culture = culture.Parent;
+                }
+                string language = culture.EnglishName.Split(' ')[0];
+                SystemLanguage result;
+                return Enum.TryParse(language, out result) && Enum.IsDefined(typeof(SystemLanguage), result) ? result : SystemLanguage.Unknown;
+            }
+        }
+
         public static string streamingAssetsPath
         {
             get { return Path.Combine(AppContext.BaseDirectory, "StreamingAssets"); }
@@ -159,27 +179,14 @@ namespace UnityEngine
         Exception = 4,
     }
 
-    public class Logger
-    {
-        public bool logEnabled = true;
-        public LogType filterLogType = LogType.Log;
-    }
-
     /// <summary>
     /// Log and warnings go to standard output, errors and exceptions to standard error.
     /// </summary>
     public static class Debug
     {
-        public static readonly Logger unityLogger = new Logger();
-
         private static void Write(LogType type, string message, string stackTrace)
         {
             Application.RaiseLog(message, stackTrace, type);
-            if (!unityLogger.logEnabled || (type == LogType.Log && unityLogger.filterLogType < LogType.Log)
-                || (type == LogType.Warning && unityLogger.filterLogType < LogType.Warning))
-            {
-                return;
-            }
             switch (type)
             {
                 case LogType.Log:

@@ -79,24 +79,9 @@ namespace UnityEngine.EventSystems
         void OnPointerUp(PointerEventData eventData);
     }
 
-    public interface IPointerClickHandler : IEventSystemHandler
-    {
-        void OnPointerClick(PointerEventData eventData);
-    }
-
-    public interface IBeginDragHandler : IEventSystemHandler
-    {
-        void OnBeginDrag(PointerEventData eventData);
-    }
-
     public interface IDragHandler : IEventSystemHandler
     {
         void OnDrag(PointerEventData eventData);
-    }
-
-    public interface IEndDragHandler : IEventSystemHandler
-    {
-        void OnEndDrag(PointerEventData eventData);
     }
 
     public class UIBehaviour : MonoBehaviour
@@ -109,38 +94,11 @@ namespace UnityEngine.EventSystems
 
     public class BaseEventData
     {
-        public BaseEventData(EventSystem eventSystem)
-        {
-        }
     }
 
     public class PointerEventData : BaseEventData
     {
-        public PointerEventData() : base(null)
-        {
-        }
-
         public Vector2 position { get; set; }
-        public Vector2 delta { get; set; }
-        public Camera pressEventCamera { get; set; }
-    }
-
-    public class EventSystem : UIBehaviour
-    {
-        public static EventSystem current { get; set; }
-
-        private void OnEnable()
-        {
-            current = this;
-        }
-
-        private void OnDisable()
-        {
-            if (current == this)
-            {
-                current = null;
-            }
-        }
     }
 }
 
@@ -205,17 +163,9 @@ namespace UnityEngine.UI
     public class Selectable : UIBehaviour
     {
         public bool interactable { get; set; } = true;
-
-        public bool IsInteractable()
-        {
-            return interactable && isActiveAndEnabled;
-        }
     }
 
-    /// <summary>
-    /// A pointer click on an active, interactable button invokes onClick.
-    /// </summary>
-    public class Button : Selectable, IPointerClickHandler
+    public class Button : Selectable
     {
         [Serializable]
         public class ButtonClickedEvent : UnityEngine.Events.UnityEvent
@@ -229,23 +179,14 @@ namespace UnityEngine.UI
             get { return _onClick; }
             set { _onClick = value; }
         }
-
-        public virtual void OnPointerClick(PointerEventData eventData)
-        {
-            if (IsActive() && IsInteractable())
-            {
-                _onClick.Invoke();
-            }
-        }
     }
 
     /// <summary>
-    /// Dragging moves content by the event's delta (or, when that is zero, the touch's
-    /// deltaPosition), clamped to the viewport, no elasticity or inertia; onValueChanged
-    /// is raised with normalizedPosition whenever the content has moved, checked in LateUpdate as
-    /// Unity does, and at once when dragging or setting a normalized position.
+    /// Dragging moves content by the touch's deltaPosition, clamped to the viewport, no elasticity
+    /// or inertia; onValueChanged is raised with normalizedPosition whenever the content has moved,
+    /// checked in LateUpdate as Unity does, and at once when dragging.
     /// </summary>
-    public class ScrollRect : UIBehaviour, IBeginDragHandler, IDragHandler, IEndDragHandler
+    public class ScrollRect : UIBehaviour, IDragHandler
     {
         public enum MovementType
         {
@@ -312,49 +253,19 @@ namespace UnityEngine.UI
             return (viewMin - contentMin) / range;
         }
 
-        private void SetNormalized(float value, int axis)
-        {
-            if (content == null)
-            {
-                return;
-            }
-            Rect view = ViewRect.rect;
-            Rect c = ContentInView();
-            float viewMin = axis == 0 ? view.xMin : view.yMin;
-            float contentMin = axis == 0 ? c.xMin : c.yMin;
-            float range = Mathf.Max(0, axis == 0 ? c.width - view.width : c.height - view.height);
-            float offset = viewMin - value * range - contentMin;
-            Vector2 p = content.anchoredPosition;
-            p[axis] += offset;
-            content.anchoredPosition = p;
-            RaiseIfMoved();
-        }
-
         public float horizontalNormalizedPosition
         {
             get { return Normalized(0); }
-            set { SetNormalized(value, 0); }
         }
 
         public float verticalNormalizedPosition
         {
             get { return Normalized(1); }
-            set { SetNormalized(value, 1); }
         }
 
         public Vector2 normalizedPosition
         {
             get { return new Vector2(horizontalNormalizedPosition, verticalNormalizedPosition); }
-            set
-            {
-                SetNormalized(value.x, 0);
-                SetNormalized(value.y, 1);
-            }
-        }
-
-        public virtual void OnBeginDrag(PointerEventData eventData)
-        {
-            velocity = Vector2.zero;
         }
 
         public virtual void OnDrag(PointerEventData eventData)
@@ -365,14 +276,9 @@ namespace UnityEngine.UI
             }
             Vector2 from;
             Vector2 to;
-            Camera cam = eventData.pressEventCamera;
-            Vector2 delta = eventData.delta;
-            if (delta == Vector2.zero && Input.touchCount > 0)
-            {
-                delta = Input.GetTouch(0).deltaPosition;
-            }
-            RectTransformUtility.ScreenPointToLocalPointInRectangle(ViewRect, eventData.position - delta, cam, out from);
-            RectTransformUtility.ScreenPointToLocalPointInRectangle(ViewRect, eventData.position, cam, out to);
+            Vector2 delta = Input.touchCount > 0 ? Input.GetTouch(0).deltaPosition : Vector2.zero;
+            RectTransformUtility.ScreenPointToLocalPointInRectangle(ViewRect, eventData.position - delta, null, out from);
+            RectTransformUtility.ScreenPointToLocalPointInRectangle(ViewRect, eventData.position, null, out to);
             Vector2 move = to - from;
             if (!horizontal)
             {
@@ -388,11 +294,6 @@ namespace UnityEngine.UI
                 Clamp();
             }
             RaiseIfMoved();
-        }
-
-        public virtual void OnEndDrag(PointerEventData eventData)
-        {
-            velocity = Vector2.zero;
         }
 
         private void Clamp()
@@ -464,15 +365,7 @@ namespace UnityEngine.UI
             ConstantPhysicalSize = 2,
         }
 
-        public enum ScreenMatchMode
-        {
-            MatchWidthOrHeight = 0,
-            Expand = 1,
-            Shrink = 2,
-        }
-
         public ScaleMode uiScaleMode;
-        public ScreenMatchMode screenMatchMode;
         public Vector2 referenceResolution = new Vector2(800, 600);
         public float matchWidthOrHeight;
         public float scaleFactor = 1f;
@@ -486,16 +379,8 @@ namespace UnityEngine.UI
             }
             float w = Screen.width / referenceResolution.x;
             float h = Screen.height / referenceResolution.y;
-            switch (screenMatchMode)
-            {
-                case ScreenMatchMode.Expand:
-                    return Mathf.Min(w, h);
-                case ScreenMatchMode.Shrink:
-                    return Mathf.Max(w, h);
-                default:
-                    float log = Mathf.Lerp(Mathf.Log(w, 2), Mathf.Log(h, 2), matchWidthOrHeight);
-                    return Mathf.Pow(2, log);
-            }
+            float log = Mathf.Lerp(Mathf.Log(w, 2), Mathf.Log(h, 2), matchWidthOrHeight);
+            return Mathf.Pow(2, log);
         }
     }
 }
@@ -505,8 +390,8 @@ namespace UnityEngine
     public static class RectTransformUtility
     {
         /// <summary>
-        /// The world point where the ray through screenPoint (from cam; straight on when cam is
-        /// null, i.e. an overlay canvas in pixels) meets rect's plane.
+        /// The world point where the ray through screenPoint (from the orthographic cam; straight on
+        /// when cam is null, i.e. an overlay canvas in pixels) meets rect's plane.
         /// </summary>
         public static bool ScreenPointToWorldPointInRectangle(RectTransform rect, Vector2 screenPoint, Camera cam, out Vector3 worldPoint)
         {
@@ -521,17 +406,8 @@ namespace UnityEngine
             }
             else
             {
-                Transform ct = cam.transform;
-                if (cam.orthographic)
-                {
-                    origin = cam.ScreenToWorldPoint(new Vector3(screenPoint.x, screenPoint.y, 0));
-                    direction = ct.forward;
-                }
-                else
-                {
-                    origin = ct.position;
-                    direction = (cam.ScreenToWorldPoint(new Vector3(screenPoint.x, screenPoint.y, 1)) - origin).normalized;
-                }
+                origin = cam.ScreenToWorldPoint(new Vector3(screenPoint.x, screenPoint.y, 0));
+                direction = cam.transform.forward;
             }
             float denominator = Vector3.Dot(direction, normal);
             if (Mathf.Abs(denominator) < 1e-6f)

@@ -27,17 +27,15 @@ namespace UnityEngine.Video
     }
 
     /// <summary>
-    /// A blank clip; length in seconds is 0 (unknown) unless set.
+    /// A blank clip.
     /// </summary>
     public sealed class VideoClip : Object
     {
-        public double length { get; set; }
     }
 
     /// <summary>
     /// Prepare completes on the next frame (prepareCompleted); Play prepares first when needed.
-    /// A clip with a length ends after it (loopPointReached; again each loop when looping); a URL
-    /// or blank clip plays until stopped.
+    /// Nothing is decoded, so playing has no end.
     /// </summary>
     public sealed class VideoPlayer : MonoBehaviour
     {
@@ -47,13 +45,8 @@ namespace UnityEngine.Video
         private bool _preparing;
         [System.NonSerialized]
         private bool _prepared;
-        [System.NonSerialized]
-        private bool _playing;
-        [System.NonSerialized]
-        private double _time;
 
         public event EventHandler prepareCompleted;
-        public event EventHandler loopPointReached;
 
         public VideoClip clip;
         public string url = "";
@@ -73,7 +66,6 @@ namespace UnityEngine.Video
 
         public void Play()
         {
-            _playing = true;
             if (!_prepared)
             {
                 _preparing = true;
@@ -82,10 +74,8 @@ namespace UnityEngine.Video
 
         public void Stop()
         {
-            _playing = false;
             _prepared = false;
             _preparing = false;
-            _time = 0;
         }
 
         private void OnDisable()
@@ -100,26 +90,6 @@ namespace UnityEngine.Video
                 _preparing = false;
                 _prepared = true;
                 prepareCompleted?.Invoke(this);
-                return;
-            }
-            if (!_playing)
-            {
-                return;
-            }
-            _time += Time.deltaTime;
-            double length = source == VideoSource.VideoClip && clip != null ? clip.length : 0;
-            if (length > 0 && _time >= length)
-            {
-                loopPointReached?.Invoke(this);
-                if (isLooping)
-                {
-                    _time -= length;
-                }
-                else
-                {
-                    _playing = false;
-                    _time = 0;
-                }
             }
         }
     }
