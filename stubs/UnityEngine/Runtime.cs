@@ -138,7 +138,7 @@ namespace UnityEngine
                 }
                 string language = culture.EnglishName.Split(' ')[0];
                 SystemLanguage result;
-                return Enum.TryParse(language, out result) && Enum.IsDefined(typeof(SystemLanguage), result) ? result : SystemLanguage.Unknown;
+                return Enum.TryParse(language, out result) ? result : SystemLanguage.Unknown;
             }
         }
 
