@@ -203,7 +203,7 @@ public abstract class BaseStageScene : GamingScene
 
         _ballMgr.ClearParams();
         ClearBlocksData();
-        MagicSDKUtil.MagicFinishLevel("Stage_" + sceneLoader.sceneRowData.levelSort.ToString());
+        MagicSDKUtil.MagicFailLevel("Stage_" + sceneLoader.sceneRowData.levelSort.ToString());
         WEntry.instance.GetManager<GameUIManager>().GetPanel<GamePanel>().OnGameOver();
     }
 

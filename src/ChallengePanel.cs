@@ -149,10 +149,9 @@ public class ChallengePanel : CPanel
         SceneSheetData sceneSheetData =
             WEntry.instance.GetLogic<WSheetDataPool>().GetSheet<SceneSheetData>()
 ;
-        // The array is sized by the number of sheet rows and indexed by levelSort, so a levelSort
-        // equal to or above the row count would throw here. Rows with levelSort 0 or below are
-        // skipped.
-        SceneRowData[] sceneRowDatas = new SceneRowData[sceneSheetData.key2RowDataDict.Values.Count];
+        // The array is indexed by levelSort, one slot past the number of sheet rows, so levels
+        // numbered 1 to the row count fit. Rows with levelSort 0 or below are skipped.
+        SceneRowData[] sceneRowDatas = new SceneRowData[sceneSheetData.key2RowDataDict.Values.Count + 1];
         foreach (var item in sceneSheetData.key2RowDataDict.Values)
         {
             if (item != null && item.levelSort > 0)
@@ -277,11 +276,10 @@ public class ChallengePanel : CPanel
             }
             for (int i = rangeLeft; i < rangeRight; i++)
             {
-                // return, not continue: the first out-of-range row ends the whole update and skips
-                // setting lastIndex. A negative rangeLeft therefore stops at once.
+                // Rows outside the content are skipped, so lastIndex is still set below.
                 if (i <= 0 || i > _itemAllRowCount)
                 {
-                    return;
+                    continue;
                 }
                 if (!_dictToShowingItem.ContainsKey(i))
                 {
@@ -330,13 +328,12 @@ public class ChallengePanel : CPanel
                     }
                 }
             }
-            // Filling runs from the bottom of the range upward. It stops at the first row that is
-            // 0 or below, so for small indexes lastIndex stays as it was.
+            // Filling runs from the bottom of the range upward, skipping rows outside the content.
             for (int i = rangeRight; i > rangeLeft; i--)
             {
                 if (i <= 0 || i > _itemAllRowCount)
                 {
-                    return;
+                    continue;
                 }
                 if (!_dictToShowingItem.ContainsKey(i))
                 {
@@ -363,7 +360,6 @@ public class ChallengePanel : CPanel
                 }
             }
         }
-        // This is reached only when neither fill loop returned early.
         lastIndex = index;
     }
 }

@@ -366,9 +366,9 @@ public static class DataRecord  {
     {
         // Each cell is overwritten with [0, 0] instead of being deleted. AutoGetBlock reads that
         // the same as an unsaved cell.
-        for (int row = 0; row < 10; row++)
+        for (int row = 0; row <= 10; row++)
         {
-            for (int col = 0; col < 7; col++)
+            for (int col = 0; col <= 7; col++)
             {
                 PlayerPrefsX.SetIntArray(BLOCK_KEY + LINE_KEY + gameModel + LINE_KEY + row + LINE_KEY + col, new int[2]);
             }

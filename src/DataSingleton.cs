@@ -79,7 +79,7 @@ public class DataSingleton : XSingleton<DataSingleton>
                 _maxClickTime = int.Parse(delta);
             }
 
-            delta = MagicSDKUtil.ParseUMengOnlineConfig(jsonConfig, "icon_click_max");
+            delta = MagicSDKUtil.ParseUMengOnlineConfig(jsonConfig, "icon_show_max");
             if (!string.IsNullOrEmpty(delta))
             {
                 _maxShowTime = int.Parse(delta);

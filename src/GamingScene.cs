@@ -253,6 +253,7 @@ public abstract class GamingScene : GameScene
             _ballMgr.onBallPositionChange -= OnBallPositionChange;
             _ballMgr.onAddSpeed -= OnAddSpeedButtonShow;
             _ballMgr.onRecycleAllBall -= OnRecycleAllBalls;
+            _ballMgr.onShootBall -= OnShootBall;
             if (!_ballMgr.isDestroyed)
             {
                 _ballMgr.DoDestroy();
@@ -304,7 +305,6 @@ public abstract class GamingScene : GameScene
         _ballMgr.onBallPositionChange += OnBallPositionChange;
         _ballMgr.onAddSpeed += OnAddSpeedButtonShow;
         _ballMgr.onRecycleAllBall += OnRecycleAllBalls;
-        // onShootBall is subscribed here but not removed in DoClean.
         _ballMgr.onShootBall += OnShootBall;
     }
 

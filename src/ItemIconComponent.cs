@@ -16,6 +16,7 @@ public class ItemIconComponent : WPoolUIComponent
     GameObject _quan_effect;
     GameObject _guang_effect;
     VideoPlayer _videoPlayer;
+    RenderTexture _render_tex;
     Animator _icon_animator;
     IconType _icon_type;
     RectTransform _parentRect_panel;
@@ -50,6 +51,7 @@ public class ItemIconComponent : WPoolUIComponent
         base.DoDestroy();
         _dialog_Comp = null;
         _icon_button.gameObject.SetActive(false);
+        Object.Destroy(_render_tex);
     }
     /// <summary>
     /// Bound to prepareCompleted, so the video starts only once Prepare() has finished.
@@ -231,15 +233,15 @@ public class ItemIconComponent : WPoolUIComponent
         }
 
         // The 256x256 render texture with no depth buffer is shared by the RawImage and the video
-        // target. The video is stretched to fill it and loops.
-        RenderTexture render_tex = new RenderTexture(256, 256, 0);
-        _videoPlayer.GetComponent<RawImage>().texture = render_tex;
+        // target, and is destroyed with the component. The video is stretched to fill it and loops.
+        _render_tex = new RenderTexture(256, 256, 0);
+        _videoPlayer.GetComponent<RawImage>().texture = _render_tex;
         string vedio_path = Application.streamingAssetsPath + "/icon_snake_2.mp4";
         Debug.Log(vedio_path);
         _videoPlayer.url = vedio_path;
         _videoPlayer.source = VideoSource.Url;
         _videoPlayer.renderMode = UnityEngine.Video.VideoRenderMode.RenderTexture;
-        _videoPlayer.targetTexture = render_tex;
+        _videoPlayer.targetTexture = _render_tex;
         _videoPlayer.isLooping = true;
         _videoPlayer.aspectRatio = VideoAspectRatio.Stretch;
         _videoPlayer.prepareCompleted += Prepared;

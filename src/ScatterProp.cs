@@ -36,10 +36,10 @@ public class ScatterProp: BaseProp
 
                     // 重新计算作用力
                     var initAngle = (angle + UnityEngine.Random.Range(-5f, 5f)) * Mathf.Deg2Rad;
-                    // Sin is negated because the angle was measured from a negative y, so the ball
-                    // keeps moving downward. For example, velocity (1, -1) gives -45 degrees and a
-                    // force of about (0.71, 0.71) times speed.
-                    Vector2 force = new Vector2(Mathf.Cos(initAngle), -Mathf.Sin(initAngle));
+                    // The angle already points below the horizontal, so the ball keeps moving
+                    // downward. For example, velocity (1, -1) gives -45 degrees and a force of
+                    // about (0.71, -0.71) times speed.
+                    Vector2 force = new Vector2(Mathf.Cos(initAngle), Mathf.Sin(initAngle));
                     ball.rigidbody2D.AddForce(new Vector2(force.x * ball.rowData.speed, force.y * ball.rowData.speed));
                 }
                 else

@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using UnityEngine;
 
 /// <summary>
@@ -172,8 +173,8 @@ public abstract class WSheetData<T>
     {
         try
         {
-            // Unparseable input yields 0f. Parsing follows the current culture.
-            return Convert.ToSingle(s);
+            // Unparseable input yields 0f. Sheet numbers use a dot, whatever the device's culture.
+            return Convert.ToSingle(s, CultureInfo.InvariantCulture);
         }
         catch
         {

@@ -19,8 +19,12 @@ public class ChallengePagingTests
             DataRecord.IsUnlockStage = 1;
             game.Restart();
             // 36 levels in 12 rows of 3; the view shows 3 rows, with 3 more kept above and below.
+            // The sheet holds the levels alone, numbered 1 to its row count.
             SceneSheetData scenes = WEntry.instance.GetLogic<WSheetDataPool>().GetSheet<SceneSheetData>();
             SceneRowData first = scenes.GetRowData(30001);
+            scenes.key2RowDataDict.Remove(10000);
+            scenes.key2RowDataDict.Remove(10001);
+            scenes.key2RowDataDict.Remove(20001);
             for (int level = 7; level <= 36; level++)
             {
                 scenes.key2RowDataDict.Add(30000 + level, new SceneRowData { key = 30000 + level, levelSort = level, gameType = first.gameType, levelKey = 1, stepLimit = 8, unlockLimit = level });

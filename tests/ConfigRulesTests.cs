@@ -50,6 +50,8 @@ public class ConfigRulesTests
                 Assert.False(IconShown());
                 Boot(game, "\"icon_show_rate\": 100", "\"icon_show_rate\": -1");
                 Assert.False(IconShown());
+                Boot(game, "\"icon_show_max\": 100", "\"icon_show_max\": 0");
+                Assert.False(IconShown());
                 Assert.Contains("Button_rate_home/Image_redpoint/Text: 1", Boot(game, "\"in_game_opts\"", "\"other_opts\"", "\"in_app_opts\"", "\"other_app_opts\""));
                 Assert.False(IconShown());
                 Boot(game);

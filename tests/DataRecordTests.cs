@@ -55,6 +55,7 @@ public class DataRecordTests
             Assert.True(DataRecord.AutoSaveBlock(20001, 9, 6, 1, 4));
             DataRecord.ClearAllSavedBlockData(10001);
             Assert.Equal(new int[2], DataRecord.AutoGetBlock(10001, 9, 6));
+            Assert.Equal(new int[2], DataRecord.AutoGetBlock(10001, 10, 7));
             Assert.Equal(new[] { 1, 4 }, DataRecord.AutoGetBlock(20001, 9, 6));
 
             Assert.Equal(-1, DataRecord.AutoGetCheckPoint(10001));

@@ -28,11 +28,11 @@ public class PropTests
     }
 
     /// <summary>
-    /// Shoots straight up and returns the balls in play (positions) every 0.05 s.
+    /// Shoots up (straight by default) and returns the balls in play (positions) every 0.05 s.
     /// </summary>
-    private static List<Vector2[]> ShootUp(GameRun game, float seconds)
+    private static List<Vector2[]> ShootUp(GameRun game, float seconds, int aimX = 360)
     {
-        game.Do("press GameWorld 360 500", "wait 0.05", "move 360 700", "wait 0.05", "release 360 700");
+        game.Do("press GameWorld 360 500", "wait 0.05", "move " + aimX + " 700", "wait 0.05", "release " + aimX + " 700");
         List<Vector2[]> frames = new List<Vector2[]>();
         for (float t = 0; t < seconds; t += 0.05f)
         {
@@ -77,6 +77,12 @@ public class PropTests
             // Once the balls are back the board is saved again: the rebound prop stays a rebound.
             game.Do("wait 8");
             Assert.Equal(MyDefine.ReboundProp, DataRecord.AutoGetBlock(PropMode, 7, 1)[0]);
+
+            // A scatter prop met by a ball coming down from the ceiling keeps the ball falling.
+            Continue(game, 3, 4, 12, 0);
+            frames = ShootUp(game, 2, 420);
+            Assert.Contains(frames, f => f.Any(b => b.x > 1.5f && b.y < -2f));
+            Assert.DoesNotContain(frames, f => f.Any(b => b.x > 1.3f && b.y > 0.5f));
             Assert.Empty(game.errors);
         }
     }

@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using System.Globalization;
 using System.Linq;
 using UnityEngine;
 using Xunit;
@@ -15,6 +16,16 @@ public class SheetParserTests
         Assert.Equal(0, sheet.GetByte("256"));
         Assert.Equal(0.2f, sheet.GetFloat("0.2"));
         Assert.Equal(0f, sheet.GetFloat("?"));
+        CultureInfo culture = CultureInfo.CurrentCulture;
+        try
+        {
+            CultureInfo.CurrentCulture = new CultureInfo("de-DE");
+            Assert.Equal(0.2f, sheet.GetFloat("0.2"));
+        }
+        finally
+        {
+            CultureInfo.CurrentCulture = culture;
+        }
         Assert.True(sheet.GetBoolean("1") && sheet.GetBoolean("false"));
         Assert.False(sheet.GetBoolean("0") || sheet.GetBoolean(""));
 

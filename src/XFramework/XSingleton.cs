@@ -23,7 +23,6 @@ namespace XFramework
 			get{
 				if(XSingleton<T>.instance == null)
 				{
-					XSingleton<T>.isActive = true;
 					// Only non-public constructors are searched, so a T with only a public
 					// constructor throws here.
 					ConstructorInfo[] ctors = typeof(T).GetConstructors(
@@ -38,6 +37,7 @@ namespace XFramework
 					
 					// Create is not called here.
 					XSingleton<T>.instance = ctor.Invoke(null) as T;
+					XSingleton<T>.isActive = true;
 				}
 				return XSingleton<T>.instance;
 			}
