@@ -10,7 +10,7 @@ using WXlsx;
 public class AddBallProp:BaseProp
 {
 
-    public AddBallProp(int row, int column, GamingScene scene) : base(10002, row, column, 5, scene)
+    public AddBallProp(int row, int column, GamingScene scene) : base(10002, row, column, (int)EntityType.AddBallItem, scene)
     {
     }
 
@@ -18,7 +18,7 @@ public class AddBallProp:BaseProp
     {
         // Layer 10 contacts give no ball and play no sound, but the effect still plays and the
         // prop is still destroyed.
-        if (obj.gameObject.layer != 10)
+        if (obj.gameObject.layer != MyDefine.LayerFailCheck)
         {
             ownerScene.GetEntityManager<BallMgr>().AddNewBall(obj.gameObject.transform.position);
             var rowdata = WEntry.instance.GetLogic<WSheetDataPool>().GetSheet<AudioSheetData>().GetRowData(_rowData.hitaudio);

@@ -7,13 +7,13 @@ using WXlsx;
 /// </summary>
 public class AddStarProp:BaseProp
 {
-    public AddStarProp(int row, int column, GamingScene scene) : base(10003, row, column, 6, scene)
+    public AddStarProp(int row, int column, GamingScene scene) : base(10003, row, column, (int)EntityType.AddStarItem, scene)
     {
     }
 
     protected override void OnTriggerEnter2D(Collider2D obj)
     {
-        if (obj.gameObject.layer != 10)
+        if (obj.gameObject.layer != MyDefine.LayerFailCheck)
         {
             ownerScene.OnAddNewCoins(1);
             var rowdata = WEntry.instance.GetLogic<WSheetDataPool>().GetSheet<AudioSheetData>().GetRowData(_rowData.hitaudio);

@@ -544,10 +544,9 @@ public class BallMgr : WLogic
             {
                 if (Input.GetMouseButton(0))
                 {
-                    Vector3 endPosition = Vector3.zero;
                     // Reads touch 0 while mouse button 0 is held; touches outside the middle 80 %
                     // of the screen height cancel the aim.
-                    endPosition = new Vector3(Input.GetTouch(0).position.x, Input.GetTouch(0).position.y, 0.0f);
+                    Vector3 endPosition = new Vector3(Input.GetTouch(0).position.x, Input.GetTouch(0).position.y, 0.0f);
                     if (endPosition.y > 0.1f * Screen.height && endPosition.y < 0.9f * Screen.height)
                     {
                         if (_basePostion == Vector3.zero)
@@ -586,7 +585,7 @@ public class BallMgr : WLogic
                                 // Atan gives -90..90 degrees; adding 180 when x is negative covers
                                 // the left half, and the clamp keeps shots between 10 and 170
                                 // degrees.
-                                ang = Mathf.Atan(moveVec.y / moveVec.x) * 57.29578f;
+                                ang = Mathf.Atan(moveVec.y / moveVec.x) * Mathf.Rad2Deg;
                                 if (moveVec.x < 0)
                                 {
                                     ang = ang + 180;

@@ -53,7 +53,7 @@ public class BaseBlock : BounceEntity
                 // Spawns the hit effect before DoDestroy clears _rowData.
                 WEffect effect = new WEffect(rowDate.hiteffect);
                 effect.transform.position = transform.position;
-                (ownerScene as GamingScene).AddEffect(effect);
+                ownerScene.AddEffect(effect);
                 DoDestroy();
             }
         }
@@ -79,7 +79,7 @@ public class BaseBlock : BounceEntity
         }
         if (collider2D != null)
         {
-            collider2D.gameObject.layer = 11;
+            collider2D.gameObject.layer = MyDefine.LayerBlock;
             _collision2DDivertor = collider2D.gameObject.AddComponent<Collision2DDivertor>();
             _collision2DDivertor.onCollisionEnter2D += _collision2DDivertor_onCollisionEnter2D;
         }
@@ -203,7 +203,7 @@ public class BaseBlock : BounceEntity
         //相等的情况不用变化插值
         if (temp_c2 != temp_c3)
         {
-            temp_c1 = Color.Lerp(temp_c2, temp_c3, (float)(value - temp_i1) / (float)(temp_i2 - temp_i1));
+            temp_c1 = Color.Lerp(temp_c2, temp_c3, (float)(value - temp_i1) / (temp_i2 - temp_i1));
 
         }
         temp_c1.a = 1.0f;

@@ -97,7 +97,7 @@ public abstract class BaseEndlessScene : GamingScene
                 isNewStart = false;
                 score = RestoreBlocksFromData();//记录分数、记录行数，同位置
                 ballnum = DataRecord.AutoGetBallCount(gameSceneKey);
-                MagicSDKUtil.MagicOnEvent(eventGameStart, "Save_start");
+                MagicSDKUtil.MagicOnEvent(eventGameStart, MyDefine.Save_start);
             }
             else if (DataRecord.AutoGetCheckPoint(gameSceneKey) > 1)
             {
@@ -110,7 +110,7 @@ public abstract class BaseEndlessScene : GamingScene
 
                 ballnum = score;//直接改变场景分数，降下对应行数的方块
                 RestoreBlocksFromScore(score);
-                MagicSDKUtil.MagicOnEvent(eventGameStart, "Checkpoint_start");
+                MagicSDKUtil.MagicOnEvent(eventGameStart, MyDefine.Checkpoint_start);
             }
             else
             {
@@ -123,7 +123,7 @@ public abstract class BaseEndlessScene : GamingScene
             }
             if (isNewStart)
             {
-                MagicSDKUtil.MagicOnEvent(eventGameStart, "New_start");
+                MagicSDKUtil.MagicOnEvent(eventGameStart, MyDefine.New_start);
                 MagicSDKUtil.ShowInterstitial(0);
             }
 
@@ -134,7 +134,7 @@ public abstract class BaseEndlessScene : GamingScene
             //无法读取存档点，重新生成地图
             DataRecord.ClearAllSaveData(gameSceneKey);
             DataRecord.AutoSaveReviveTime(gameSceneKey, 1);//标记此回合可以复活
-            MagicSDKUtil.MagicOnEvent(eventGameStart, "New_start");
+            MagicSDKUtil.MagicOnEvent(eventGameStart, MyDefine.New_start);
             MagicSDKUtil.ShowInterstitial(0);
             RestoreBlocksFromScore(0);
             _ballMgr.RestartGame();
@@ -220,7 +220,7 @@ public abstract class BaseEndlessScene : GamingScene
             if (_row2BlockDict.ContainsKey(line))
             {
                 //获取这个对应行的每一个块
-                List<BaseBlock> blocks = new List<BaseBlock>();
+                List<BaseBlock> blocks;
                 _row2BlockDict.TryGetValue(line, out blocks);
                 foreach (var block in blocks)
                 {

@@ -35,7 +35,7 @@ public abstract class BaseProp : BounceEntity
         base.InitGameObject();
         if (loadGameobject != null)
         {
-            loadGameobject.layer = 14;
+            loadGameobject.layer = MyDefine.LayerBallProp;
             if (spriteRenderer != null)
             {
                 _normalSize = spriteRenderer.size;

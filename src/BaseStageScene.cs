@@ -62,8 +62,8 @@ public abstract class BaseStageScene : GamingScene
         // Puts the block parent at the bottom-left cell of the camera view, so a layout cell (x,
         // y) lands at (x * width, y * height) from there.
         _blocksParentTf.position = new Vector3(-gamingCamera.view_Rect.width / 2f + _blockSize.x / 2, -(gamingCamera.view_Rect.height / 2f - _blockSize.y / 2), _blocksParentTf.position.z);
-        MagicSDKUtil.MagicOnEvent("Game_start_challenge", gameSceneKey.ToString());
-        MagicSDKUtil.MagicStartLevel("Stage_" + sceneLoader.sceneRowData.levelSort.ToString());
+        MagicSDKUtil.MagicOnEvent(MyDefine.Game_start_challenge, gameSceneKey.ToString());
+        MagicSDKUtil.MagicStartLevel(MyDefine.UmengStage + sceneLoader.sceneRowData.levelSort.ToString());
         MagicSDKUtil.ShowChallengeInterstitial();
 
         // 从关卡配置表数据生成
@@ -77,35 +77,35 @@ public abstract class BaseStageScene : GamingScene
             {
                 // Only real blocks go into _blocksEntityList, so props are never counted when
                 // checking whether the stage is cleared.
-                case 1:
+                case (int)EntityType.Square:
                     BaseBlock block = new SquareBlock(_blockHP, _y, _x, this);
                     block.transform.SetParent(_blocksParentTf.transform);
                     block.transform.localPosition = new Vector3(_x * _blockSize.x, _y * _blockSize.y, 0);
                     _allEntityList.Add(block);
                     _blocksEntityList.Add(block);
                     break;
-                case 7:
+                case (int)EntityType.TriangleBL:
                     block = new TriangleBL(_blockHP, _y, _x, this);
                     block.transform.SetParent(_blocksParentTf.transform);
                     block.transform.localPosition = new Vector3(_x * _blockSize.x, _y * _blockSize.y, 0);
                     _allEntityList.Add(block);
                     _blocksEntityList.Add(block);
                     break;
-                case 8:
+                case (int)EntityType.TriangleBR:
                     block = new TriangleBR(_blockHP, _y, _x, this);
                     block.transform.SetParent(_blocksParentTf.transform);
                     block.transform.localPosition = new Vector3(_x * _blockSize.x, _y * _blockSize.y, 0);
                     _allEntityList.Add(block);
                     _blocksEntityList.Add(block);
                     break;
-                case 9:
+                case (int)EntityType.TriangleTL:
                     block = new TriangleTL(_blockHP, _y, _x, this);
                     block.transform.SetParent(_blocksParentTf.transform);
                     block.transform.localPosition = new Vector3(_x * _blockSize.x, _y * _blockSize.y, 0);
                     _allEntityList.Add(block);
                     _blocksEntityList.Add(block);
                     break;
-                case 10:
+                case (int)EntityType.TriangleTR:
                     block = new TriangleTR(_blockHP, _y, _x, this);
                     block.transform.SetParent(_blocksParentTf.transform);
                     block.transform.localPosition = new Vector3(_x * _blockSize.x, _y * _blockSize.y, 0);
@@ -113,17 +113,17 @@ public abstract class BaseStageScene : GamingScene
                     _blocksEntityList.Add(block);
                     break;
 
-                case 5:
+                case (int)EntityType.AddBallItem:
                     AddBallProp _prop = new AddBallProp(_y, _x, this);
                     _prop.transform.SetParent(_blocksParentTf.transform);
                     _prop.transform.localPosition = new Vector3(_x * _blockSize.x, _y * _blockSize.y, 0);
                     _allEntityList.Add(_prop);
                     break;
-                case 6:
-                    AddStarProp _prop2 = new AddStarProp(_y, _x, this);
-                    _prop2.transform.SetParent(_blocksParentTf.transform);
-                    _prop2.transform.localPosition = new Vector3(_x * _blockSize.x, _y * _blockSize.y, 0);
-                    _allEntityList.Add(_prop2);
+                case (int)EntityType.AddStarItem:
+                    AddStarProp _starProp = new AddStarProp(_y, _x, this);
+                    _starProp.transform.SetParent(_blocksParentTf.transform);
+                    _starProp.transform.localPosition = new Vector3(_x * _blockSize.x, _y * _blockSize.y, 0);
+                    _allEntityList.Add(_starProp);
                     break;
 
                 // Unknown model types are logged and skipped, so a bad table row leaves a gap
@@ -150,7 +150,7 @@ public abstract class BaseStageScene : GamingScene
         if (IsLevelSuccess())
         {
             Debug.Log("<color=green>恭喜你，完成了此关卡！</color>");
-            MagicSDKUtil.MagicFinishLevel("Stage_" + sceneLoader.sceneRowData.levelSort.ToString());
+            MagicSDKUtil.MagicFinishLevel(MyDefine.UmengStage + sceneLoader.sceneRowData.levelSort.ToString());
             // 清除场景离开前的数据，防止保存影响完成界面闪烁问题
             ClearBlocksData();
             _ballMgr.ClearParams();
@@ -203,7 +203,7 @@ public abstract class BaseStageScene : GamingScene
 
         _ballMgr.ClearParams();
         ClearBlocksData();
-        MagicSDKUtil.MagicFailLevel("Stage_" + sceneLoader.sceneRowData.levelSort.ToString());
+        MagicSDKUtil.MagicFailLevel(MyDefine.UmengStage + sceneLoader.sceneRowData.levelSort.ToString());
         WEntry.instance.GetManager<GameUIManager>().GetPanel<GamePanel>().OnGameOver();
     }
 
@@ -216,7 +216,7 @@ public abstract class BaseStageScene : GamingScene
         ClearBlocksData();
         WEntry.instance.GetManager<GameUIManager>().ClosePanel<GamePanel>(false, (panel) =>
         {
-            LoadingStateArgs arg = new LoadingStateArgs(WEntry.instance.GetLogic<MainSceneLoader>(), new object[] { WEntry.instance.GetLogic<MainScene>(), 10000 }, typeof(GamingState), null, (b) =>
+            LoadingStateArgs arg = new LoadingStateArgs(WEntry.instance.GetLogic<MainSceneLoader>(), new object[] { WEntry.instance.GetLogic<MainScene>(), MyDefine.EMPTY_SCENE_ID }, typeof(GamingState), null, (b) =>
             {
                 WEntry.instance.GetManager<GameUIManager>().OpenPanel<ChallengePanel>();
             });

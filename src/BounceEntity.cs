@@ -22,7 +22,7 @@ public class BounceEntity : WEntity
             _gamingCamera = scene.GetCamera<GamingCamera>();
         }
         transform.gameObject.name = this.GetType().ToString() + "_" + this.row + "_" + this.column;
-        transform.gameObject.layer = 0;
+        transform.gameObject.layer = MyDefine.LayerDefault;
     }
 
     public virtual int row

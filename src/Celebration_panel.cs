@@ -88,7 +88,7 @@ public class Celebration_panel : CPanel
 
     private void OnButton()
     {
-        WEntry.instance.GetManager<WAudioManager>().Play(10003);
+        WEntry.instance.GetManager<WAudioManager>().Play(MyDefine.BUTTON_AUDIO);
         Action action = _onButton;
         _onButton = null;
         WEntry.instance.GetManager<GameUIManager>().ClosePanel(GetType(), false, (panel) =>
@@ -102,7 +102,7 @@ public class Celebration_panel : CPanel
 
     private void OnClose()
     {
-        WEntry.instance.GetManager<WAudioManager>().Play(10003);
+        WEntry.instance.GetManager<WAudioManager>().Play(MyDefine.BUTTON_AUDIO);
         _onButton = null;
         WEntry.instance.GetManager<GameUIManager>().ClosePanel(GetType());
     }

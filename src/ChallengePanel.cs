@@ -171,7 +171,7 @@ public class ChallengePanel : CPanel
         }
         Debug.LogWarning("_sceneRowDataList = " + _sceneRowDataList.Count);
         // 计算显示的数量
-        _itemAllRowCount = Mathf.CeilToInt((float)_sceneRowDataList.Count / (float)_columnMax);
+        _itemAllRowCount = Mathf.CeilToInt((float)_sceneRowDataList.Count / _columnMax);
         _itemSize = new Vector2(190, 190);
         // The padding is folded into the cell size, so a 190 item with 10 padding on each side
         // takes a 210 step.
@@ -264,7 +264,7 @@ public class ChallengePanel : CPanel
             {
                 if (_dictToShowingItem.ContainsKey(i))
                 {
-                    List<ItemStageComponent> tempCompoments = null;
+                    List<ItemStageComponent> tempCompoments;
                     _dictToShowingItem.TryGetValue(i, out tempCompoments);
                     _dictToShowingItem.Remove(i);
                     for (int j = 0; j < tempCompoments.Count; j++)
@@ -283,7 +283,7 @@ public class ChallengePanel : CPanel
                 }
                 if (!_dictToShowingItem.ContainsKey(i))
                 {
-                    List<ItemStageComponent> mHighScoreModelCompomentList = new List<ItemStageComponent>();
+                    List<ItemStageComponent> rowItems = new List<ItemStageComponent>();
                     // 加载新的Item项,将新项存入_dictToShowingItem
                     for (int j = 0; j < _columnMax; j++)
                     {
@@ -302,11 +302,11 @@ public class ChallengePanel : CPanel
                             itemCompoment.UpdateItemSceneRowData(_sceneRowDataList[(i - 1) * _columnMax + j]);
                             itemCompoment.rectTf.anchoredPosition = new Vector2((j - (_columnMax - 1) / 2f) * _itemSize.x, -i * _itemSize.y);
 
-                            mHighScoreModelCompomentList.Add(itemCompoment);
+                            rowItems.Add(itemCompoment);
                             tempItemList.RemoveAt(0);
                         }
                     }
-                    _dictToShowingItem.Add(i, mHighScoreModelCompomentList);
+                    _dictToShowingItem.Add(i, rowItems);
                 }
             }
         }
@@ -318,7 +318,7 @@ public class ChallengePanel : CPanel
             {
                 if (_dictToShowingItem.ContainsKey(i))
                 {
-                    List<ItemStageComponent> tempCompoments = null;
+                    List<ItemStageComponent> tempCompoments;
                     _dictToShowingItem.TryGetValue(i, out tempCompoments);
                     _dictToShowingItem.Remove(i);
                     for (int j = 0; j < tempCompoments.Count; j++)
@@ -337,7 +337,7 @@ public class ChallengePanel : CPanel
                 }
                 if (!_dictToShowingItem.ContainsKey(i))
                 {
-                    List<ItemStageComponent> highScoreModelCompomentList = new List<ItemStageComponent>();
+                    List<ItemStageComponent> rowItems = new List<ItemStageComponent>();
                     // 加载新的Item项,将新项存入_dictToShowingItem
                     for (int j = 0; j < _columnMax; j++)
                     {
@@ -352,11 +352,11 @@ public class ChallengePanel : CPanel
                             itemCompoment.UpdateItemSceneRowData(_sceneRowDataList[(i - 1) * _columnMax + j]);
                             itemCompoment.rectTf.anchoredPosition = new Vector2((j - (_columnMax - 1) / 2f) * _itemSize.x, -i * _itemSize.y);
 
-                            highScoreModelCompomentList.Add(itemCompoment);
+                            rowItems.Add(itemCompoment);
                             tempItemList.RemoveAt(0);
                         }
                     }
-                    _dictToShowingItem.Add(i, highScoreModelCompomentList);
+                    _dictToShowingItem.Add(i, rowItems);
                 }
             }
         }

@@ -50,16 +50,16 @@ public class ChallengeSuccessPanel : CPanel
             //皇冠特效
             _successEffect = new WEffect(10004) ;
             _successEffect.transform.parent = _crown_image.transform;
-            _successEffect.transform.localPosition = Vector3.forward * 1;
-            WTools.SetLayer(_successEffect.transform.gameObject, 5, true);
+            _successEffect.transform.localPosition = Vector3.forward;
+            WTools.SetLayer(_successEffect.transform.gameObject, MyDefine.LayerUI, true);
             // Layer 5 puts the effect on the UI camera's layer, together with its children.
             currentStageScene.AddEffect(_successEffect);
             //白色背景圆圈
             _successEffect = new WEffect(10003) ;
             _successEffect.transform.parent = gameobject.transform;
             _successEffect.transform.localScale = Vector3.one;
-            _successEffect.transform.localPosition = Vector3.forward * 1;
-            WTools.SetLayer(_successEffect.transform.gameObject, 5, true);
+            _successEffect.transform.localPosition = Vector3.forward;
+            WTools.SetLayer(_successEffect.transform.gameObject, MyDefine.LayerUI, true);
             currentStageScene.AddEffect(_successEffect);
         }
     }
@@ -79,7 +79,7 @@ public class ChallengeSuccessPanel : CPanel
         {
 
             LoadingStateArgs loadingState = new LoadingStateArgs(WEntry.instance.GetLogic<MainSceneLoader>(),
-               new object[] { WEntry.instance.GetLogic<MainScene>(), 10000 },
+               new object[] { WEntry.instance.GetLogic<MainScene>(), MyDefine.EMPTY_SCENE_ID },
                typeof(GamingState), null, (loaded) =>
                {
                    // The rating prompt is checked only after the challenge panel has opened in the

@@ -13,7 +13,7 @@ public class ClassicScene : BaseEndlessScene
     /// <summary>
     /// 游戏开始时上报umeng统计的事件key
     /// </summary>
-    protected override string eventGameStart { get { return "Game_start_classic"; } }
+    protected override string eventGameStart { get { return MyDefine.Game_start_classic; } }
 
     public override bool Enter(WSceneLoader loader)
     {
@@ -40,7 +40,7 @@ public class ClassicScene : BaseEndlessScene
         _blocksParentTf.transform.position = new Vector3(-gamingCamera.view_Rect.width / 2F + _blockSize.x / 2, gamingCamera.view_Rect.height / 2F - _blockSize.y / 2, 0) + new Vector3(0, -_score * _blockSize.y, 0);
 
         //循环查找每一行
-        int[] items = new int[2];
+        int[] items;
         // At most 10 saved rows are restored. Save slot i holds row score - i, and the loop stops
         // before row 0.
         for (int i = 0; i < 10; i++)
@@ -60,8 +60,7 @@ public class ClassicScene : BaseEndlessScene
                 // empty cell.
                 if (items[1] > 0)
                 {
-                    BaseBlock block = null;
-                    block = BounceFactory.CreateBaseBlockByType(items[0], items[1], line, j, this);
+                    BaseBlock block = BounceFactory.CreateBaseBlockByType(items[0], items[1], line, j, this);
                     if (block != null)
                     {
                         block.transform.SetParent(_blocksParentTf.transform);
@@ -73,8 +72,7 @@ public class ClassicScene : BaseEndlessScene
                 //等于0则为道具方块
                 else if (items[1] == 0)
                 {
-                    BaseProp prop = null;
-                    prop = BounceFactory.CreateBasePropByType(items[0], line, j, this);
+                    BaseProp prop = BounceFactory.CreateBasePropByType(items[0], line, j, this);
                     if (prop != null)
                     {
                         prop.transform.SetParent(_blocksParentTf.transform);
@@ -140,11 +138,11 @@ public class ClassicScene : BaseEndlessScene
 
                 if (i == addballpropIndex)
                 {
-                    _prop = BounceFactory.CreateBasePropByType(5, _score, i, this);
+                    _prop = BounceFactory.CreateBasePropByType((int)EntityType.AddBallItem, _score, i, this);
                 }
                 else if (i == addheartpropIndex)
                 {
-                    _prop = BounceFactory.CreateBasePropByType(6, _score, i, this);
+                    _prop = BounceFactory.CreateBasePropByType((int)EntityType.AddStarItem, _score, i, this);
                 }
                 else if (p < _blockp)
                 {
@@ -159,28 +157,28 @@ public class ClassicScene : BaseEndlessScene
                     float blockp = Random.Range(0f, row.squareBlockPerc + row.tranUpBlockP + row.tranDownBlockP);
                     if (blockp <= row.squareBlockPerc)
                     {
-                        blockmodel = 1;
+                        blockmodel = (int)EntityType.Square;
                     }
                     else if (blockp <= row.squareBlockPerc + row.tranUpBlockP)
                     {
                         if (Random.Range(0, 2) == 0)
                         {
-                            blockmodel = 7;
+                            blockmodel = (int)EntityType.TriangleBL;
                         }
                         else
                         {
-                            blockmodel = 8;
+                            blockmodel = (int)EntityType.TriangleBR;
                         }
                     }
                     else if (blockp <= row.squareBlockPerc + row.tranUpBlockP + row.tranDownBlockP)
                     {
                         if (Random.Range(0, 2) == 0)
                         {
-                            blockmodel = 10;
+                            blockmodel = (int)EntityType.TriangleTR;
                         }
                         else
                         {
-                            blockmodel = 9;
+                            blockmodel = (int)EntityType.TriangleTL;
                         }
                     }
                     _block = BounceFactory.CreateBaseBlockByType(blockmodel, blockvalue, _score, i, this);
@@ -239,7 +237,7 @@ public class ClassicScene : BaseEndlessScene
         }
         _row2BlockDict.Add(_score, currentrowblocks);
 
-        WEntry.instance.GetManager<WAudioManager>().Play(10004);
+        WEntry.instance.GetManager<WAudioManager>().Play(MyDefine.DELINE_AUDIO);
         // The downward scroll starts 0.3 seconds after the row appears.
         WEntry.instance.GetManager<WCallBackManager>().AddCallBack(0.3f, MoveSelfDown);
 

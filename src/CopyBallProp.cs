@@ -3,7 +3,7 @@ using UnityEngine;
 
 public class CopyBallProp: BaseProp
 {
-    public CopyBallProp(int row, int column, GamingScene scene) : base(10010, row, column, 11, scene)
+    public CopyBallProp(int row, int column, GamingScene scene) : base(10010, row, column, (int)EntityType.CopyBall, scene)
     {
     }
 
@@ -14,7 +14,7 @@ public class CopyBallProp: BaseProp
     protected override void OnTriggerEnter2D(Collider2D obj)
     {
         base.OnTriggerEnter2D(obj);
-        if (obj.gameObject.layer != 10)
+        if (obj.gameObject.layer != MyDefine.LayerFailCheck)
         {
             _isTouch = true;
             var ball = ownerScene.GetEntityManager<BallMgr>().GetEntityByTransform<Ball>(obj.transform);

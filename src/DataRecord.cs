@@ -137,19 +137,19 @@ public static class DataRecord  {
     {
         // An already unlocked key returns false and writes nothing, so the list never holds
         // duplicates.
-        int[] array = UnLockedBalls;
-        for (int i = 0; i < array.Length; i++)
+        int[] unlockedBalls = UnLockedBalls;
+        for (int i = 0; i < unlockedBalls.Length; i++)
         {
-            if (key == array[i])
+            if (key == unlockedBalls[i])
             {
                 return false;
             }
         }
         // The key is appended to the current list. On the first unlock, the default entry is saved
         // along with the new key.
-        int[] temp = new int[array.Length + 1];
+        int[] temp = new int[unlockedBalls.Length + 1];
   
-        Array.Copy(array, temp, array.Length);
+        Array.Copy(unlockedBalls, temp, unlockedBalls.Length);
         temp[temp.Length -1] = key;
 
         PlayerPrefsX.SetIntArray(PlayerPrefsKey.UnLockedBallsList.ToString(),temp);
@@ -162,10 +162,10 @@ public static class DataRecord  {
     /// <param name="key">Key.</param>
     public static bool IsUnLockBall(int key)
     {
-        int[] array = UnLockedBalls;
-        for (int i = 0; i < array.Length; i++)
+        int[] unlockedBalls = UnLockedBalls;
+        for (int i = 0; i < unlockedBalls.Length; i++)
         {
-            if (key == array[i])
+            if (key == unlockedBalls[i])
             {
                 return true;
             }
@@ -206,14 +206,13 @@ public static class DataRecord  {
         // entries shift down one, and the last one falls off. Adding 30 to [50, 30, 10, 0, ...]
         // gives [50, 30, 30, 10, ...], so a tie goes below the existing entry. A score that beats
         // nothing, such as 0 against an all-zero list, is not stored and returns false.
-        int current = score;
         int[] temp = new int[SCORE_RECORD_COUNT];
         int[] source = GetBestScoreArray(gameModel);
         for (int i = 0; i < source.Length; i++)
         {
-            if (current > source[i])
+            if (score > source[i])
             {
-                temp[i] = current;
+                temp[i] = score;
                 for (int j = i + 1; j < temp.Length; j++)
                 {
                     temp[j] = source[j - 1];

@@ -67,28 +67,28 @@ public class DataSingleton : XSingleton<DataSingleton>
             }
             Debug.Log(" IsNeed2ShowIcon: " + jsonConfig);
 
-            string delta = MagicSDKUtil.ParseUMengOnlineConfig(jsonConfig, "icon_show_rate");
-            if (!string.IsNullOrEmpty(delta))
+            string configValue = MagicSDKUtil.ParseUMengOnlineConfig(jsonConfig, "icon_show_rate");
+            if (!string.IsNullOrEmpty(configValue))
             {
-                _iconShowRate = int.Parse(delta);
+                _iconShowRate = int.Parse(configValue);
             }
 
-            delta = MagicSDKUtil.ParseUMengOnlineConfig(jsonConfig, "icon_click_max");
-            if (!string.IsNullOrEmpty(delta))
+            configValue = MagicSDKUtil.ParseUMengOnlineConfig(jsonConfig, "icon_click_max");
+            if (!string.IsNullOrEmpty(configValue))
             {
-                _maxClickTime = int.Parse(delta);
+                _maxClickTime = int.Parse(configValue);
             }
 
-            delta = MagicSDKUtil.ParseUMengOnlineConfig(jsonConfig, "icon_show_max");
-            if (!string.IsNullOrEmpty(delta))
+            configValue = MagicSDKUtil.ParseUMengOnlineConfig(jsonConfig, "icon_show_max");
+            if (!string.IsNullOrEmpty(configValue))
             {
-                _maxShowTime = int.Parse(delta);
+                _maxShowTime = int.Parse(configValue);
             }
 
-            delta = MagicSDKUtil.ParseUMengOnlineConfig(jsonConfig, "icon_ver");
-            if (!string.IsNullOrEmpty(delta))
+            configValue = MagicSDKUtil.ParseUMengOnlineConfig(jsonConfig, "icon_ver");
+            if (!string.IsNullOrEmpty(configValue))
             {
-                _IconVerson = delta;
+                _IconVerson = configValue;
             }
         }
         

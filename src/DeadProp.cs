@@ -5,14 +5,14 @@ using UnityEngine;
 /// </summary>
 public class DeadProp: BaseProp
 {
-    public DeadProp(int row, int column, GamingScene scene) : base(10015, row, column, 16, scene)
+    public DeadProp(int row, int column, GamingScene scene) : base(10015, row, column, (int)EntityType.DeadProp, scene)
     {
     }
 
     protected override void OnTriggerEnter2D(Collider2D obj)
     {
         base.OnTriggerEnter2D(obj);
-        if (obj.gameObject.layer != 10)
+        if (obj.gameObject.layer != MyDefine.LayerFailCheck)
         {
             _isTouch = true;
             var ball = ownerScene.GetEntityManager<BallMgr>().GetEntityByTransform<Ball>(obj.transform);

@@ -182,8 +182,8 @@ public class GamePanel: CPanel
         // value leaves both layouts in whatever state they were in before.
         switch (gameType)
         {
-            case 1:
-            case 2:
+            case MyDefine.CLASSIC_TYPE:
+            case MyDefine.PROP_TYPE:
                 //classic和challenge界面相同
                 _classic_score.SetActive(true);
                 _stage_score.SetActive(false);
@@ -195,18 +195,18 @@ public class GamePanel: CPanel
                 _text_coins.text = DataRecord.Coins.ToString();
                 _button_addSpeed.gameObject.SetActive(false);
                 break;
-            case 3:
-            case 4:
+            case MyDefine.LEVEL_TYPE_STEP:
+            case MyDefine.LEVEL_TYPE_DOWN:
                 //stage和endless的相同设置
                 _classic_score.SetActive(false);
                 _stage_score.SetActive(true);
                 //所需步数
-                if (gameType == 3)
+                if (gameType == MyDefine.LEVEL_TYPE_STEP)
                 {
                     _text_ballsStepNumber.gameObject.SetActive(true);
                     _image_noStep.gameObject.SetActive(false);
                 }
-                else if (gameType == 4)
+                else if (gameType == MyDefine.LEVEL_TYPE_DOWN)
                 {
                     _text_ballsStepNumber.gameObject.SetActive(false);
                     _image_noStep.gameObject.SetActive(true);
@@ -323,7 +323,7 @@ public class GamePanel: CPanel
         {
             _text_ballCount.text =  "X"+ballCount;
         }
-        Vector2 animPostion = new Vector2();
+        Vector2 animPostion;
         if ( RectTransformUtility.ScreenPointToLocalPointInRectangle((RectTransform)WEntry.instance.GetManager<GameUIManager>().canvas.transform,
                 _currentGamingScene.gamingCamera.camera.WorldToScreenPoint(new Vector3(pos.x, pos.y, 0)),
                 WEntry.instance.GetManager<GameUIManager>().camera, out animPostion))
@@ -389,7 +389,7 @@ public class GamePanel: CPanel
 
     private void OnPause()
     {
-        WEntry.instance.GetManager<WAudioManager>().Play(10003);
+        WEntry.instance.GetManager<WAudioManager>().Play(MyDefine.BUTTON_AUDIO);
         WEntry.instance.GetManager<GameUIManager>().OpenPanel<PausePanel>();
     }
 

@@ -22,7 +22,7 @@ public class GameSceneLoader : WSceneLoader
         WEntry.instance.GetLogic<WComponentPool>().Preload(WEntry.instance.GetManager<GameUIManager>().GetUIAssetShortPath("item_gift_component", UIAssetType.Component), 2);
         WEntry.instance.GetLogic<WComponentPool>().Preload(WEntry.instance.GetManager<GameUIManager>().GetUIAssetShortPath("item_challenge_component", UIAssetType.Component), 30);
 
-        var row = WEntry.instance.GetLogic<WSheetDataPool>().GetSheet<AudioSheetData>().GetRowData(10003);
+        var row = WEntry.instance.GetLogic<WSheetDataPool>().GetSheet<AudioSheetData>().GetRowData(MyDefine.BUTTON_AUDIO);
         if (row != null)
         {
             WEntry.instance.GetLogic<WAudioPool>().Preload(row.path);

@@ -100,7 +100,7 @@ public abstract class GamingScene : GameScene
             // trigger between physics steps.
             rigid.collisionDetectionMode = CollisionDetectionMode2D.Continuous; // 持续监测模式提高检测精度，适用于小速度移动物体
             // Layer 10 is the fail line; its trigger handler reacts to layers 11, 12 and 13.
-            _failCheckLine.gameObject.layer = 10;
+            _failCheckLine.gameObject.layer = MyDefine.LayerFailCheck;
 
             _failCheckLine.size = new Vector2(_gamingCamera.view_Rect.width, 0.2f);
             // Sits 0.15 below the bottom edge, just outside the field and overlapping the down
@@ -117,21 +117,21 @@ public abstract class GamingScene : GameScene
             // can slip through.
             _leftWall.size = new Vector2(0.2f, _gamingCamera.view_Rect.height+0.2f);
             _leftWall.transform.localPosition = new Vector3(-(_gamingCamera.view_Rect.width / 2 + 0.05f), 0, 0);
-            _leftWall.gameObject.layer = 8;
+            _leftWall.gameObject.layer = MyDefine.LayerWall;
             _rightWall = new GameObject("右白虎").AddComponent<BoxCollider2D>();
             _rightWall.size = new Vector2(0.2f, _gamingCamera.view_Rect.height + 0.2f);
             _rightWall.transform.localPosition = new Vector3((_gamingCamera.view_Rect.width / 2 + 0.05f), 0, 0);
-            _rightWall.gameObject.layer = 8;
+            _rightWall.gameObject.layer = MyDefine.LayerWall;
             _upWall = new GameObject("上朱雀").AddComponent<BoxCollider2D>();
             _upWall.size = new Vector2(_gamingCamera.view_Rect.width + 0.2f, 0.3f);
             _upWall.transform.localPosition = new Vector3(0, _gamingCamera.view_Rect.height / 2 + 0.05f, 0);
-            _upWall.gameObject.layer = 8;
+            _upWall.gameObject.layer = MyDefine.LayerWall;
             _downWall = new GameObject("下玄武").AddComponent<BoxCollider2D>();
             _downWall.size = new Vector2(_gamingCamera.view_Rect.width + 0.2f, 0.2f);
             _downWall.transform.localPosition = new Vector3(0, -(_gamingCamera.view_Rect.height / 2 + 0.1f), 0);
             // The bottom wall uses layer 9, unlike the others on layer 8, and is the only wall
             // with a collision handler.
-            _downWall.gameObject.layer = 9;
+            _downWall.gameObject.layer = MyDefine.LayerDownWall;
             var _downWallCollison = _downWall.gameObject.AddComponent<Collision2DDivertor>();
             _downWallCollison.onCollisionExit2D += _downWall2DDivertor_onCollisionExit2D;
 
@@ -392,7 +392,7 @@ public abstract class GamingScene : GameScene
         WEntry.instance.GetManager<GameUIManager>().ClosePanel<GamePanel>(false, (panel) =>
         {
             MainSceneLoader loader = WEntry.instance.GetLogic<MainSceneLoader>();
-            LoadingStateArgs state = new LoadingStateArgs(loader, new object[] { WEntry.instance.GetLogic<MainScene>(), 10000 }, typeof(GamingState), null, (result) =>
+            LoadingStateArgs state = new LoadingStateArgs(loader, new object[] { WEntry.instance.GetLogic<MainScene>(), MyDefine.EMPTY_SCENE_ID }, typeof(GamingState), null, (result) =>
             {
                  //直接打开不走 主场景调用的schedule 流程，防止关闭时取消在 调度步骤中打开的UI
                  WEntry.instance.GetManager<GameUIManager>().OpenPanel<HomePanel>();
@@ -467,12 +467,12 @@ public abstract class GamingScene : GameScene
     {
         // Layers 12 and 13 are balls reaching the bottom: they are handed back to the ball
         // manager.
-        if (obj.gameObject.layer == 12 || obj.gameObject.layer == 13)
+        if (obj.gameObject.layer == MyDefine.LayerBall || obj.gameObject.layer == MyDefine.LayerBallPre)
         {
             _ballMgr.DownBall(_ballMgr.GetEntityByTransform<Ball>(obj.gameObject.transform));
         }
         // Layer 11 reaching the line ends the game, once per round because of _isFailing.
-        if (obj.gameObject.layer == 11 && !_isFailing)
+        if (obj.gameObject.layer == MyDefine.LayerBlock && !_isFailing)
         {
             _isFailing = true;
             FailedCheck();
@@ -481,7 +481,7 @@ public abstract class GamingScene : GameScene
 
     private void _downWall2DDivertor_onCollisionExit2D(Collision2D obj)
     {
-        if (obj.gameObject.layer == 15)
+        if (obj.gameObject.layer == MyDefine.LayerBallRebound)
         {
             // A ball on layer 15 leaving the bottom wall has its rebound cancelled.
             _ballMgr.GetEntityByTransform<Ball>(obj.gameObject.transform).CanCelRebouding();
@@ -514,7 +514,7 @@ public abstract class GamingScene : GameScene
         {
             if (!_allEntityList[i].isDestroyed)
             {
-                WEffect droped = new WEffect(10001);
+                WEffect droped = new WEffect(MyDefine.BLOCK_EFFECT);
                 droped.transform.position = _allEntityList[i].transform.position;
                 AddEffect(droped);
 
@@ -557,8 +557,7 @@ public abstract class GamingScene : GameScene
         }
         else
         {
-            var keys = _row2BlockDict.Keys;
-            Debug.Log(keys.ToString());
+            Debug.Log(_row2BlockDict.Keys.ToString());
         }
     }
 

@@ -51,10 +51,10 @@ public class HomePanel : CPanel
     public override void DoStart()
     {
         base.DoStart();
-        _sound_on = WEntry.instance.GetLogic<GameAtlasPool>().GetSprite(EAtlasType.Game_Atlas, "btn_sound_medium");
-        _sound_off = WEntry.instance.GetLogic<GameAtlasPool>().GetSprite(EAtlasType.Game_Atlas, "btn_sound_off_medium");
-        _music_on = WEntry.instance.GetLogic<GameAtlasPool>().GetSprite(EAtlasType.Game_Atlas, "btn_music_medium");
-        _music_off = WEntry.instance.GetLogic<GameAtlasPool>().GetSprite(EAtlasType.Game_Atlas, "btn_music_off_medium");
+        _sound_on = WEntry.instance.GetLogic<GameAtlasPool>().GetSprite(EAtlasType.Game_Atlas, MyDefine.SOUND_ON);
+        _sound_off = WEntry.instance.GetLogic<GameAtlasPool>().GetSprite(EAtlasType.Game_Atlas, MyDefine.SOUND_OFF);
+        _music_on = WEntry.instance.GetLogic<GameAtlasPool>().GetSprite(EAtlasType.Game_Atlas, MyDefine.MUSIC_ON);
+        _music_off = WEntry.instance.GetLogic<GameAtlasPool>().GetSprite(EAtlasType.Game_Atlas, MyDefine.MUSIC_OFF);
 
         _stage_rect = GetComponentInNode<RectTransform>("Stage");
         _play_rect = GetComponentInNode<RectTransform>("Play");
@@ -84,7 +84,7 @@ public class HomePanel : CPanel
         _freeGift_redpoint_img.GetComponentInChildren<Text>().text = "1";
         _newEvent_img = GetComponentInNode<Image>("Image_newEvent").gameObject;
         // Starts hidden. RateButtonChange decides later whether the event badge is shown.
-        _newEvent_img.gameObject.SetActive(false);
+        _newEvent_img.SetActive(false);
 
         _button_play.onClick.AddListener(OnPlayClassic);
         _button_stage.onClick.AddListener(OnPlayStage);
@@ -209,7 +209,7 @@ public class HomePanel : CPanel
         else if (rectTfs.Count == 3)
         {
             rectTfs[0].anchoredPosition = new Vector2(0, 140f);
-            rectTfs[1].anchoredPosition = new Vector2(0, 00f);
+            rectTfs[1].anchoredPosition = new Vector2(0, 0f);
             rectTfs[2].anchoredPosition = new Vector2(0, -140f);
             _logo_rect.anchoredPosition = new Vector2(0, 320f);
             _buttonlist_rect.anchoredPosition = new Vector2(0, -320f);
@@ -230,7 +230,7 @@ public class HomePanel : CPanel
 
     void OnPlayClassic()
     {
-        WEntry.instance.GetManager<WAudioManager>().Play(10003);
+        WEntry.instance.GetManager<WAudioManager>().Play(MyDefine.BUTTON_AUDIO);
         // The scene load starts only in the close callback, after this panel has finished closing.
         // 10001 is passed to the classic scene as its argument.
         WEntry.instance.GetManager<GameUIManager>().ClosePanel(this.GetType(), false, (panel) =>
@@ -245,7 +245,7 @@ public class HomePanel : CPanel
     }
     void OnPlayProp()
     {
-        WEntry.instance.GetManager<WAudioManager>().Play(10003);
+        WEntry.instance.GetManager<WAudioManager>().Play(MyDefine.BUTTON_AUDIO);
         WEntry.instance.GetManager<GameUIManager>().ClosePanel(this.GetType(), false, (panel) =>
         {
             // Same flow as classic, but with the prop loader and scene and argument 20001.
@@ -261,7 +261,7 @@ public class HomePanel : CPanel
 
     void OnPlayStage()
     {
-        WEntry.instance.GetManager<WAudioManager>().Play(10003);
+        WEntry.instance.GetManager<WAudioManager>().Play(MyDefine.BUTTON_AUDIO);
         // The stage mode opens a selection panel instead of loading a scene directly.
         WEntry.instance.GetManager<GameUIManager>().ClosePanel(this.GetType(), false, (panel) =>
        {
@@ -272,7 +272,7 @@ public class HomePanel : CPanel
 
     void OnShop()
     {
-        WEntry.instance.GetManager<WAudioManager>().Play(10003);
+        WEntry.instance.GetManager<WAudioManager>().Play(MyDefine.BUTTON_AUDIO);
         WEntry.instance.GetManager<GameUIManager>().OpenPanel<ShopPanel>(false, null);
         HideIcon();
     }
@@ -282,7 +282,7 @@ public class HomePanel : CPanel
 
     void OnRate()
     {
-        WEntry.instance.GetManager<WAudioManager>().Play(10003);
+        WEntry.instance.GetManager<WAudioManager>().Play(MyDefine.BUTTON_AUDIO);
 
         WEntry.instance.GetManager<GameUIManager>().OpenPanel<RatePanel>();
         HideIcon();
@@ -290,7 +290,7 @@ public class HomePanel : CPanel
 
     void OnSound()
     {
-        WEntry.instance.GetManager<WAudioManager>().Play(10003);
+        WEntry.instance.GetManager<WAudioManager>().Play(MyDefine.BUTTON_AUDIO);
         // Volumes are treated as on/off only. Any positive value counts as on, and turning it back
         // on always restores full volume (1.0), not the previous level.
         if (WEntry.instance.GetManager<WAudioManager>().effect_volume > 0.0f)
@@ -308,7 +308,7 @@ public class HomePanel : CPanel
 
     void OnMusic()
     {
-        WEntry.instance.GetManager<WAudioManager>().Play(10003);
+        WEntry.instance.GetManager<WAudioManager>().Play(MyDefine.BUTTON_AUDIO);
         if (WEntry.instance.GetManager<WAudioManager>().music_volume > 0.0f)
         {
             _image_music.sprite = _music_off;
@@ -327,7 +327,7 @@ public class HomePanel : CPanel
     /// </summary>
     void OnFacebook()
     {
-        WEntry.instance.GetManager<WAudioManager>().Play(10003);
+        WEntry.instance.GetManager<WAudioManager>().Play(MyDefine.BUTTON_AUDIO);
         _faceboolGiftKey = CheckGiftKey();
         // Button colour is RGB (45, 168, 255), written as fractions of 255.
         ButtonStyle btnStyle = new ButtonStyle(WTools.GetLanguageText(111003, ClientConfig.LANGUAGE), new Color(45f / 255f, 168f / 255f, 1, 1), WEntry.instance.GetLogic<GameAtlasPool>().GetSprite(EAtlasType.Game_Atlas, "img_facebook"));
@@ -344,19 +344,19 @@ public class HomePanel : CPanel
         // Set first so RateButtonChange below no longer offers the gift. Each player gets this
         // gift only once.
         DataRecord.IsClickFacebook = true;
-        MagicSDKUtil.MagicOnEvent("Facebook_btn");
+        MagicSDKUtil.MagicOnEvent(MyDefine.Facebook_btn);
 
         if (_faceboolGiftKey > 0)
         {
             DataRecord.UnLockedBall(_faceboolGiftKey);
-            ItemGiftComponent item_box = new ItemGiftComponent(myRectTf, new ItemGiftArgs(GiftType.Ball, _faceboolGiftKey, WTools.GetLanguageText(110001, ClientConfig.LANGUAGE), WTools.GetLanguageText(110002, ClientConfig.LANGUAGE)));
+            new ItemGiftComponent(myRectTf, new ItemGiftArgs(GiftType.Ball, _faceboolGiftKey, WTools.GetLanguageText(110001, ClientConfig.LANGUAGE), WTools.GetLanguageText(110002, ClientConfig.LANGUAGE)));
         }
         else
         {
             // The key is negative here, so its absolute value is the coin amount, e.g. -30 gives
             // 30 coins.
             DataRecord.Coins += Mathf.Abs(_faceboolGiftKey);
-            ItemGiftComponent item_box = new ItemGiftComponent(myRectTf, new ItemGiftArgs(GiftType.Coin, Mathf.Abs(_faceboolGiftKey), WTools.GetLanguageText(110001, ClientConfig.LANGUAGE), WTools.GetLanguageText(110002, ClientConfig.LANGUAGE)));
+            new ItemGiftComponent(myRectTf, new ItemGiftArgs(GiftType.Coin, Mathf.Abs(_faceboolGiftKey), WTools.GetLanguageText(110001, ClientConfig.LANGUAGE), WTools.GetLanguageText(110002, ClientConfig.LANGUAGE)));
         }
         // Refreshes the rate button so it switches from the gift to the rate or event state.
         RateButtonChange();
@@ -372,8 +372,8 @@ public class HomePanel : CPanel
         // then plain rating.
         if (DataSingleton.Instance.IsShowEvent() && !string.IsNullOrEmpty(DataSingleton.Instance.GetOpenEventURL()))
         {
-            _newEvent_img.gameObject.SetActive(true);
-            _freeGift_redpoint_img.gameObject.SetActive(false);
+            _newEvent_img.SetActive(true);
+            _freeGift_redpoint_img.SetActive(false);
             _button_rate.GetComponent<Image>().sprite = WEntry.instance.GetLogic<GameAtlasPool>().GetSprite(EAtlasType.Game_Atlas, "btn_facebook");
             _button_rate.onClick.AddListener(() => {
                 Debug.Log("FaceBook_Event : "+DataSingleton.Instance.GetOpenEventURL());
@@ -382,16 +382,16 @@ public class HomePanel : CPanel
         }
         else if (!DataRecord.IsClickFacebook)
         {
-            _newEvent_img.gameObject.SetActive(false);
-            _freeGift_redpoint_img.gameObject.SetActive(true);
+            _newEvent_img.SetActive(false);
+            _freeGift_redpoint_img.SetActive(true);
             _image_rate.sprite = WEntry.instance.GetLogic<GameAtlasPool>().GetSprite(EAtlasType.Game_Atlas, "btn_gift");
             _button_rate.onClick.AddListener(OnFacebook);
 
         }
         else
         {
-            _newEvent_img.gameObject.SetActive(false);
-            _freeGift_redpoint_img.gameObject.SetActive(false);
+            _newEvent_img.SetActive(false);
+            _freeGift_redpoint_img.SetActive(false);
             _image_rate.sprite = WEntry.instance.GetLogic<GameAtlasPool>().GetSprite(EAtlasType.Game_Atlas, "btn_star_medium");
             _button_rate.onClick.AddListener(OnRate);
         }
@@ -440,7 +440,7 @@ public class HomePanel : CPanel
         }
         // Stays true until some locked ball is found. The later fallbacks run only while it is
         // still true.
-        bool isBreak = true;
+        bool allUnlocked = true;
 
         for (int i = 0, cnt = vipBallList.Count; i < cnt; i++)
         {
@@ -448,11 +448,11 @@ public class HomePanel : CPanel
             if (!DataRecord.IsUnLockBall(key))
             {
                 result = key;
-                isBreak = false;
+                allUnlocked = false;
                 break;
             }
         }
-        if (isBreak)
+        if (allUnlocked)
         {
             for (int i = 0, cnt = plenList.Count; i < cnt; i++)
             {
@@ -460,13 +460,13 @@ public class HomePanel : CPanel
                 if (!DataRecord.IsUnLockBall(key))
                 {
                     result = key;
-                    isBreak = false;
+                    allUnlocked = false;
                     break;
                 }
             }
         }
 
-        if (isBreak)
+        if (allUnlocked)
         {
             if (vipBallList.Count > 0)
             {

@@ -99,8 +99,8 @@ public class ItemGiftComponent : WPoolUIComponent
                 {
                     // The prefab path is stripped down to the sprite name the ball atlas uses.
                     // ItemShopComponent uses the same rule.
-                    string pic_name = rowData.resPath.Replace("bundle_resources/assets/wmodels/balls/ball_", string.Empty);
-                    pic_name = pic_name.Replace(".prefab.bundle", string.Empty);
+                    string pic_name = rowData.resPath.Replace(MyDefine.StartPathName, string.Empty);
+                    pic_name = pic_name.Replace(MyDefine.EndPathName, string.Empty);
                     Sprite sprite = WEntry.instance.GetLogic<GameAtlasPool>().GetSprite(EAtlasType.Ball_Atlas, pic_name);
                     for (int i = 0, length = _ball_images.Length; i < length; i++)
                     {

@@ -66,17 +66,17 @@ public class ItemIconComponent : WPoolUIComponent
         // The target URL comes from an online parameter, picked by icon type. Unknown types leave
         // it empty, so nothing opens and no reward or tracking happens.
         string url = string.Empty;
-        string icontype = string.Empty;
+        string eventName = string.Empty;
         var config_str = MagicSDKUtil.MagicGetOnlineParam("in_game_url");
         switch (_icon_type)
         {
             case IconType.homeIcon:
                 url = MagicSDKUtil.ParseUMengOnlineConfig(config_str, "guide_icon_url_home");
-                icontype = "Guide_btn_home";
+                eventName = MyDefine.Guide_btn_home;
                 break;
             case IconType.overIcon:
                 url = MagicSDKUtil.ParseUMengOnlineConfig(config_str, "guide_icon_url_result");
-                icontype = "Guide_btn_result";
+                eventName = MyDefine.Guide_btn_result;
                 break;
             default:
                 break;
@@ -87,13 +87,13 @@ public class ItemIconComponent : WPoolUIComponent
         {
             Application.OpenURL(url);
 
-            MagicSDKUtil.MagicOnEvent(icontype);
+            MagicSDKUtil.MagicOnEvent(eventName);
             // The 50 coins are credited only when a URL actually opened and the reward check
             // passes.
             if (DataSingleton.Instance.IsNeed2GetIconReward())
             {
                 DataRecord.Coins += 50;
-                ItemGiftComponent item_box = new ItemGiftComponent(_parentRect_panel, new ItemGiftArgs(GiftType.Coin, 50, WTools.GetLanguageText(110001, ClientConfig.LANGUAGE), WTools.GetLanguageText(110002, ClientConfig.LANGUAGE)));
+                new ItemGiftComponent(_parentRect_panel, new ItemGiftArgs(GiftType.Coin, 50, WTools.GetLanguageText(110001, ClientConfig.LANGUAGE), WTools.GetLanguageText(110002, ClientConfig.LANGUAGE)));
             }
             DataRecord.ClickIconTrack++;
         }
@@ -201,11 +201,11 @@ public class ItemIconComponent : WPoolUIComponent
         mat.renderQueue = 3010;
        
 
-        _quan_effect.layer = 5;
+        _quan_effect.layer = MyDefine.LayerUI;
         for (int i = 0, cnt = _quan_effect.transform.childCount; i < cnt; i++)
         {
             GameObject child = _quan_effect.transform.GetChild(i).gameObject;
-            child.layer = 5;
+            child.layer = MyDefine.LayerUI;
             var render = child.GetComponent<MeshRenderer>();
             var mat1 = render.material;
             if (null == mat1)
@@ -216,11 +216,11 @@ public class ItemIconComponent : WPoolUIComponent
             mat1.renderQueue = 3005;
         }
 
-        _guang_effect.layer = 5;
+        _guang_effect.layer = MyDefine.LayerUI;
         for (int i = 0, cnt = _guang_effect.transform.childCount; i < cnt; i++)
         {
             GameObject child = _guang_effect.transform.GetChild(i).gameObject;
-            child.layer = 5;
+            child.layer = MyDefine.LayerUI;
             var render = child.GetComponent<MeshRenderer>();
             var mat1 = render.material;
             if (null == mat1)

@@ -47,8 +47,8 @@ public class ItemShopComponent : WPoolUIComponent
                     DataRecord.Coins -= _price;
                     // The popup is created for its side effects only. It attaches to the shop
                     // panel and later removes itself.
-                    ItemGiftComponent itemGiftComponent = new ItemGiftComponent(_shopPanel.myRectTf, new ItemGiftArgs(GiftType.Ball, _key, WTools.GetLanguageText(110001, ClientConfig.LANGUAGE), WTools.GetLanguageText(110002, ClientConfig.LANGUAGE)));
-                    MagicSDKUtil.MagicOnEvent("shop_buy_theme", _key.ToString());
+                    new ItemGiftComponent(_shopPanel.myRectTf, new ItemGiftArgs(GiftType.Ball, _key, WTools.GetLanguageText(110001, ClientConfig.LANGUAGE), WTools.GetLanguageText(110002, ClientConfig.LANGUAGE)));
+                    MagicSDKUtil.MagicOnEvent(MyDefine.Shop_Buy_Theme, _key.ToString());
                     //播放购买的音效
                     if (_ballRowData != null)
                     {
@@ -100,11 +100,10 @@ public class ItemShopComponent : WPoolUIComponent
     /// </summary>
     private void InitSpriteAndState(BallRowData ballRowDate)
     {
-        string pic_name = ballRowDate.resPath.Replace("bundle_resources/assets/wmodels/balls/ball_", string.Empty);
-        pic_name = pic_name.Replace(".prefab.bundle", string.Empty);
+        string pic_name = ballRowDate.resPath.Replace(MyDefine.StartPathName, string.Empty);
+        pic_name = pic_name.Replace(MyDefine.EndPathName, string.Empty);
 
-        Sprite sprite = WEntry.instance.GetLogic<GameAtlasPool>().GetSprite(EAtlasType.Ball_Atlas, pic_name);
-        _image_ball.sprite = sprite;
+        _image_ball.sprite = WEntry.instance.GetLogic<GameAtlasPool>().GetSprite(EAtlasType.Ball_Atlas, pic_name);
 
         if (DataRecord.IsUnLockBall(_key))
         {

@@ -37,7 +37,7 @@ public class LaunchLoader : WMultBatchLoader
 
     void LoadAllShader()
     {
-        string suffix = ".shader.bundle";
+        string suffix = WDefine.SHADER_SUFFIX + WDefine.BUNDLE_SUFFIX;
         // The keys are copied to a list before the loop, so the loop does not enumerate the live
         // dictionary.
         var keys = WTools.ToDynList(WEntry.instance.GetLogic<WMainfestPool>().project2manifest.Keys);
@@ -67,7 +67,7 @@ public class LaunchLoader : WMultBatchLoader
     void LoadAllStaticData()
     {
         // Lowercased because the bundle names being compared against are lowercase.
-        string prefix = "Assets/WXlsxAssets".ToLower();
+        string prefix = WDefine.sheet_data_root.ToLower();
         string suffix = ".asset.bundle";
 
         // The indexer throws if the Resources project has no manifest entry, unlike the

@@ -4,7 +4,7 @@
 public static class MyDefine
 {
     /// <summary>
-    /// Differs from WDefine.EmptySceneID, which is 10001; the two are kept as separate constants.
+    /// Scene sheet key of the main scene, loaded at start and on every return home.
     /// </summary>
     public const int EMPTY_SCENE_ID = 10000;
     public const int BUTTON_AUDIO = 10003;
@@ -22,7 +22,7 @@ public static class MyDefine
     public const int LEVEL_TYPE_DOWN = 4;
 
     /// <summary>
-    /// Same number as WDefine.EmptySceneID, but a separate constant with its own use.
+    /// Effect sheet key of the effect shown where a block is removed.
     /// </summary>
     public const int BLOCK_EFFECT = 10001;
 

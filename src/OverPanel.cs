@@ -62,10 +62,10 @@ public class OverPanel : CPanel
     public override void DoStart()
     {
         base.DoStart();
-        _sound_on = WEntry.instance.GetLogic<GameAtlasPool>().GetSprite(EAtlasType.Game_Atlas, "btn_sound_medium");
-        _sound_off = WEntry.instance.GetLogic<GameAtlasPool>().GetSprite(EAtlasType.Game_Atlas, "btn_sound_off_medium");
-        _music_on = WEntry.instance.GetLogic<GameAtlasPool>().GetSprite(EAtlasType.Game_Atlas, "btn_music_medium");
-        _music_off = WEntry.instance.GetLogic<GameAtlasPool>().GetSprite(EAtlasType.Game_Atlas, "btn_music_off_medium");
+        _sound_on = WEntry.instance.GetLogic<GameAtlasPool>().GetSprite(EAtlasType.Game_Atlas, MyDefine.SOUND_ON);
+        _sound_off = WEntry.instance.GetLogic<GameAtlasPool>().GetSprite(EAtlasType.Game_Atlas, MyDefine.SOUND_OFF);
+        _music_on = WEntry.instance.GetLogic<GameAtlasPool>().GetSprite(EAtlasType.Game_Atlas, MyDefine.MUSIC_ON);
+        _music_off = WEntry.instance.GetLogic<GameAtlasPool>().GetSprite(EAtlasType.Game_Atlas, MyDefine.MUSIC_OFF);
         _newRecord_obj = GetComponentInNode<RectTransform>("NewRecordScore").gameObject;
         _gameOver_obj = GetComponentInNode<RectTransform>("GameOverScore").gameObject;
         _newRecord_obj.SetActive(false);
@@ -202,7 +202,7 @@ public class OverPanel : CPanel
         WEntry.instance.GetManager<GameUIManager>().ClosePanel(GetType(), false, (panel) =>
         {
             LoadingStateArgs loadingState = new LoadingStateArgs(WEntry.instance.GetLogic<MainSceneLoader>(),
-              new object[] { WEntry.instance.GetLogic<MainScene>(), 10000 },
+              new object[] { WEntry.instance.GetLogic<MainScene>(), MyDefine.EMPTY_SCENE_ID },
                typeof(GamingState), null, (loaded) =>
                {
                    WEntry.instance.GetManager<GameUIManager>().OpenPanel<HomePanel>();
@@ -217,7 +217,7 @@ public class OverPanel : CPanel
     /// </summary>
     public void OnSoundAction()
     {
-        WEntry.instance.GetManager<WAudioManager>().Play(10003);
+        WEntry.instance.GetManager<WAudioManager>().Play(MyDefine.BUTTON_AUDIO);
 
 
         if (WEntry.instance.GetManager<WAudioManager>().effect_volume >0)
@@ -239,7 +239,7 @@ public class OverPanel : CPanel
     /// </summary>
     public void OnMusicAction()
     {
-        WEntry.instance.GetManager<WAudioManager>().Play(10003);
+        WEntry.instance.GetManager<WAudioManager>().Play(MyDefine.BUTTON_AUDIO);
 
         if (WEntry.instance.GetManager<WAudioManager>().music_volume > 0)
         {
@@ -260,7 +260,7 @@ public class OverPanel : CPanel
     /// </summary>
     public void OnRateAction()
     {
-        WEntry.instance.GetManager<WAudioManager>().Play(10003);
+        WEntry.instance.GetManager<WAudioManager>().Play(MyDefine.BUTTON_AUDIO);
 
         WEntry.instance.GetManager<GameUIManager>().OpenPanel<RatePanel>();
     }
@@ -271,7 +271,7 @@ public class OverPanel : CPanel
     /// <param name="gameType"></param>
     private void ChangeOverMode(int gameType)
     {
-        if (gameType == 1 || gameType == 2)//经典、挑战设置
+        if (gameType == MyDefine.CLASSIC_TYPE || gameType == MyDefine.PROP_TYPE)//经典、挑战设置
         {
             int score = _currentGamingScene.score;
             int bestScore = DataRecord.GetBestScoreArray(_currentGamingScene.gameSceneKey)[0];//最高一个
@@ -280,7 +280,7 @@ public class OverPanel : CPanel
             // normal result.
             if (score > bestScore)
             {
-                WEntry.instance.GetManager<WAudioManager>().Play(10007);
+                WEntry.instance.GetManager<WAudioManager>().Play(MyDefine.NEWRECORD_AUDIO);
                 _newRecord_obj.SetActive(true);
                 _text_recordScore.text = score.ToString();
                 _text_title.text = WTools.GetLanguageText(106001, ClientConfig.LANGUAGE);
@@ -309,7 +309,7 @@ public class OverPanel : CPanel
 
             DataRecord.AddNewScore(_currentGamingScene.gameSceneKey, score);//总分
         }
-        else if (gameType == 3 || gameType == 4)//stage、endless设置
+        else if (gameType == MyDefine.LEVEL_TYPE_STEP || gameType == MyDefine.LEVEL_TYPE_DOWN)//stage、endless设置
         {
             _text_title.text = WTools.GetLanguageText(109008, ClientConfig.LANGUAGE);
             _text_checkPointTip.text = string.Empty;
@@ -327,7 +327,7 @@ public class OverPanel : CPanel
         // Props unlock only from classic mode. The flag is set once, before the notice check, so
         // the unlock is recorded and reported even when no notice is shown because props were
         // already used.
-        if (gameType == 1)
+        if (gameType == MyDefine.CLASSIC_TYPE)
         {
             int accu = 1;
             string accuParam = MagicSDKUtil.ParseUMengOnlineConfig(MagicSDKUtil.MagicGetOnlineParam("in_game_opts"), "prop_accu_unlock");
@@ -347,7 +347,7 @@ public class OverPanel : CPanel
             {//是否解锁道具,只可能解锁一次
 
                 DataRecord.IsUnlockProp = 1;
-                MagicSDKUtil.MagicOnEvent("UnLockProp");
+                MagicSDKUtil.MagicOnEvent(MyDefine.UnLockProp);
                 if (DataRecord.PlayPropTrack <= 0)
                 {
                     HideIcon();
@@ -360,13 +360,13 @@ public class OverPanel : CPanel
         }
         // Stage unlock can also fire on a classic game over when no prop notice returned first.
         // Its default threshold is 2 plays.
-        if (gameType == 1 || gameType == 2)
+        if (gameType == MyDefine.CLASSIC_TYPE || gameType == MyDefine.PROP_TYPE)
         {
-            int num = 2;
-            string numParam = MagicSDKUtil.ParseUMengOnlineConfig(MagicSDKUtil.MagicGetOnlineParam("in_game_opts"), "challenge_accu_unlock");
-            if (!string.IsNullOrEmpty(numParam))
+            int stageUnlockPlays = 2;
+            string stageUnlockParam = MagicSDKUtil.ParseUMengOnlineConfig(MagicSDKUtil.MagicGetOnlineParam("in_game_opts"), "challenge_accu_unlock");
+            if (!string.IsNullOrEmpty(stageUnlockParam))
             {
-                num = System.Convert.ToInt32(numParam);
+                stageUnlockPlays = System.Convert.ToInt32(stageUnlockParam);
             }
             string[] texts = new string[] { WTools.GetLanguageText(112004, ClientConfig.LANGUAGE),
                 WTools.GetLanguageText(112005, ClientConfig.LANGUAGE),
@@ -374,11 +374,11 @@ public class OverPanel : CPanel
 
         
 
-            if (DataRecord.IsUnlockStage == 0 && DataRecord.PlayTimeTrack >= num)
+            if (DataRecord.IsUnlockStage == 0 && DataRecord.PlayTimeTrack >= stageUnlockPlays)
             {//是否解锁关卡，只可能解锁一次
 
                 DataRecord.IsUnlockStage = 1;
-                MagicSDKUtil.MagicOnEvent("UnLockStage");
+                MagicSDKUtil.MagicOnEvent(MyDefine.UnLockStage);
                 // The notice appears only when the player has no challenge plays yet. The unlock
                 // flag is set either way.
                 if (DataRecord.PlayChallengeTrack <= 0)
@@ -411,7 +411,7 @@ public class OverPanel : CPanel
         WEntry.instance.GetManager<GameUIManager>().ClosePanel<OverPanel>(false, (panel) =>
         {
             LoadingStateArgs loadingState = new LoadingStateArgs(WEntry.instance.GetLogic<MainSceneLoader>(),
-              new object[] { WEntry.instance.GetLogic<MainScene>(), 10000 },
+              new object[] { WEntry.instance.GetLogic<MainScene>(), MyDefine.EMPTY_SCENE_ID },
                typeof(GamingState), null, (loaded) =>
                {
                    WEntry.instance.GetManager<GameUIManager>().OpenPanel<HomePanel>();

@@ -79,7 +79,7 @@ public class PausePanel : CPanel
 
     private void OnResume()
     {
-        WEntry.instance.GetManager<WAudioManager>().Play(10003);
+        WEntry.instance.GetManager<WAudioManager>().Play(MyDefine.BUTTON_AUDIO);
         WEntry.instance.GetManager<GameUIManager>().ClosePanel(GetType());
     }
 
@@ -88,7 +88,7 @@ public class PausePanel : CPanel
     /// </summary>
     private void OnRestart()
     {
-        WEntry.instance.GetManager<WAudioManager>().Play(10003);
+        WEntry.instance.GetManager<WAudioManager>().Play(MyDefine.BUTTON_AUDIO);
         GamingScene scene = WEntry.instance.GetManager<WSceneManager>().currentScene as GamingScene;
         WEntry.instance.GetManager<GameUIManager>().ClosePanel(GetType(), false, (panel) =>
         {
@@ -98,7 +98,7 @@ public class PausePanel : CPanel
 
     private void OnHome()
     {
-        WEntry.instance.GetManager<WAudioManager>().Play(10003);
+        WEntry.instance.GetManager<WAudioManager>().Play(MyDefine.BUTTON_AUDIO);
         GamingScene scene = WEntry.instance.GetManager<WSceneManager>().currentScene as GamingScene;
         WEntry.instance.GetManager<GameUIManager>().ClosePanel(GetType(), false, (panel) =>
         {

@@ -24,7 +24,7 @@ public class PropScene : BaseEndlessScene
     /// <summary>
     /// 游戏开始时上报umeng统计的事件key
     /// </summary>
-    protected override string eventGameStart { get { return "Game_start_prop"; } }
+    protected override string eventGameStart { get { return MyDefine.Game_start_prop; } }
 
     public override bool Enter(WSceneLoader loader)
     {
@@ -61,7 +61,7 @@ public class PropScene : BaseEndlessScene
         _blocksParentTf.transform.position = new Vector3(-gamingCamera.view_Rect.width / 2F + _blockSize.x / 2, gamingCamera.view_Rect.height / 2F - _blockSize.y / 2, 0) + new Vector3(0, -_score * _blockSize.y, 0);
 
         //循环查找每一行
-        int[] items = new int[2];
+        int[] items;
         for (int i = 0; i < 10; i++)
         {
             List<BaseBlock> linelist = new List<BaseBlock>();
@@ -77,8 +77,7 @@ public class PropScene : BaseEndlessScene
                 items = DataRecord.AutoGetBlock(gameSceneKey, i, j);
                 if (items[1] > 0)
                 {
-                    BaseBlock block = null;
-                    block = BounceFactory.CreateBaseBlockByType(items[0], items[1], line, j, this);
+                    BaseBlock block = BounceFactory.CreateBaseBlockByType(items[0], items[1], line, j, this);
                     if (block != null)
                     {
                         block.transform.SetParent(_blocksParentTf.transform);
@@ -90,8 +89,7 @@ public class PropScene : BaseEndlessScene
                 //等于0则为道具方块
                 else if (items[1] == 0)
                 {
-                    BaseProp prop = null;
-                    prop = BounceFactory.CreateBasePropByType(items[0], line, j, this);
+                    BaseProp prop = BounceFactory.CreateBasePropByType(items[0], line, j, this);
                     if (prop != null)
                     {
                         prop.transform.SetParent(_blocksParentTf.transform);
@@ -168,11 +166,11 @@ public class PropScene : BaseEndlessScene
 
                 if (i == addballpropIndex)
                 {
-                    _prop = BounceFactory.CreateBasePropByType(5, _score, i, this);
+                    _prop = BounceFactory.CreateBasePropByType((int)EntityType.AddBallItem, _score, i, this);
                 }
                 else if (i == addheartpropIndex)
                 {
-                    _prop = BounceFactory.CreateBasePropByType(6, _score, i, this);
+                    _prop = BounceFactory.CreateBasePropByType((int)EntityType.AddStarItem, _score, i, this);
                 }
                 else if (i == addblockpropindex)
                 {
@@ -191,28 +189,28 @@ public class PropScene : BaseEndlessScene
                     float blockp = Random.Range(0f, row.squareBlockPerc + row.tranUpBlockP + row.tranDownBlockP);
                     if (blockp <= row.squareBlockPerc)
                     {
-                        blockmodel = 1;
+                        blockmodel = (int)EntityType.Square;
                     }
                     else if (blockp <= row.squareBlockPerc + row.tranUpBlockP)
                     {
                         if (Random.Range(0, 2) == 0)
                         {
-                            blockmodel = 7;
+                            blockmodel = (int)EntityType.TriangleBL;
                         }
                         else
                         {
-                            blockmodel = 8;
+                            blockmodel = (int)EntityType.TriangleBR;
                         }
                     }
                     else if (blockp <= row.squareBlockPerc + row.tranUpBlockP + row.tranDownBlockP)
                     {
                         if (Random.Range(0, 2) == 0)
                         {
-                            blockmodel = 10;
+                            blockmodel = (int)EntityType.TriangleTR;
                         }
                         else
                         {
-                            blockmodel = 9;
+                            blockmodel = (int)EntityType.TriangleTL;
                         }
                     }
                     _block = BounceFactory.CreateBaseBlockByType(blockmodel, blockvalue, _score, i, this);
@@ -241,12 +239,11 @@ public class PropScene : BaseEndlessScene
         {
             //产生在nomoveindex不存在的随机数
             int randomvalue = 0;
-            BaseBlock _block = null;
             do
             {
                 randomvalue = Random.Range(0, _horizontallMaxNum);
             } while (nomoveindex.Contains(randomvalue));
-            _block = new SquareBlock(_score, _score, randomvalue, this);
+            BaseBlock _block = new SquareBlock(_score, _score, randomvalue, this);
             if (_block != null)
             {
                 _block.transform.SetParent(_blocksParentTf.transform);
@@ -268,7 +265,7 @@ public class PropScene : BaseEndlessScene
         }
         _row2BlockDict.Add(_score, currentrowblocks);
 
-        WEntry.instance.GetManager<WAudioManager>().Play(10004);
+        WEntry.instance.GetManager<WAudioManager>().Play(MyDefine.DELINE_AUDIO);
         WEntry.instance.GetManager<WCallBackManager>().AddCallBack(0.3f, MoveSelfDown);
 
         return _score;
@@ -331,7 +328,7 @@ public class PropScene : BaseEndlessScene
             }
         }
 
-        int num = -1;
+        int propType = -1;
         if (_createprop.Count > 0)
         {
             int randomvalue = Random.Range(0, _createprop.Count);
@@ -350,28 +347,28 @@ public class PropScene : BaseEndlessScene
             switch (_propRowData[_createprop[randomvalue]].key)
             {
                 case 10001:
-                    num = 11;
+                    propType = (int)EntityType.CopyBall;
                     break;
                 case 10002:
-                    num = 14;
+                    propType = (int)EntityType.RaycastPropC;
                     break;
                 case 10003:
-                    num = 13;
+                    propType = (int)EntityType.RaycastPropR;
                     break;
                 case 10004:
-                    num = 12;
+                    propType = (int)EntityType.ScatterBall;
                     break;
                 case 10005:
-                    num = 16;
+                    propType = (int)EntityType.DeadProp;
                     break;
                 case 10006:
-                    num = 15;
+                    propType = (int)EntityType.ReboundProp;
                     break;
                 default:
                     break;
             }
         }
 
-        return num;
+        return propType;
     }
 }

@@ -63,7 +63,7 @@ public class RatePanel : CPanel
 
     private void OnRate()
     {
-        WEntry.instance.GetManager<WAudioManager>().Play(10003);
+        WEntry.instance.GetManager<WAudioManager>().Play(MyDefine.BUTTON_AUDIO);
         // The rate flag is set before the store prompt opens, whether or not the player actually
         // submits a rating.
         DataRecord.IsRate = true;
@@ -78,7 +78,7 @@ public class RatePanel : CPanel
 
     private void OnSendEmal()
     {
-        WEntry.instance.GetManager<WAudioManager>().Play(10003);
+        WEntry.instance.GetManager<WAudioManager>().Play(MyDefine.BUTTON_AUDIO);
         // The mail client is launched after the panel closes, so the panel is already gone when
         // the app loses focus.
         WEntry.instance.GetManager<GameUIManager>().ClosePanel(GetType(), false, (panel) =>
@@ -89,7 +89,7 @@ public class RatePanel : CPanel
 
     private void OnClose()
     {
-        WEntry.instance.GetManager<WAudioManager>().Play(10003);
+        WEntry.instance.GetManager<WAudioManager>().Play(MyDefine.BUTTON_AUDIO);
         WEntry.instance.GetManager<GameUIManager>().ClosePanel(GetType());
     }
 }

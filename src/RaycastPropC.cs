@@ -3,7 +3,7 @@ using UnityEngine;
 public class RaycastPropC: BaseProp
 {
     private Animator _animator;
-    public RaycastPropC(int row, int column, GamingScene scene) : base(10011, row, column, 14, scene)
+    public RaycastPropC(int row, int column, GamingScene scene) : base(10011, row, column, (int)EntityType.RaycastPropC, scene)
     {
     }
 
@@ -31,7 +31,7 @@ public class RaycastPropC: BaseProp
     protected override void OnTriggerEnter2D(Collider2D obj)
     {
         base.OnTriggerEnter2D(obj);
-        if (obj.gameObject.layer != 10)
+        if (obj.gameObject.layer != MyDefine.LayerFailCheck)
         {
             _isTouch = true;
             if (_animator != null)

@@ -3,7 +3,7 @@ using UnityEngine;
 public class RaycastPropR: BaseProp
 {
     private Animator _animator;
-    public RaycastPropR(int row, int column, GamingScene scene) : base(10012, row, column, 13, scene)
+    public RaycastPropR(int row, int column, GamingScene scene) : base(10012, row, column, (int)EntityType.RaycastPropR, scene)
     {
     }
 
@@ -30,7 +30,7 @@ public class RaycastPropR: BaseProp
     protected override void OnTriggerEnter2D(Collider2D obj)
     {
         base.OnTriggerEnter2D(obj);
-        if (obj.gameObject.layer != 10)
+        if (obj.gameObject.layer != MyDefine.LayerFailCheck)
         {
             _isTouch = true;
             if (_animator != null)

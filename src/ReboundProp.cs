@@ -6,14 +6,14 @@ using UnityEngine;
 /// </summary>
 public class ReboundProp: BaseProp
 {
-    public ReboundProp (int row, int column, GamingScene scene) : base (10014, row, column, 15, scene)
+    public ReboundProp (int row, int column, GamingScene scene) : base (10014, row, column, (int)EntityType.ReboundProp, scene)
     {
     }
 
     protected override void OnTriggerEnter2D(Collider2D obj)
     {
         base.OnTriggerEnter2D(obj);
-        if (obj.gameObject.layer != 10)
+        if (obj.gameObject.layer != MyDefine.LayerFailCheck)
         {
             _isTouch = true;
             var ball = ownerScene.GetEntityManager<BallMgr>().GetEntityByTransform<Ball>(obj.transform);

@@ -167,11 +167,11 @@ public class RecordMgr : XSingleton<RecordMgr>
 		
 		// All old values must be read before DeleteAll, which removes every PlayerPrefs key,
 		// including the ones DataRecord uses.
-		int[][] status = new int[7][];
-		for(int i = 0;i < 7;i++)
+		int[][] status = new int[ColumnCount][];
+		for(int i = 0;i < ColumnCount;i++)
 		{
-			status[i] = new int[9];
-			for(int j = 0;j < 9;j++)
+			status[i] = new int[RowCount];
+			for(int j = 0;j < RowCount;j++)
 			{
 				string key = "AS" + i + j;
 				status[i][j] = PlayerPrefs.GetInt(key,0);
@@ -185,9 +185,9 @@ public class RecordMgr : XSingleton<RecordMgr>
 		WriteConfig(TypeASBall,asBall);
 		WriteConfig(TypeASScore,asScore);
 		WriteConfig(TypeASBallPox,asPosX);
-		for(int i = 0;i < 7;i++)
+		for(int i = 0;i < ColumnCount;i++)
 		{
-			for(int j = 0;j < 9;j++)
+			for(int j = 0;j < RowCount;j++)
 			{
 				// The key is "asBallStatus" followed by both indexes, so i = 3 and j = 4 give
 				// "asBallStatus34".

@@ -54,7 +54,7 @@ public class RevivePanel : CPanel
     /// </summary>
     private void OnRevive()
     {
-        WEntry.instance.GetManager<WAudioManager>().Play(10003);
+        WEntry.instance.GetManager<WAudioManager>().Play(MyDefine.BUTTON_AUDIO);
         GamingScene scene = _currentGamingScene;
         WEntry.instance.GetManager<GameUIManager>().ClosePanel(GetType(), false, (panel) =>
         {
@@ -75,7 +75,7 @@ public class RevivePanel : CPanel
 
     private void OnClose()
     {
-        WEntry.instance.GetManager<WAudioManager>().Play(10003);
+        WEntry.instance.GetManager<WAudioManager>().Play(MyDefine.BUTTON_AUDIO);
         GamingScene scene = _currentGamingScene;
         WEntry.instance.GetManager<GameUIManager>().ClosePanel(GetType(), false, (panel) =>
         {

@@ -6,14 +6,14 @@ using UnityEngine;
 /// </summary>
 public class ScatterProp: BaseProp
 {
-    public ScatterProp(int row, int column, GamingScene scene) : base(10013, row, column, 12, scene)
+    public ScatterProp(int row, int column, GamingScene scene) : base(10013, row, column, (int)EntityType.ScatterBall, scene)
     {
     }
 
     protected override void OnTriggerEnter2D(Collider2D obj)
     {
         base.OnTriggerEnter2D(obj);
-        if (obj.gameObject.layer != 10)
+        if (obj.gameObject.layer != MyDefine.LayerFailCheck)
         {
             var ball = ownerScene.GetEntityManager<BallMgr>().GetEntityByTransform<Ball>(obj.transform);
             _isTouch = true;

@@ -142,7 +142,7 @@ public class ShopPanel : CPanel
 
     private void OnClose()
     {
-        WEntry.instance.GetManager<WAudioManager>().Play(10003);
+        WEntry.instance.GetManager<WAudioManager>().Play(MyDefine.BUTTON_AUDIO);
         WEntry.instance.GetManager<GameUIManager>().ClosePanel(GetType());
     }
 
@@ -152,7 +152,7 @@ public class ShopPanel : CPanel
     /// </summary>
     private void OnVideo()
     {
-        WEntry.instance.GetManager<WAudioManager>().Play(10003);
+        WEntry.instance.GetManager<WAudioManager>().Play(MyDefine.BUTTON_AUDIO);
         TimeSpan wait = DataRecord.WatchADTimeUTC - DateTime.UtcNow;
         if (wait > TimeSpan.Zero)
         {

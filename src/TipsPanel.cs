@@ -76,7 +76,7 @@ public class TipsPanel : CPanel
 
     private void OnButton(int index)
     {
-        WEntry.instance.GetManager<WAudioManager>().Play(10003);
+        WEntry.instance.GetManager<WAudioManager>().Play(MyDefine.BUTTON_AUDIO);
         Action action = _actions != null && index < _actions.Length ? _actions[index] : null;
         _actions = null;
         WEntry.instance.GetManager<GameUIManager>().ClosePanel(GetType(), false, (panel) =>

@@ -114,7 +114,7 @@ public abstract class WSheetData<T>
     /// <returns></returns>
     public T GetRowData(uint key)
     {
-        T result = null;
+        T result;
         // Casting from uint to int makes keys above int.MaxValue wrap to negative numbers.
         key2RowDataDict.TryGetValue((int)key, out result);
         // Key 0 is treated as "no entry" and returns null without a warning.
@@ -133,7 +133,7 @@ public abstract class WSheetData<T>
     /// <returns></returns>
     public T GetRowData(int key)
     {
-        T result = null;
+        T result;
         key2RowDataDict.TryGetValue(key, out result);
         if (result == null && key != 0)
         {
@@ -251,14 +251,14 @@ public abstract class WSheetData<T>
         // Empty and "0" both mean zero, so a real zero vector can be written as a single 0.
         if (string.IsNullOrEmpty(value) || value.Equals("0"))
         {
-            return Vector3.zero;
+            return Vector2.zero;
         }
         // Needs separator1; a null separator throws here, since that call is not wrapped in try.
         string[] valueStrArray = value.Split(separator1.ToCharArray());
         // Example: "1.5:2" gives (1.5,2), while "1:2:3" gives zero.
         if (valueStrArray.Length != 2)
         {
-            return Vector3.zero;
+            return Vector2.zero;
         }
         float x = GetFloat(valueStrArray[0]);
         float y = GetFloat(valueStrArray[1]);
