@@ -11,9 +11,9 @@ public class GameAtlasPool : WAtlasPool
     /// Atlases are keyed by parsing the asset name as an EAtlasType, so every atlas prefab name
     /// must match an enum member exactly, otherwise Enum.Parse throws.
     /// </summary>
-    protected override void OnAssetLoadBack(string interim, UnityEngine.Object asset)
+    protected override void OnAssetLoadBack(string assetPath, UnityEngine.Object asset)
     {
-        base.OnAssetLoadBack(interim, asset);
+        base.OnAssetLoadBack(assetPath, asset);
 
         if (asset is GameObject)
         {
@@ -33,7 +33,7 @@ public class GameAtlasPool : WAtlasPool
             }
             else
             {
-                Debug.LogError("图集 " + interim + " 加载完成，但是没有图集UGUIAtlas组件!");
+                Debug.LogError("图集 " + assetPath + " 加载完成，但是没有图集UGUIAtlas组件!");
             }
         }
     }

@@ -57,7 +57,7 @@ public abstract class WPool : WLogic
     /// <summary>
     /// Called once an asset has loaded, with its path.
     /// </summary>
-    protected virtual void OnAssetLoadBack(string interim, Object asset)
+    protected virtual void OnAssetLoadBack(string assetPath, Object asset)
     {
     }
 

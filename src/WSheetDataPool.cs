@@ -95,9 +95,9 @@ public class WSheetDataPool : WPool
         return sheet;
     }
 
-    protected override void OnAssetLoadBack(string interim, UnityEngine.Object asset)
+    protected override void OnAssetLoadBack(string assetPath, UnityEngine.Object asset)
     {
-        base.OnAssetLoadBack(interim, asset);
+        base.OnAssetLoadBack(assetPath, asset);
         _type2Sheet[asset.GetType()] = (ScriptableObject)asset;
     }
 
